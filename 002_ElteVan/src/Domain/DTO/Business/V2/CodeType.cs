@@ -1,0 +1,9 @@
+namespace ElteVan.Domain.DTO.Business.V2
+{
+	public enum CodeType
+	{
+		Keyword,
+		Scan,
+		Beacon
+	}
+}

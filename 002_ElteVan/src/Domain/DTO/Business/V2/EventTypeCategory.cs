@@ -1,0 +1,8 @@
+namespace ElteVan.Domain.DTO.Business.V2
+{
+	public enum EventTypeCategory
+	{
+		Default,
+		PointEarning
+	}
+}

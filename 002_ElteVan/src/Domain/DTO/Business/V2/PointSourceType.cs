@@ -1,0 +1,12 @@
+namespace ElteVan.Domain.DTO.Business.V2
+{
+	public enum PointSourceType
+	{
+		Purchase,
+		Location,
+		Birthday,
+		Joining,
+		Keyword,
+		SocialSharing
+	}
+}

@@ -1,0 +1,9 @@
+namespace ElteVan.Domain.DTO.User.V2
+{
+	public enum NotificationType
+	{
+		Email,
+		PushNotification,
+		Location
+	}
+}

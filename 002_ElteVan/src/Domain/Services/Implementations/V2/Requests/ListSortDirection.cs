@@ -1,0 +1,13 @@
+namespace ElteVan.Domain.Services.Implementations.V2.Requests {
+
+	/// <summary>
+	/// Order for sorted list requests.
+	/// </summary>
+	public enum ListSortDirection {
+		
+		Ascending,
+		
+		Descending
+	}
+
+}

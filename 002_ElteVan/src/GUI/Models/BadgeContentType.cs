@@ -1,0 +1,21 @@
+namespace ElteVan.GUI.Models {
+
+    /// <summary>
+    /// What a badge shows.
+    /// </summary>
+    public enum BadgeContentType {
+        /// <summary>
+        /// No badge.
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// The item's price.
+        /// </summary>
+        Price,
+        /// <summary>
+        /// The item count.
+        /// </summary>
+        Quantity
+    }
+
+}

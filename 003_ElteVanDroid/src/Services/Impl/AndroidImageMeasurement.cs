@@ -1,0 +1,45 @@
+using System;
+
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Views;
+using Android.Widget;
+
+using Xamarin.Forms;
+
+using ElteVan.GUI.Services.Contracts;
+using System.Net.Http;
+
+namespace ElteVan.Droid.Services.Impl
+{
+	public class AndroidImageMeasurement : IImageMeasurement
+	{
+		public AndroidImageMeasurement ()
+		{ }
+
+		public Size GetBackgroundPointImageSize()
+		{
+			return GetImageSizeForResourceNamed ("pointbackground");
+		}
+
+		public Size GetImageSizeForResourceNamed(string resourceName)
+		{
+			// Only the part before the first dot is kept, so "pointbackground.png" looks up the
+			// drawable "pointbackground".
+			resourceName = resourceName.Split (new string[] { "." }, StringSplitOptions.RemoveEmptyEntries) [0];
+			var context = Android.App.Application.Context;
+			var ress = context.Resources;
+			var dm = ress.DisplayMetrics;
+
+			var id = context.Resources.GetIdentifier (resourceName, "drawable", context.PackageName);
+			// An unknown resource reports a zero size instead of throwing.
+			if (id == 0)
+				return new Size (0, 0);
+
+			// Density is cast to int, so 1.5 becomes 1 and 2.75 becomes 2.
+			var d = ress.GetDrawableForDensity (id, (int)dm.Density);
+			// Like the screen size, minimum pixel size is divided by ScaledDensity to match it.
+			return new Size (d.MinimumWidth / dm.ScaledDensity, d.MinimumHeight / dm.ScaledDensity);
+		}
+	}
+}
