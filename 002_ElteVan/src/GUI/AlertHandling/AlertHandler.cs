@@ -22,7 +22,7 @@ namespace ElteVan.GUI.AlertHandling
     /// shows a two-button alert; with several it shows an action sheet whose title is the body
     /// text.
     /// </summary>
-    public async Task<AlertResult> DisplayAlert(string title, string body, string cancelButton, string[] otherButtons = null)
+    public async Task<AlertResult> DisplayAlert(string title, string body, string cancelButton, params string[] otherButtons)
     {
 
       var responseRaw = false;

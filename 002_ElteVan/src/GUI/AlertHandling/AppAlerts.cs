@@ -5,7 +5,6 @@ using ElteVan.GUI.Models;
 using ElteVan.GUI.Helpers;
 using ElteVan.Mobile.Localization;
 using ElteVan.Domain;
-using ElteVan.GUI.Contracts.AlertHandling;
 using ElteVan.GUI.Contracts;
 
 namespace ElteVan.GUI.AlertHandling

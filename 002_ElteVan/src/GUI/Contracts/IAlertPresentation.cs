@@ -9,7 +9,7 @@ namespace ElteVan.GUI.Contracts {
 		/// Shows an alert and completes with the button the user chose; otherButtons is optional
 		/// and may be null.
 		/// </summary>
-		Task<AlertResult> DisplayAlert(string title, string body, string cancelButton, string[] otherButtons = null);
+		Task<AlertResult> DisplayAlert(string title, string body, string cancelButton, params string[] otherButtons);
 
 	}
 

@@ -1,5 +1,4 @@
 using System;
-using ElteVan.GUI.Views;
 
 namespace ElteVan.GUI.Contracts {
 

@@ -210,6 +210,11 @@ namespace ElteVan.GUI.Helpers
             return new Uri(BaseAddress() + AppStrings.GetString("EndpointGetMedia"));
         }
 
+        public static Uri GetWaysToEarn()
+        {
+            return new Uri(BaseAddress() + AppStrings.GetString("EndpointGetWaysToEarn"));
+        }
+
         public static Uri GetRewardStore()
         {
             return new Uri(BaseAddress() + AppStrings.GetString("EndpointGetRewardStore"));

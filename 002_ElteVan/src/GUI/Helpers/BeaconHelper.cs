@@ -312,7 +312,7 @@ namespace ElteVan.GUI.Helpers
             businessService.GetClosestBeacons(AppStrings.GetString(ElteVan.Domain.Constants.BusinessID),
                 ElteVan.Domain.Constants.NumberOfBeacons, latitude, longitude, response =>
                 {
-                    if (response.Code == DomainResponseCode.OK)
+                    if (response.Code == DomainResponseCode.Success)
                     {
                         var persistService = App.Container.Resolve<IPersistService>();
                         // The time and position are saved only on success, so a failed fetch is
@@ -493,14 +493,14 @@ namespace ElteVan.GUI.Helpers
 
                 businessMemberActivityService.BeaconCheckInOut(beacon, programID, latitude, longitude, isExit, response =>
                 {
-                    if (response.Code == DomainResponseCode.OK)
+                    if (response.Code == DomainResponseCode.Success)
                     {
                         if (response.Payload.Item1 != null)
                         {
                             var state = App.Container.Resolve<IApplicationState>();
                             // While the app is available the offer is shown in the app; otherwise
                             // it is raised as a local notification.
-                            if (state.State == ApplicationState.Available)
+                            if (state.State == ApplicationStatus.Active)
                             {
                                 App.PushActionResponder.ProcessPushAction(response.Payload.Item1, true, true);
                             }

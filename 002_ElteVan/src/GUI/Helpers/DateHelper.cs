@@ -1,8 +1,6 @@
 using System;
 using Xamarin.Forms;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.ViewModels;
-using Balance = ElteVan.Domain.DTO.Business.Balance;
 
 namespace ElteVan.GUI.Helpers
 {

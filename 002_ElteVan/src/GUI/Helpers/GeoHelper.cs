@@ -1,7 +1,6 @@
 using System;
 using ElteVan.Domain.DTO.Business;
 using ElteVan.Domain.DTO.Business.V2;
-using ElteVan.Domain.Services.DataServices;
 using Xamarin.Forms.Maps;
 
 namespace ElteVan.GUI.Helpers
@@ -10,7 +9,7 @@ namespace ElteVan.GUI.Helpers
     {
         /// <summary>
         /// Flat approximation that treats the latitude and longitude difference as a straight-line
-        /// angle; returns miles for British and kilometres otherwise.
+        /// angle; returns miles for Imperial and kilometres otherwise.
         /// </summary>
         public static double DistanceBetweenPoints(
             Position pos0, 
@@ -26,7 +25,7 @@ namespace ElteVan.GUI.Helpers
             // times 6371 is about 111 km.
             var truncatedDistance = radialDistance * Math.PI / 180;
 
-            if (uom == DistanceUOMSystem.British)
+            if (uom == DistanceUOMSystem.Imperial)
             {
                 var radiusOfEarth = 3959d;
                 return truncatedDistance * radiusOfEarth;

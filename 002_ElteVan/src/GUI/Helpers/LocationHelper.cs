@@ -51,7 +51,7 @@ namespace ElteVan.GUI.Helpers
             // non-null result.
             _lastUpdate = DateTime.UtcNow;
 
-            DistanceUOMSystem uom = RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.Metric : DistanceUOMSystem.English;
+            DistanceUOMSystem uom = RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.Metric : DistanceUOMSystem.Imperial;
 
             var locationService = App.Container.Resolve<ILocationService>();
             var businessService = App.Container.Resolve<IBusinessService>();
@@ -79,7 +79,7 @@ namespace ElteVan.GUI.Helpers
                 //Then we get the nearest location (unless it isn't the first program that we are supposed to use)
                 businessService.GetNearestLocation(business.ID, business.Programs[0].ID, latitude, longitude, postalCode, uom, nearestResponse =>
                 {
-                    if (nearestResponse.Code == DomainResponseCode.OK)
+                    if (nearestResponse.Code == DomainResponseCode.Success)
                     {
                         _nearestLocation = nearestResponse.Payload.Item1;
                         _numberLocations = nearestResponse.Payload.Item2;

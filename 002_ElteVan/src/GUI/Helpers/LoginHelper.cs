@@ -1,3 +1,4 @@
+using Autofac;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.GUI.Services.Contracts;
 

@@ -1,3 +1,4 @@
+using Autofac;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.Services.Contracts.V2;

@@ -4,7 +4,6 @@ using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.Core;
 using ElteVan.Domain.DTO.User.V2;
-using ElteVan.Domain.Services.Contracts.Core;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.GUI.Models;
 using ElteVan.Mobile;
@@ -26,7 +25,7 @@ namespace ElteVan.GUI.Helpers
 					// marshalled to the main thread.
 					Device.BeginInvokeOnMainThread(async () => 
 					{
-						if(emailResponse.Code == ResponseCode.Success)
+						if(emailResponse.Code == DomainResponseCode.Success)
 						{
 							// Listeners on EmailVerificationSent get the response itself as
 							// sender; failures go out as APIError with a fresh object as sender.

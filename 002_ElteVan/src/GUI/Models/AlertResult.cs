@@ -8,7 +8,13 @@ namespace ElteVan.GUI.Models {
 		/// Cancel is negative so it cannot collide with the index of an other button, which starts
 		/// at zero.
 		/// </summary>
-		Cancel = -2
+		Cancel = -2,
+		None = -1,
+		OK = 0,
+		DefaultButton = 0,
+		Button1 = 0,
+		Button2 = 1,
+		Button3 = 2
 	}
 
 }

@@ -15,7 +15,15 @@ namespace ElteVan.GUI.Models {
         /// <summary>
         /// The item count.
         /// </summary>
-        Quantity
+        Quantity,
+        /// <summary>
+        /// The points the item needs.
+        /// </summary>
+        PointsRequired,
+        /// <summary>
+        /// A disclosure mark.
+        /// </summary>
+        Disclosure
     }
 
 }

@@ -3,7 +3,6 @@ using ElteVan.GUI.Contracts;
 using Newtonsoft.Json;
 using ElteVan.Mobile.Localization;
 using ElteVan.Domain;
-using ElteVan.GUI.Managers.Contracts;
 using Xamarin.Forms;
 using ElteVan.Domain.DTO.User.V2;
 

@@ -2,7 +2,6 @@ using ElteVan.GUI.Contracts;
 using Newtonsoft.Json;
 using ElteVan.Mobile.Localization;
 using ElteVan.Domain;
-using ElteVan.GUI.Managers.Contracts;
 
 namespace ElteVan.GUI.Models
 {

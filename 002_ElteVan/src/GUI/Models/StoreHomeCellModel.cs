@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.User.V2;
-using ElteVan.GUI.Managers.Contracts;
 
 namespace ElteVan.GUI.Models
 {

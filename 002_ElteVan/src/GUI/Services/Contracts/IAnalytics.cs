@@ -7,7 +7,7 @@ namespace ElteVan.GUI.Services.Contracts {
         /// <summary>
         /// Records one event with its category, action, label and value.
         /// </summary>
-        void RecordEvent(string category, string action, string label, double value);
+        void RecordEvent(string category, string action, string label, double value = 0);
 
 	}
 

@@ -1,4 +1,3 @@
-using ElteVan.Domain.Core.Client.API;
 using ElteVan.Domain.DTO.Core;
 
 namespace ElteVan.GUI.Services.Contracts {

@@ -18,7 +18,7 @@ namespace ElteVan.GUI.Services.Contracts {
         /// <summary>
         /// Signs out, then calls onFinish.
         /// </summary>
-        void LogoutGoogle(Action onFinish);
+        void LogoutGoogle(Action onFinish = null);
 
         /// <summary>
         /// True after a successful login.

@@ -1,6 +1,4 @@
-using ElteVan.GUI.Services.Interfaces;
 using System;
-using XLabs.Ioc;
 using Xamarin.Forms;
 
 namespace ElteVan.GUI.Services.Implementations

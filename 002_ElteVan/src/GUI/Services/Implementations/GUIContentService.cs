@@ -10,15 +10,12 @@ namespace ElteVan.GUI.Services.Implementations
 
     using GUI.Contracts;
     using GUI.Helpers;
-    using GUI.Mappers.Content;
     using GUI.Models;
     using GUI.Services.Contracts;
-    using GUI.ViewContracts;
 
     using ElteVan.Domain.DTO.Business.V2;
     using ElteVan.Domain.DTO.Core;
     using ElteVan.Domain.DTO.User.V2;
-    using ElteVan.Domain.DTO.Utility.V2;
     using ElteVan.Domain.Services.Contracts.V2;
     using ElteVan.Domain.Services.Implementations;
     using ElteVan.Domain.Services.Implementations.V2;

@@ -3,10 +3,10 @@ using Newtonsoft.Json;
 namespace ElteVan.Domain.DTO.Business.V2
 {
     /// <summary>
-    /// Uses StandardActionRewardConverter rather than the base type's converter, which would pick
+    /// Uses StandardConverter rather than the base type's converter, which would pick
     /// the type again when this subtype is read.
     /// </summary>
-    [JsonConverter(typeof(StandardActionRewardConverter))]
+    [JsonConverter(typeof(User.V2.StandardConverter))]
 	public class ActionPointReward : ActionReward
 	{
 		public ActionPointReward ()

@@ -6,7 +6,7 @@ namespace ElteVan.Domain.DTO.Business.V2
     /// Uses its own converter so the polymorphic ActionRewardConverter is not applied again while
     /// reading the subtype.
     /// </summary>
-    [JsonConverter(typeof(StandardActionRewardConverter))]
+    [JsonConverter(typeof(User.V2.StandardConverter))]
 	public class ActionStoreItemReward : ActionReward
 	{
 		public ActionStoreItemReward ()

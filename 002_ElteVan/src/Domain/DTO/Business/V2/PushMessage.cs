@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 
 namespace ElteVan.Domain.DTO.Business.V2
 {
-    [JsonConverter(typeof(StandardPushActionConverter))]
+    [JsonConverter(typeof(User.V2.StandardConverter))]
 	public class PushMessage : PushAction
 	{
 		public PushMessage ()

@@ -7,7 +7,7 @@ namespace ElteVan.Domain.DTO.Business.V2
     /// Uses its own converter so the polymorphic PushActionConverter is not applied again while
     /// reading.
     /// </summary>
-    [JsonConverter(typeof(StandardPushActionConverter))]
+    [JsonConverter(typeof(User.V2.StandardConverter))]
 	public class PushNavigationAction : PushAction
 	{
 		public PushNavigationAction ()

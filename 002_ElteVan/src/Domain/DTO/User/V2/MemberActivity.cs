@@ -2,7 +2,7 @@ namespace ElteVan.Domain.DTO.User.V2
 {
     using System;
     using GUI.Services.Contracts;
-    using ElteVan.GUI.Services.Contracts.Constants;
+    using Autofac;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 

@@ -5,7 +5,7 @@ namespace ElteVan.Domain.DTO.User.V2
     using System.Linq;
     using System.Text.RegularExpressions;
     using GUI.Services.Contracts;
-    using ElteVan.GUI.Services.Contracts.Constants;
+    using Autofac;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using NodaTime;

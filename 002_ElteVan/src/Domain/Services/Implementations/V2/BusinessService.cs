@@ -91,6 +91,68 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			return SpawnTask (workAction);
 		}
 
+		public bool GetMedia(string businessID, string search, BusinessSort sortField, ListSortDirection SortDirection, int pageNumber, int itemsPerPage, Action<DomainPayloadResponse<List<Media>>> onFinish, Action<Exception> onError)
+		{
+			Action workAction = () => 
+			{
+				try
+				{
+					var ws = ElteVan.GUI.Helpers.ApiUrls.GetMedia().ToString ();
+					var content = HttpRestHelpers.ToHttpContent (new GetBusinessesRequest 
+					{
+						Take = itemsPerPage,
+						Skip = pageNumber * itemsPerPage,
+						SortField = sortField,
+						SortDirection = SortDirection,
+						Search = search,
+						BusinessIDs = new List<string> { businessID }
+					});
+					var response = new RequestHandler ().Post<GetBusinessesRequest, MediaResponse>(ws, content);
+					onFinish(new DomainPayloadResponse<List<Media>>
+					{
+						Code = response.Successful ? DomainResponseCode.Success : DomainResponseCode.Error,
+						ErrorCode = response.Successful ? 0 : (response.ErrorCode.HasValue ? response.ErrorCode.Value : -1),
+						Message = response.ErrorMessage,
+						Payload = response.Media
+					});
+				}
+				catch (Exception fail)
+				{
+					onError (fail);
+				}
+			};
+			return SpawnTask (workAction);
+		}
+
+		public bool WaysToEarn (string businessID, string programID, Action<DomainPayloadResponse<List<WayToEarn>>> onFinish, Action<Exception> onError)
+		{
+			Action workAction = () => 
+			{
+				try
+				{
+					var ws = ElteVan.GUI.Helpers.ApiUrls.GetWaysToEarn().ToString ();
+					var content = HttpRestHelpers.ToHttpContent (new BusinessRequest 
+					{
+						BusinessID = businessID,
+						ProgramID = programID
+					});
+					var response = new RequestHandler ().Post<BusinessRequest, WaysToEarnResponse>(ws, content);
+					onFinish(new DomainPayloadResponse<List<WayToEarn>>
+					{
+						Code = response.Successful ? DomainResponseCode.Success : DomainResponseCode.Error,
+						ErrorCode = response.Successful ? 0 : (response.ErrorCode.HasValue ? response.ErrorCode.Value : -1),
+						Message = response.ErrorMessage,
+						Payload = response.WaysToEarn
+					});
+				}
+				catch (Exception fail)
+				{
+					onError (fail);
+				}
+			};
+			return SpawnTask (workAction);
+		}
+
 		#endregion
 
 		#region Locations/ Groups

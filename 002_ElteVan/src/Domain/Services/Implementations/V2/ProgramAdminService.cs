@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Autofac;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.Core;
-using ElteVan.Domain.Serialization.Helpers;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.Domain.Services.Implementations.V2.Requests;
 using ElteVan.Domain.Services.Implementations.V2.Response;

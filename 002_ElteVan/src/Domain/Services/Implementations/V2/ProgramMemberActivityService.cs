@@ -584,7 +584,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 						// A navigation push wins only when it names a page above zero. Otherwise a
 						// non-empty message becomes a plain message, and if neither holds the
 						// action stays null.
-						if (checkInOutResponse.pushType == PushEnum.Navigation && checkInOutResponse.navPage > 0)
+						if (checkInOutResponse.pushType == PushActionType.Navigation && checkInOutResponse.navPage > 0)
 						{
 							action = new PushNavigationAction()
 							{
@@ -702,7 +702,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 						{
 							response.LeaderBoardUsers.Insert(0, new LeaderBoardUser()
 								{
-									UserName = currentUser.GetUserName(useInitials:true) + " (You)", 
+									UserName = currentUser.GetUserName(shorten:true) + " (You)", 
 									TotalPoints = response.CurrentUserTotalPoints, 
 									MemberSince = response.CurrentUserMemberSince, 
 									IsCurrentUser=true

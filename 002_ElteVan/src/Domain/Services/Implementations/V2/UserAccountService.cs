@@ -73,9 +73,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			var loggedInCredentials = !string.IsNullOrEmpty(AuthService.AccessToken) && !string.IsNullOrEmpty(AuthService.UserID);
 
 			bool loggedInPreference;
-			// Only the presence of the stored flag matters here; its stored value is read but
-			// never used in the result.
-			bool loggedInPreferenceHasValue = App.Container.Resolve<IPersistService>().GetValue(Constants.UserHasLoggedInKey, out loggedInPreference);
+			// The flag is only ever stored as true, so its value tells whether it was saved.
+			bool loggedInPreferenceHasValue = App.Container.Resolve<IPersistService>().GetValue<bool>(Constants.UserHasLoggedInKey, out loggedInPreference);
 
 			// Example: tokens present but the flag never saved gives false, so the member is
 			// treated as signed out.
@@ -156,10 +155,10 @@ namespace ElteVan.Domain.Services.Implementations.V2
 					var userResponse = requestHandler.Post<RequestWithAuth, AuthUserAccountResponse>(requestUriString, httpContent, settings);
 					if (userResponse.Successful)
 					{
-						// Login type is upgraded only from NotLoggedIn, and only for a full
+						// Login type is upgraded only from NotSet, and only for a full
 						// account; an account that is an auth claim only leaves it unchanged, and
 						// an existing social login type is never overwritten here.
-						if (this.AuthService.LoginType == GUI.Models.LoginType.NotLoggedIn && !userResponse.Account.IsAuthClaimOnly)
+						if (this.AuthService.LoginType == GUI.Models.LoginType.NotSet && !userResponse.Account.IsAuthClaimOnly)
 						{
 							this.AuthService.LoginType = GUI.Models.LoginType.ElteVan;
 						}

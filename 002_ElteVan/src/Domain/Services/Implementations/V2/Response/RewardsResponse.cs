@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ElteVan.Domain.Services.Infrastructure;
 using ElteVan.Domain.DTO.Business.V2;
 
 namespace ElteVan.Domain.Services.Implementations.V2.Response

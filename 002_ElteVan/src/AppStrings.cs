@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using ElteVan.GUI.Helpers;
+using ElteVan.Mobile.Localization;
+
+namespace ElteVan
+{
+	/// <summary>
+	/// The app's settings, read once from the embedded AppStrings.json. A key that is not there
+	/// gives null.
+	/// </summary>
+	public static class AppStrings
+	{
+		private static Dictionary<string, string> _strings;
+
+		private static Dictionary<string, string> Strings
+		{
+			get
+			{
+				if (_strings == null)
+				{
+					_strings = new ResourceReader ("AppStrings.json").ReadJsonAs<Dictionary<string, string>> ();
+				}
+				return _strings;
+			}
+		}
+
+		public static string GetString (string key)
+		{
+			string value;
+			return Strings.TryGetValue (key, out value) ? value : null;
+		}
+
+		/// <summary>
+		/// The localized resource of that name, else the setting.
+		/// </summary>
+		public static string GetLocalizedString (string key)
+		{
+			return AppResources.ResourceManager.GetString (key, AppResources.Culture) ?? GetString (key);
+		}
+	}
+}
