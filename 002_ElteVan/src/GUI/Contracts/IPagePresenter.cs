@@ -74,7 +74,7 @@ namespace ElteVan.GUI.Contracts {
          * @param page The page to present that requires attention.
          */
 
-	    void PresentDrawer(IDrawerPage page, Action onFinish);
+	    void PresentDrawer(IDrawerPage page, Action onFinish = null);
 
         /**
          * Method to dismiss the currently modal view and revert to the content view. If there is a call to this method
@@ -83,7 +83,7 @@ namespace ElteVan.GUI.Contracts {
          *
          * @since 4.0.0
          */
-        void DismissDrawer(Action onFinish);
+        void DismissDrawer(Action onFinish = null);
     }
 
 }

@@ -35,7 +35,7 @@ namespace ElteVan.GUI.Views
         /// The view is added to the layout at zero opacity, then faded to full over 250 ms; the
         /// callback runs when the fade ends.
         /// </summary>
-        public void    PresentActivityViewInAbsoluteLayout(AbsoluteLayout absoluteLayout, Action finishedPresenting)
+        public void    PresentActivityViewInAbsoluteLayout(AbsoluteLayout absoluteLayout, Action finishedPresenting = null)
         {
             // A view that already has a parent is not added again, and the callback is not invoked
             // in that case.
@@ -72,7 +72,7 @@ namespace ElteVan.GUI.Views
         /// Fades out over 250 ms and then removes the view from its layout, leaving it ready to be
         /// presented again.
         /// </summary>
-        public void DismissActivityView(Action finishedDismissal)
+        public void DismissActivityView(Action finishedDismissal = null)
         {
             if (this.Parent is AbsoluteLayout == false)
             {

@@ -6,11 +6,9 @@ using System.Linq;
 using Xamarin.Forms;
 
 using ElteVan.GUI.Models;
-using ElteVan.GUI.ViewModels.Abstract;
 using ElteVan.GUI.Views;
 using ElteVan.GUI.Contracts;
 using System.Reflection;
-using ElteVan.Models;
 
 namespace ElteVan.GUI.Views
 {

@@ -48,7 +48,7 @@ namespace ElteVan.GUI.Views
 				if (_checkImage == null){
 					_checkImage = new StateImage();
 					_checkImage.WidthRequest = AppStylesheet.ButtonHeight;
-					_checkImage.WidthRequest = AppStylesheet.ButtonHeight;
+					_checkImage.HeightRequest = AppStylesheet.ButtonHeight;
 					_checkImage.StandardImageSource = ImageSource.FromFile("unchecked.png");
 					_checkImage.FocusedImageSource = ImageSource.FromFile("checked.png");
 				}

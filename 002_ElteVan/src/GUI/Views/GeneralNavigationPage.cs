@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 
-using ElteVan.GUI.Main.Requestor;
 using ElteVan.GUI.Helpers;
 
 using ElteVan.GUI.Contracts;

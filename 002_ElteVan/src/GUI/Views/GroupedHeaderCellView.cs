@@ -2,7 +2,6 @@ using System;
 
 using Xamarin.Forms;
 
-using ElteVan.Domain.DTO.Core.V2.Response;
 
 namespace ElteVan.GUI.Views
 {

@@ -81,7 +81,7 @@ namespace ElteVan.GUI.Views
 
             // Binds the list to its own ModelContent, so replacing the collection also updates the
             // list.
-            SetBinding (ItemsView<Cell>.ItemsSourceProperty, "ModelContent");
+            this.SetBinding (ItemsView<Cell>.ItemsSourceProperty, "ModelContent");
             BindingContext = this;
             ModelContent = new ObservableCollection<T> ();
 

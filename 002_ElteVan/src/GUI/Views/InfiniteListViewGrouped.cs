@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 
 using Xamarin.Forms;
 
-using ElteVan.Domain.DTO.Core.V2.Response;
 
 namespace ElteVan.GUI.Views
 {

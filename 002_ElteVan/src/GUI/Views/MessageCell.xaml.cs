@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Autofac;
 
-using ElteVan.GUI.Services.Common;
 using ElteVan.GUI.Services.Contracts;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Controls;
 
 namespace ElteVan.GUI.Views
 {

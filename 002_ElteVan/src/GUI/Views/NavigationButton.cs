@@ -1,4 +1,3 @@
-using ElteVan.GUI.ViewElements;
 using Xamarin.Forms;
 
 namespace ElteVan.GUI.Views

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ElteVan.FacebookAuthentication;
-using ElteVan.GUI.ApiModels.LoyaltyPrograms;
 using ElteVan.GUI.Contracts;
 using Xamarin.Forms;
 using ElteVan.Mobile.Localization;

@@ -206,12 +206,12 @@ namespace ElteVan.GUI.Profile.FormViews
                         foreach (var pair in optionProfileField.Pairs)
                         {
                             Keys.Add(pair.Key);
-                            var value = pair.Value;
+                            var display = pair.Value;
                             if (uppercase)
                             {
-                                value = value.ToUpper();
+                                display = display.ToUpper();
                             }
-                            Picker.Items.Add(value);
+                            Picker.Items.Add(display);
                         }
                         // Keys must be filled before the value is set, or IndexOf could not find
                         // the selection.

@@ -73,7 +73,7 @@ namespace ElteVan.GUI.Services.Contracts {
          * @since 5.34
          * @param beacon The beacon that is to be ranged
          */
-		void StopRangingBeacon(Beacon beacon);
+		void StopRangingBeacon(Beacon beacon = null);
 	}
 
 }

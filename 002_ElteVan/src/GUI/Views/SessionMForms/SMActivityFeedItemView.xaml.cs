@@ -9,7 +9,6 @@ using SessionM.SDK;
 using SessionM.SDK.Campaigns;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
-using XLabs.Ioc;
 using Color = Xamarin.Forms.Color;
 
 namespace ElteVan.GUI.Views.SessionMForms
