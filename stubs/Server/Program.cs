@@ -444,7 +444,7 @@ namespace ElteVan.Stubs.Server
 			errors ??= Validate(s, u.Email, null, null, false, u.IsAuthClaimOnly, u.Profile);
 			return new
 			{
-				u.ID, u.Email, Password = (string)null, ConfirmPassword = (string)null, ImageURI = (string)null, u.LastLogin, UserSince = (DateTime?)u.UserSince,
+				u.ID, u.Email, Password = (string)null, ConfirmPassword = (string)null, ImageURI = (string)null, u.LastLogin, UserSince = u.ID == null ? null : (DateTime?)u.UserSince,
 				u.IsAuthClaimOnly, u.IsEmailVerified, IsDeveloperUser = false, PasswordComplexityMessage = PasswordRule, Claims = u.Claims,
 				Profile = new { fields = s.ProfileFields.Select(d => new { AttributeName = d.S("AttributeName"), Value = u.Profile.GetValueOrDefault(d.S("AttributeName")), Definition = d }).ToList() },
 				RawUserData = (string)null, IsValid = errors.Count == 0, ValidationErrors = errors
