@@ -22,8 +22,6 @@ namespace Xamarin.Forms
 		/// <summary>Whether the app asked to quit.</summary>
 		public static bool QuitRequested { get; internal set; }
 
-		public static bool IsInitialized => main != null;
-
 		/// <summary>Sets up the platform once; later calls change nothing.</summary>
 		public static void Init()
 		{
@@ -81,7 +79,12 @@ namespace Xamarin.Forms
 			Init();
 			Invoke(() =>
 			{
-				application.DescendantAdded += (sender, e) => Enable(e.Element);
+				// Each element of a subtree that is added is reported on its own.
+				application.DescendantAdded += (sender, e) =>
+				{
+					if (e.Element is VisualElement view)
+						view.IsPlatformEnabled = true;
+				};
 				application.PropertyChanging += (sender, e) =>
 				{
 					if (e.PropertyName == nameof(Application.MainPage))
