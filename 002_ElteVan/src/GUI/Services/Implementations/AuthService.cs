@@ -336,9 +336,9 @@ namespace ElteVan.GUI.Services.Implementations
 
                 // Business and access level carry over from the old credential unless an admin
                 // response supplies its own.
-                if (_currentCredential != null) {
-                    tempCred.BusinessID = _currentCredential.BusinessID;
-                    tempCred.AccessLevel = _currentCredential.AccessLevel;
+                if (CurrentCredential != null) {
+                    tempCred.BusinessID = CurrentCredential.BusinessID;
+                    tempCred.AccessLevel = CurrentCredential.AccessLevel;
                 }
 
                 var adminResponse = response as AdminAuthResponse;
@@ -378,8 +378,9 @@ namespace ElteVan.GUI.Services.Implementations
             
             PersistStorage.SetValue<Credential>("Credential", null);
             // Unlike DestroyTokens, the credential is removed for every business in cross-app
-            // storage, and the in-memory credential is not touched.
+            // storage.
             CrossAppStorage.SetValueForAllBusinesses<Credential>("Credential", null);
+            _currentCredential = null;
             LoginType = LoginType.NotSet;
 
             AllowOtherBusinessToken = false;

@@ -636,11 +636,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
                 catch (Exception ex)
                 {
-                    // A timeout returns false without reporting, which presumably lets the queue
-                    // run this call again; the counter gives up after BeaconCheckinAttemptLimit
-                    // minus one retries. For example, with a limit of 3, the first two timeouts
-                    // return false and the third is passed to onError.
-                    if (ex is TimeoutException && _checkinAttemptCount < Constants.BeaconCheckinAttemptLimit - 1)
+                    // A timeout (wrapped in an AggregateException by the request handler) returns
+                    // false without reporting, so the queue runs this call again; the counter gives
+                    // up after BeaconCheckinAttemptLimit minus one retries. For example, with a
+                    // limit of 3, the first two timeouts return false and the third is passed to
+                    // onError.
+                    if ((ex is TimeoutException || ex.InnerException is TimeoutException) && _checkinAttemptCount < Constants.BeaconCheckinAttemptLimit - 1)
                     {
                         // The counter is static, so every instance shares one count, and
                         // concurrent check-ins add to the same budget.

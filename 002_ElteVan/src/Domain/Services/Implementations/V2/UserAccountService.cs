@@ -97,7 +97,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 					{
 						AccessToken = this.AuthService.AccessToken,
 						UserID = this.AuthService.UserID,
-						
+						BusinessID = businessID
 					};
 					var httpContent = request.ToHttpContent();
 					// Passing null settings means this response is read without the NodaTime
