@@ -107,6 +107,7 @@ namespace ElteVan.Stubs.Server
 		{
 			var c = new Call { S = s, H = h, B = new JsonObject() };
 			object reply;
+			string text;
 			try
 			{
 				if (pagePath != null)
@@ -121,14 +122,18 @@ namespace ElteVan.Stubs.Server
 				}
 				else
 				{
-					var text = await new StreamReader(h.Request.Body).ReadToEndAsync();
-					c.B = string.IsNullOrWhiteSpace(text) ? new JsonObject() : JsonNode.Parse(text) as JsonObject ?? throw new HttpError(400, "The body must be a JSON object.");
+					var body = await new StreamReader(h.Request.Body).ReadToEndAsync();
+					c.B = string.IsNullOrWhiteSpace(body) ? new JsonObject() : JsonNode.Parse(body) as JsonObject ?? throw new HttpError(400, "The body must be a JSON object.");
 					var business = c.B.S("BusinessID");
 					if (!string.IsNullOrEmpty(business) && !string.Equals(business, s.BusinessID, StringComparison.OrdinalIgnoreCase))
 						throw new HttpError(404, "Unknown business " + business);
 				}
+				// Replies hold live state, so they are written out before another call can change it.
 				lock (s)
+				{
 					reply = handler(c);
+					text = reply as string ?? JsonSerializer.Serialize(reply, reply.GetType(), Json);
+				}
 			}
 			catch (HttpError e)
 			{
@@ -142,13 +147,8 @@ namespace ElteVan.Stubs.Server
 				await h.Response.WriteAsync(e.Message);
 				return;
 			}
-			if (reply is string html)
-			{
-				h.Response.ContentType = "text/html; charset=utf-8";
-				await h.Response.WriteAsync(html);
-			}
-			else
-				await h.Response.WriteAsJsonAsync(reply, reply.GetType(), Json);
+			h.Response.ContentType = reply is string ? "text/html; charset=utf-8" : "application/json; charset=utf-8";
+			await h.Response.WriteAsync(text);
 		}
 
 		static readonly Dictionary<string, Func<Call, object>> Endpoints = new Dictionary<string, Func<Call, object>>
