@@ -1,0 +1,354 @@
+// Stand-in for Xamarin.GooglePlayServices (Android.Gms.*): Play Services answer plainly. The API client connects at
+// once (failing when a host sets GooglePlayServicesUtil.Availability to an error); fused location hands the
+// host's fixes (LocationManager.ReportFix) to the pending intents that asked for updates; GCM tokens are made per
+// device and sender; topic subscriptions and analytics hits are kept for a host to read.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Locations;
+using Android.OS;
+using Android.Runtime;
+
+namespace Android.Gms.Common
+{
+	public class ConnectionResult : Java.Lang.Object, IParcelable
+	{
+		public const int Success = 0;
+		public const int ServiceMissing = 1;
+
+		public ConnectionResult(int statusCode) { ErrorCode = statusCode; }
+
+		public int ErrorCode { get; }
+		public bool HasResolution => false;
+
+		public void StartResolutionForResult(Activity activity, int requestCode) { }
+	}
+
+	public static class GooglePlayServicesUtil
+	{
+		/// <summary>Host setting: the Play Services status this device reports.</summary>
+		public static int Availability { get; set; } = ConnectionResult.Success;
+
+		public static int IsGooglePlayServicesAvailable(Context context) => Availability;
+
+		public static bool ShowErrorDialogFragment(int errorCode, Activity activity, int requestCode) => true;
+	}
+}
+
+namespace Android.Gms.Common.Apis
+{
+	public class Api : Java.Lang.Object
+	{
+	}
+
+	public abstract class GoogleApiClient : Java.Lang.Object
+	{
+		public abstract bool IsConnected { get; }
+		public abstract bool IsConnecting { get; }
+		public abstract void Connect();
+		public abstract void Disconnect();
+
+		public interface IConnectionCallbacks : IJavaObject
+		{
+			void OnConnected(Bundle connectionHint);
+			void OnConnectionSuspended(int cause);
+		}
+
+		public interface IOnConnectionFailedListener : IJavaObject
+		{
+			void OnConnectionFailed(Android.Gms.Common.ConnectionResult result);
+		}
+
+		public class Builder : Java.Lang.Object
+		{
+			readonly Client client = new Client();
+
+			public Builder(Context context) { }
+
+			public Builder AddConnectionCallbacks(IConnectionCallbacks listener) { client.Callbacks.Add(listener); return this; }
+			public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) { client.FailedListeners.Add(listener); return this; }
+			public Builder AddApi(Api api) => this;
+			public GoogleApiClient Build() => client;
+		}
+
+		sealed class Client : GoogleApiClient
+		{
+			bool connected;
+			internal readonly List<IConnectionCallbacks> Callbacks = new List<IConnectionCallbacks>();
+			internal readonly List<IOnConnectionFailedListener> FailedListeners = new List<IOnConnectionFailedListener>();
+
+			public override bool IsConnected => connected;
+			public override bool IsConnecting => false;
+
+			public override void Connect()
+			{
+				if (connected)
+					return;
+				var status = Android.Gms.Common.GooglePlayServicesUtil.Availability;
+				if (status != Android.Gms.Common.ConnectionResult.Success)
+				{
+					foreach (var l in FailedListeners.ToList())
+						l.OnConnectionFailed(new Android.Gms.Common.ConnectionResult(status));
+					return;
+				}
+				connected = true;
+				foreach (var c in Callbacks.ToList())
+					c.OnConnected(null);
+			}
+
+			public override void Disconnect() => connected = false;
+		}
+	}
+}
+
+namespace Android.Gms.Location
+{
+	using Android.Gms.Common.Apis;
+
+	public class LocationRequest : Java.Lang.Object
+	{
+		public const int PriorityBalancedPowerAccuracy = 102;
+
+		public long Interval { get; private set; }
+		public long FastestInterval { get; private set; }
+		public int Priority { get; private set; }
+
+		public LocationRequest SetInterval(long millis) { Interval = millis; return this; }
+		public LocationRequest SetFastestInterval(long millis) { FastestInterval = millis; return this; }
+		public LocationRequest SetPriority(int priority) { Priority = priority; return this; }
+	}
+
+	public class LocationResult : Java.Lang.Object, IParcelable
+	{
+		const string ExtraKey = "com.google.android.gms.location.EXTRA_LOCATION_RESULT";
+
+		LocationResult(IList<Android.Locations.Location> locations) { Locations = locations; }
+
+		public IList<Android.Locations.Location> Locations { get; }
+		public Android.Locations.Location LastLocation => Locations.LastOrDefault();
+
+		public static LocationResult Create(IList<Android.Locations.Location> locations) => new LocationResult(locations);
+		public static bool HasResult(Intent intent) => intent?.Extras?.GetParcelable(ExtraKey) is LocationResult;
+		public static LocationResult ExtractResult(Intent intent) => intent?.Extras?.GetParcelable(ExtraKey) as LocationResult;
+
+		internal Intent ToIntent() => new Intent().PutExtra(ExtraKey, this);
+	}
+
+	public interface IFusedLocationProviderApi : IJavaObject
+	{
+		Android.Locations.Location GetLastLocation(GoogleApiClient client);
+		void RequestLocationUpdates(GoogleApiClient client, LocationRequest request, PendingIntent callbackIntent);
+		void RemoveLocationUpdates(GoogleApiClient client, PendingIntent callbackIntent);
+	}
+
+	public static class LocationServices
+	{
+		public static Api API { get; } = new Api();
+		public static IFusedLocationProviderApi FusedLocationApi { get; } = new FusedLocation();
+
+		/// <summary>Each fix the host reports goes, as a LocationResult extra, to every pending intent registered for updates.</summary>
+		sealed class FusedLocation : Java.Lang.Object, IFusedLocationProviderApi
+		{
+			readonly List<PendingIntent> requests = new List<PendingIntent>();
+
+			public FusedLocation()
+			{
+				LocationManager.FixReported += fix =>
+				{
+					List<PendingIntent> targets;
+					lock (requests)
+						targets = requests.ToList();
+					foreach (var p in targets)
+						p.Send(LocationResult.Create(new[] { fix }).ToIntent());
+				};
+			}
+
+			public Android.Locations.Location GetLastLocation(GoogleApiClient client) => LocationManager.LastFix;
+
+			public void RequestLocationUpdates(GoogleApiClient client, LocationRequest request, PendingIntent callbackIntent)
+			{
+				lock (requests)
+				{
+					requests.Remove(callbackIntent);
+					requests.Add(callbackIntent);
+				}
+			}
+
+			public void RemoveLocationUpdates(GoogleApiClient client, PendingIntent callbackIntent)
+			{
+				lock (requests)
+					requests.RemoveAll(p => p.Equals(callbackIntent));
+			}
+		}
+	}
+}
+
+namespace Android.Gms.Gcm
+{
+	/// <summary>Receives a GCM message: a service started with action com.google.android.c2dm.intent.RECEIVE,
+	/// whose extras are the message data plus "from".</summary>
+	public abstract class GcmListenerService : Service
+	{
+		public const string ActionReceive = "com.google.android.c2dm.intent.RECEIVE";
+
+		public virtual void OnMessageReceived(string from, Bundle data) { }
+
+		public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+		{
+			if (intent.Action == ActionReceive)
+			{
+				var data = new Bundle();
+				if (intent.Extras != null)
+					data.PutAll(intent.Extras);
+				data.Remove("from");
+				OnMessageReceived(intent.GetStringExtra("from"), data);
+			}
+			return StartCommandResult.NotSticky;
+		}
+	}
+
+	public static class GoogleCloudMessaging
+	{
+		public const string InstanceIdScope = "GCM";
+	}
+
+	/// <summary>Topic subscriptions, kept per token for a host to read.</summary>
+	public class GcmPubSub : Java.Lang.Object
+	{
+		static readonly GcmPubSub instance = new GcmPubSub();
+
+		public static Dictionary<string, HashSet<string>> Subscriptions { get; } = new Dictionary<string, HashSet<string>>();
+
+		public static GcmPubSub GetInstance(Context context) => instance;
+
+		public void Subscribe(string registrationToken, string topic, Bundle extras)
+		{
+			lock (Subscriptions)
+			{
+				if (!Subscriptions.TryGetValue(registrationToken, out var topics))
+					Subscriptions[registrationToken] = topics = new HashSet<string>();
+				topics.Add(topic);
+			}
+		}
+
+		public void Unsubscribe(string registrationToken, string topic)
+		{
+			lock (Subscriptions)
+				if (Subscriptions.TryGetValue(registrationToken, out var topics))
+					topics.Remove(topic);
+		}
+	}
+}
+
+namespace Android.Gms.Gcm.Iid
+{
+	/// <summary>The device's instance id: tokens are made from the device id and the sender, so they stay the same.</summary>
+	public class InstanceID : Java.Lang.Object
+	{
+		static readonly InstanceID instance = new InstanceID();
+
+		public static InstanceID GetInstance(Context context) => instance;
+
+		public string GetToken(string authorizedEntity, string scope, Bundle extras)
+			=> scope.ToLowerInvariant() + "-" + Android.Provider.Settings.Secure.GetString(null, Android.Provider.Settings.Secure.AndroidId) + "-" + authorizedEntity;
+	}
+
+	/// <summary>Told when tokens must be refreshed: a service started with action com.google.android.gms.iid.InstanceID.</summary>
+	public abstract class InstanceIDListenerService : Service
+	{
+		public virtual void OnTokenRefresh() { }
+
+		public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+		{
+			if (intent.Action == "com.google.android.gms.iid.InstanceID")
+				OnTokenRefresh();
+			return StartCommandResult.NotSticky;
+		}
+	}
+}
+
+namespace Android.Gms.Ads.Identifier
+{
+	public static class AdvertisingIdClient
+	{
+		/// <summary>Host setting: whether the user limits ad tracking.</summary>
+		public static bool LimitAdTracking { get; set; }
+
+		public static Info GetAdvertisingIdInfo(Context context)
+		{
+			var id = Android.Provider.Settings.Secure.GetString(null, Android.Provider.Settings.Secure.AndroidId);
+			return new Info(new Guid(id.PadRight(32, '0')).ToString(), LimitAdTracking);
+		}
+
+		public class Info : Java.Lang.Object
+		{
+			public Info(string id, bool limitAdTrackingEnabled)
+			{
+				Id = id;
+				IsLimitAdTrackingEnabled = limitAdTrackingEnabled;
+			}
+
+			public string Id { get; }
+			public bool IsLimitAdTrackingEnabled { get; }
+		}
+	}
+}
+
+namespace Android.Gms.Analytics
+{
+	public class Logger : Java.Lang.Object
+	{
+		public int LogLevel { get; set; }
+	}
+
+	public class GoogleAnalytics : Java.Lang.Object
+	{
+		static readonly GoogleAnalytics instance = new GoogleAnalytics();
+
+		public static GoogleAnalytics GetInstance(Context context) => instance;
+
+		public Logger Logger { get; } = new Logger();
+		public int LocalDispatchPeriod { get; private set; }
+
+		public void SetLocalDispatchPeriod(int dispatchPeriodInSeconds) => LocalDispatchPeriod = dispatchPeriodInSeconds;
+
+		public Tracker NewTracker(string trackingId) => new Tracker(trackingId);
+	}
+
+	/// <summary>Keeps every hit sent, with its tracking id as "&amp;tid", for a host to read.</summary>
+	public class Tracker : Java.Lang.Object
+	{
+		readonly string trackingId;
+
+		public Tracker(string trackingId) { this.trackingId = trackingId; }
+
+		public static List<IDictionary<string, string>> Hits { get; } = new List<IDictionary<string, string>>();
+
+		public bool ExceptionReporting { get; private set; }
+
+		public void EnableExceptionReporting(bool enable) => ExceptionReporting = enable;
+
+		public void Send(IDictionary<string, string> parameters)
+		{
+			var hit = new Dictionary<string, string>(parameters) { ["&tid"] = trackingId };
+			lock (Hits)
+				Hits.Add(hit);
+		}
+	}
+}
+
+namespace Android.Gms.Analytics.HitBuilders
+{
+	public class EventBuilder : Java.Lang.Object
+	{
+		readonly Dictionary<string, string> hit = new Dictionary<string, string> { ["&t"] = "event" };
+
+		public EventBuilder SetCategory(string category) { hit["&ec"] = category; return this; }
+		public EventBuilder SetAction(string action) { hit["&ea"] = action; return this; }
+		public EventBuilder SetLabel(string label) { hit["&el"] = label; return this; }
+		public EventBuilder SetValue(long value) { hit["&ev"] = value.ToString(); return this; }
+		public IDictionary<string, string> Build() => new Dictionary<string, string>(hit);
+	}
+}
