@@ -1064,7 +1064,7 @@ namespace AltBeaconOrg.BoundBeacon {
 		/// Java.Lang.RuntimeException.
 		/// </summary>
 		[global::Android.Runtime.Register ("org/altbeacon/beacon/BeaconParser$BeaconLayoutException", DoNotGenerateAcw=true)]
-		public class BeaconLayoutException : global::Java.Lang.RuntimeException {
+		public partial class BeaconLayoutException : global::Java.Lang.RuntimeException {
 			/// <summary>
 			/// Wraps a Java exception object that already exists. The transfer value decides
 			/// ownership of the given reference.

@@ -265,6 +265,20 @@ namespace AltBeaconOrg.BoundBeacon.Service {
 				} finally {
 				}
 			}
+			[Register ("setTracked", "(Z)V", "GetSetTracked_ZHandler")]
+			set {
+				if (id_setTracked_Z == IntPtr.Zero)
+					id_setTracked_Z = JNIEnv.GetMethodID (class_ref, "setTracked", "(Z)V");
+				try {
+					JValue[] __args = new JValue [1];
+					__args [0] = new JValue (value);
+					if (GetType () == ThresholdType)
+						JNIEnv.CallVoidMethod (Handle, id_setTracked_Z, __args);
+					else
+						JNIEnv.CallNonvirtualVoidMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setTracked", "(Z)V"), __args);
+				} finally {
+				}
+			}
 		}
 
 		static Delegate cb_getTrackingAge;
