@@ -93,8 +93,9 @@ namespace ElteVan.Stubs.Server
 			foreach (var e in Endpoints.Where(e => State.Strings.ContainsKey(e.Key)))
 				app.MapPost(Path(State.Strings[e.Key]), h => Run(h, s, e.Value, null));
 			// The app appends the business ID straight to this setting and GETs it.
-			app.MapGet(Path(State.Strings["EndpointGetEmptyUserAccount"]) + "{businessID}", h => Run(h, s, c => EmptyAccount(c, (string)h.Request.RouteValues["businessID"]), null));
-			foreach (var p in Pages.All)
+			if (State.Strings.TryGetValue("EndpointGetEmptyUserAccount", out var empty))
+				app.MapGet(Path(empty) + "{businessID}", h => Run(h, s, c => EmptyAccount(c, (string)h.Request.RouteValues["businessID"]), null));
+			foreach (var p in Pages.All.Where(p => State.Strings.ContainsKey(p.Key)))
 			{
 				var path = Path(State.Strings[p.Key]);
 				// The app appends "&id=..." straight to some page settings, so the path may carry a tail.
