@@ -29,6 +29,16 @@ namespace ElteVan.GUI.Models
             return ToThickness(BackgroundPadding);
         }
 
+        public Color GetBackgroundColor()
+        {
+            return AppStylesheet.ColorFromKey(BackgroundColor);
+        }
+
+        public Color GetTextColor()
+        {
+            return AppStylesheet.ColorFromKey(TextColor);
+        }
+
         private static Thickness ToThickness(string value)
         {
             return string.IsNullOrEmpty(value) ? new Thickness(0) : (Thickness)new ThicknessTypeConverter().ConvertFromInvariantString(value);
