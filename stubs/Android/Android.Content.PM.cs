@@ -106,6 +106,18 @@ namespace Android.Content.Res
 			}
 		}
 
+		/// <summary>Host setting: the app's string resources by name; package_name is the package name unless set here.</summary>
+		public static Dictionary<string, string> Strings { get; } = new Dictionary<string, string>();
+
+		/// <summary>Answers the value a manifest attribute names: "@string/NAME" is looked up, anything else is itself.</summary>
+		internal string Resolve(string value)
+		{
+			if (value == null || !value.StartsWith("@string/"))
+				return value;
+			var name = value.Substring("@string/".Length);
+			return Strings.TryGetValue(name, out var s) ? s : name == "package_name" ? Context.AppPackageName : null;
+		}
+
 		public int GetIdentifier(string name, string defType, string defPackage)
 			=> Identifiers.TryGetValue(defType + "/" + name, out var id) ? id : 0;
 

@@ -124,8 +124,16 @@ namespace Android.Content
 				return new Type[0];
 			return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(Types)
 				.Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract
-					&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
+					&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action) && MatchesData(f, intent.Data)))
 				.ToList();
+		}
+
+		/// <summary>A filter without data takes only intents without data; one with a scheme (and path) takes data with that scheme (and path).</summary>
+		static bool MatchesData(IntentFilterAttribute filter, Android.Net.Uri data)
+		{
+			if (filter.DataScheme == null || data == null)
+				return filter.DataScheme == null && data == null;
+			return data.Scheme == Resources.Instance.Resolve(filter.DataScheme) && (filter.DataPath == null || data.Path == filter.DataPath);
 		}
 
 		static IEnumerable<Type> Types(Assembly assembly)

@@ -183,6 +183,19 @@ namespace Android.Net
 
 		public string Scheme => text.Contains(":") ? text.Substring(0, text.IndexOf(':')) : null;
 
+		/// <summary>The path: after the scheme and any //authority, up to the query or fragment.</summary>
+		public string Path
+		{
+			get
+			{
+				var rest = Scheme == null ? text : text.Substring(Scheme.Length + 1);
+				if (rest.StartsWith("//"))
+					rest = rest.IndexOfAny(new[] { '/', '?', '#' }, 2) is int i && i >= 0 ? rest.Substring(i) : "";
+				var end = rest.IndexOfAny(new[] { '?', '#' });
+				return end < 0 ? rest : rest.Substring(0, end);
+			}
+		}
+
 		string Query
 		{
 			get
