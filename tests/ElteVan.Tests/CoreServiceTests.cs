@@ -121,6 +121,8 @@ namespace ElteVan.Tests
 					});
 					Assert.Equal (401, error.ErrorCode);
 					Assert.Equal ("expired", error.Message);
+					// Signout destroys the tokens in the same main-thread step, after the message.
+					Forms.Invoke (() => { });
 				}
 			} finally {
 				MessagingCenter.Unsubscribe<object, DomainResponse> (subscriber, Constants.APIError);
