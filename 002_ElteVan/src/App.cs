@@ -9,9 +9,15 @@ using ElteVan.Domain.DTO.User.V2;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.Domain.Services.Implementations.V2;
 using ElteVan.Domain.Services.Implementations.V2.Requests;
+using ElteVan.GUI.AlertHandling;
 using ElteVan.GUI.Contracts;
+using ElteVan.GUI.ErrorHandling;
+using ElteVan.GUI.Models;
+using ElteVan.GUI.Push;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Services.Implementations;
+using ElteVan.Mobile.Localization;
+using ElteVan.Template.BottomBar;
 
 namespace ElteVan
 {
@@ -23,8 +29,49 @@ namespace ElteVan
 	{
 		private static Dictionary<string, BusinessDetails> _businesses = new Dictionary<string, BusinessDetails> ();
 
+		/// <summary>
+		/// Turns API errors and exceptions into alerts and sign-outs while the app lives.
+		/// </summary>
+		private readonly ErrorHandler _errorHandler;
+
 		public App ()
 		{
+			var localize = DependencyService.Get<ILocalize> ();
+			if (localize != null)
+			{
+				AppResources.Culture = localize.GetCurrentCultureInfo ();
+			}
+			if (Container == null)
+			{
+				InitializeDependencies (null);
+			}
+			_errorHandler = new ErrorHandler ();
+
+			// The home sends LoginMessage with the account it fetched; a sign-out clears it.
+			MessagingCenter.Subscribe<object, UserAccount> (this, Constants.LoginMessage, (sender, account) => CurrentUser = account);
+			MessagingCenter.Subscribe<object> (this, Constants.LogoutMessage, (sender) => CurrentUser = null);
+
+			MainPage = new NavigationWithHomePageList ();
+			AlertPresenter = new AlertHandler (MainPage);
+			PushMapper = new PushPageMapper ();
+			PushActionResponder = (IPushActionResponder)MainPage;
+		}
+
+		protected override void OnStart ()
+		{
+			Tracker.RecordEvent (AnalyticsCategories.App, AnalyticsActions.AppStarted, null);
+		}
+
+		protected override void OnResume ()
+		{
+			Tracker.RecordEvent (AnalyticsCategories.App, AnalyticsActions.BecameActive, null);
+			MessagingCenter.Send<object> (this, Constants.AppResumed);
+		}
+
+		protected override void OnSleep ()
+		{
+			Tracker.RecordEvent (AnalyticsCategories.App, AnalyticsActions.SessionEnded, null);
+			MessagingCenter.Send<object> (this, Constants.AppWentToSleep);
 		}
 
 		public static IContainer Container { get; private set; }

@@ -179,7 +179,7 @@ namespace ElteVan.GUI.Home
 									// The first successful fetch goes through the login message so
 									// every subscriber runs its login handling; later fetches only
 									// refresh the account and features.
-									if (userAccountResponse.Code == SystemCode.OK)
+									if (userAccountResponse.Code == DomainResponseCode.Success)
 									{
 										if (!_hasLoaded)
 										{
@@ -271,7 +271,7 @@ namespace ElteVan.GUI.Home
         {
           Device.BeginInvokeOnMainThread(() =>
           {
-            if (overviewResponse.Code == SystemCode.OK)
+            if (overviewResponse.Code == DomainResponseCode.Success)
             {
               MessagingCenter.Send<object, RewardMember>(this, Constants.ReceivedRewardMember, overviewResponse.Payload.Item1);
 
@@ -300,7 +300,7 @@ namespace ElteVan.GUI.Home
               bool showTutorial;
               // The tutorial shows only when the EnableTutorial string parses as true and the
               // persisted flag has not been recorded.
-              var hasShownTutorial = persistService.GetValue(Constants.HasShownTutorial, out showTutorial);
+              var hasShownTutorial = persistService.GetValue<bool>(Constants.HasShownTutorial, out showTutorial);
               bool enableTutorial;
 
               if (bool.TryParse(AppStrings.GetString(Constants.EnableTutorial), out enableTutorial) && enableTutorial && !hasShownTutorial)

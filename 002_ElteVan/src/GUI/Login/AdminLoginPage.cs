@@ -4,13 +4,11 @@ using Newtonsoft.Json;
 
 using Autofac;
 
-using ElteVan.GUI.Validation;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Core;
-using ElteVan.Domain.DTO.Core.V2.Response;
 using ElteVan.Domain.Services.Implementations.V2.Response;
 
 

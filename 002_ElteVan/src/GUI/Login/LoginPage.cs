@@ -1,3 +1,4 @@
+using Autofac;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Core;
 using ElteVan.Domain.DTO.User.V2;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 
-using ElteVan.GUI.ViewModels;
-using ElteVan.GUI.ViewModels.Contracts;
 
 using ElteVan.GUI;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Views;
-using ElteVan.GUI.Views.Contracts;
 
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Services.Implementations;

@@ -1,7 +1,6 @@
 using System;
 using ElteVan.Domain.DTO.User.V2;
 using ElteVan.Domain.Services.Contracts.V2;
-using ElteVan.Domain.SessionM.Contracts;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Home;

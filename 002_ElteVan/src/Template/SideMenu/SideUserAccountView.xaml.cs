@@ -5,8 +5,6 @@ using ElteVan.GUI;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
-using ElteVan.GUI.Mvvm;
-using ElteVan.GUI.Presenters;
 using ElteVan.Mobile.Localization;
 using Autofac;
 using Xamarin.Forms;

@@ -1,12 +1,10 @@
 using System;
 using Autofac;
 using ElteVan.Domain;
-using ElteVan.Domain.Extensions;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.ViewModels;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile.Localization;
 using Xamarin.Forms;

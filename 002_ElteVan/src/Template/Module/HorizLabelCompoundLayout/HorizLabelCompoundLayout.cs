@@ -1,6 +1,5 @@
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
-using ElteVan.GUI.ViewModels;
 using Xamarin.Forms;
 
 namespace ElteVan.Template.Module.HorizLabelCompoundLayout
