@@ -14,6 +14,8 @@ namespace ElteVan
 		static readonly Dictionary<string, Func<object>> _views = new Dictionary<string, Func<object>>
 		{
 			{ PageBindingKeys.WebPage, () => new PushNotificationWebModalPage() },
+			{ PageBindingKeys.LoginPage, () => new GUI.Login.LoginPage() },
+			{ PageBindingKeys.ForgotLoginPage, () => new GUI.Login.ForgotLoginPage() },
 		};
 
 		public static object GetViewWithType(string key)
