@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autofac;
 using Xamarin.Forms;
+using ElteVan.BeaconManager;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.Core;
@@ -51,7 +52,7 @@ namespace ElteVan
 			MessagingCenter.Subscribe<object, UserAccount> (this, Constants.LoginMessage, (sender, account) => CurrentUser = account);
 			MessagingCenter.Subscribe<object> (this, Constants.LogoutMessage, (sender) => CurrentUser = null);
 
-			MainPage = new NavigationWithHomePageList ();
+			MainPage = StaffApp ? (Page)new BeaconManagerRootPage (new BeaconListPage ()) : new NavigationWithHomePageList ();
 			AlertPresenter = new AlertHandler (MainPage);
 			PushMapper = new PushPageMapper ();
 			PushActionResponder = (IPushActionResponder)MainPage;
@@ -112,6 +113,11 @@ namespace ElteVan
 		public static bool BeaconsEnabled => IsSet (Constants.EnableBeacons);
 
 		public static bool SessionmEnabled => IsSet (Constants.SessionmEnabled);
+
+		/// <summary>
+		/// The staff beacon manager (AdminAppStrings.json) rather than the member app.
+		/// </summary>
+		public static bool StaffApp => IsSet ("StaffApp");
 
 		private static bool IsSet (string key)
 		{

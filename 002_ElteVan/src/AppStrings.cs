@@ -11,6 +11,21 @@ namespace ElteVan
 	public static class AppStrings
 	{
 		private static Dictionary<string, string> _strings;
+		private static string _overrideFile;
+
+		/// <summary>
+		/// A second embedded settings file whose keys replace the first file's: AdminAppStrings.json
+		/// makes this the staff app. The host sets it before App is created.
+		/// </summary>
+		public static string OverrideFile
+		{
+			get { return _overrideFile; }
+			set
+			{
+				_overrideFile = value;
+				_strings = null;
+			}
+		}
 
 		private static Dictionary<string, string> Strings
 		{
@@ -18,7 +33,15 @@ namespace ElteVan
 			{
 				if (_strings == null)
 				{
-					_strings = new ResourceReader ("AppStrings.json").ReadJsonAs<Dictionary<string, string>> ();
+					var strings = new ResourceReader ("AppStrings.json").ReadJsonAs<Dictionary<string, string>> ();
+					if (OverrideFile != null)
+					{
+						foreach (var pair in new ResourceReader (OverrideFile).ReadJsonAs<Dictionary<string, string>> ())
+						{
+							strings [pair.Key] = pair.Value;
+						}
+					}
+					_strings = strings;
 				}
 				return _strings;
 			}

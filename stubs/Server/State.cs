@@ -251,7 +251,8 @@ namespace ElteVan.Stubs.Server
 		public object BeaconDto(JsonObject b) => new
 		{
 			ID = b.S("ID"), proximityGuid = b.S("ProximityGuid"), major = b.I("Major"), minor = b.I("Minor"), retailerStoreID = b.S("RetailerStoreID"), retailerID = BusinessID,
-			checkInID = (string)null, geoPoint = GeoPoint(b.D("Latitude") ?? 0, b.D("Longitude") ?? 0), Name = b.S("Name"), CanBeDeleted = true
+			checkInID = (string)null, geoPoint = GeoPoint(b.D("Latitude") ?? 0, b.D("Longitude") ?? 0), Name = b.S("Name"), CanBeDeleted = true,
+			ActiveIncentives = new[] { new { name = b.S("Name"), description = b.S("Message") } }, Address = new { Name = b.S("Name"), Latitude = b.D("Latitude") ?? 0, Longitude = b.D("Longitude") ?? 0 }
 		};
 
 		#endregion

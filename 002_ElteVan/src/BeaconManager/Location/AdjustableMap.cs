@@ -1,7 +1,6 @@
 using System;
 using Autofac;
 using ElteVan.GUI.Models;
-using ElteVan.GUI.Profile.PanelItems;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;

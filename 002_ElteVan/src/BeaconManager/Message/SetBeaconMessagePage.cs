@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
-using ElteVan.BeaconManager.Book;
 using ElteVan.Domain.DTO;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
@@ -282,7 +281,7 @@ namespace ElteVan.BeaconManager.Message
 										{
 											_shouldCheckForChanges = false;
 
-											if (response.Code == Domain.DTO.Core.ResponseCode.Success)
+											if (response.Code == Domain.DTO.Core.DomainResponseCode.Success)
 											{
 												// The BeaconChanged notice is sent only after the
 												// modal has closed, so listeners act on the page

@@ -14,7 +14,7 @@ namespace ElteVan
 		static readonly Dictionary<string, Func<object>> _views = new Dictionary<string, Func<object>>
 		{
 			{ PageBindingKeys.WebPage, () => new PushNotificationWebModalPage() },
-			{ PageBindingKeys.LoginPage, () => new GUI.Login.LoginPage() },
+			{ PageBindingKeys.LoginPage, () => App.StaffApp ? new GUI.Login.AdminLoginPage() : new GUI.Login.LoginPage() },
 			{ PageBindingKeys.ForgotLoginPage, () => new GUI.Login.ForgotLoginPage() },
 		};
 

@@ -181,9 +181,7 @@ namespace ElteVan.Domain.DTO.Business.V2
 			}
 		}
 
-		[JsonIgnore]
 		public List<Incentive> ActiveIncentives { get; set; }
-		[JsonIgnore]
 		public Address Address { get; set; }
 		[JsonIgnore]
 		public bool Enabled { get; set; }
