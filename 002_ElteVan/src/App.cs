@@ -48,14 +48,38 @@ namespace ElteVan
 			}
 			_errorHandler = new ErrorHandler ();
 
-			// The home sends LoginMessage with the account it fetched; a sign-out clears it.
-			MessagingCenter.Subscribe<object, UserAccount> (this, Constants.LoginMessage, (sender, account) => CurrentUser = account);
+			// The home sends LoginMessage with the account it fetched; a sign-out clears it. While the
+			// member is signed in, beacons are monitored in the background as the settings allow.
+			MessagingCenter.Subscribe<object, UserAccount> (this, Constants.LoginMessage, (sender, account) => { CurrentUser = account; MonitorBeacons (); });
+			MessagingCenter.Subscribe<object, NotificationPreference> (this, Constants.PreferenceChanged, (sender, preference) => { if (preference.Type == NotificationType.Location) MonitorBeacons (); });
+			MessagingCenter.Subscribe<object> (this, Constants.WillDestroyTokens, (sender) => Container.Resolve<ILocationService> ().StopMonitoringBeacons ());
 			MessagingCenter.Subscribe<object> (this, Constants.LogoutMessage, (sender) => CurrentUser = null);
 
 			MainPage = StaffApp ? (Page)new BeaconManagerRootPage (new BeaconListPage ()) : new NavigationWithHomePageList ();
 			AlertPresenter = new AlertHandler (MainPage);
 			PushMapper = new PushPageMapper ();
 			PushActionResponder = (IPushActionResponder)MainPage;
+		}
+
+		/// <summary>
+		/// Monitors beacons (check-ins on entering and leaving) when they are enabled in AppStrings and
+		/// the member allows location notifications, and stores that consent for the beacon receiver.
+		/// </summary>
+		static void MonitorBeacons ()
+		{
+			Container.Resolve<INotificationSettingsManager> ().GetPreference (NotificationType.Location, (preference) =>
+			{
+				var allowed = BeaconsEnabled && preference != null && preference.On;
+				Container.Resolve<IPersistService> ().SetValue<bool> (Constants.UserAllowedBeacons, allowed);
+				Device.BeginInvokeOnMainThread (() =>
+				{
+					var locationService = Container.Resolve<ILocationService> ();
+					if (allowed)
+						locationService.StartMonitoringBeacons ();
+					else
+						locationService.StopMonitoringBeacons ();
+				});
+			}, null);
 		}
 
 		protected override void OnStart ()
