@@ -4,8 +4,10 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
+using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.User.V2;
 using ElteVan.GUI.Services.Contracts;
+using Xamarin.Forms;
 
 namespace ElteVan.Tests
 {
@@ -17,6 +19,8 @@ namespace ElteVan.Tests
 		public static readonly MemoryStore Persist = new MemoryStore ();
 		public static readonly MemoryStore CrossApp = new MemoryStore ();
 		public static bool NetworkAvailable = true;
+		public static readonly Push PushRegistration = new Push ();
+		public static readonly List<string> Events = new List<string> ();
 
 		static TestApp ()
 		{
@@ -26,6 +30,8 @@ namespace ElteVan.Tests
 				builder.RegisterInstance (CrossApp).As<ICrossAppStorage> ();
 				builder.RegisterType<Network> ().As<INetworkConnectionService> ();
 				builder.RegisterType<Device> ().As<IDeviceInfo> ();
+				builder.RegisterInstance (PushRegistration).As<IPushRegistration> ();
+				builder.RegisterType<Platform> ().As<IAnalytics> ().As<ILocationService> ().As<IGoogleSignOn> ().As<IScreenSize> ().As<ITextMeasurement> ();
 			});
 		}
 
@@ -51,6 +57,40 @@ namespace ElteVan.Tests
 		class Network : INetworkConnectionService
 		{
 			public bool IsNetworkAvailable () => NetworkAvailable;
+		}
+
+		public class Push : IPushRegistration
+		{
+			public int Registered, Unregistered;
+			public void RegisterDevice () => Registered++;
+			public void UnregisterDevice () => Unregistered++;
+		}
+
+		/// <summary>A phone with no location fix, no Google account and a 360 x 640 screen that records analytics events.</summary>
+		class Platform : IAnalytics, ILocationService, IGoogleSignOn, IScreenSize, ITextMeasurement
+		{
+			public void RecordEvent (string category, string action, string label, double value = 0) { lock (Events) Events.Add (category + "/" + action); }
+			public double GetLat () => 0;
+			public double GetLon () => 0;
+			public bool IsEnabled () => false;
+			public void StartLocationUpdates () { }
+			public void StopLocationUpdates () { }
+			public bool SupportsBeacons () => false;
+			public void StartMonitoringBeacons () { }
+			public void StopMonitoringBeacons () { }
+			public bool RangingBeacons => false;
+			public bool StartRangingBeacon (Beacon beacon, Action<IEnumerable<Beacon>> detect = null) => false;
+			public void StopRangingBeacon (Beacon beacon = null) { }
+			public void LoginGoogle (Action<Claim> onFinish, Action onError) => onError ();
+			public void LogoutGoogle (Action onFinish = null) => onFinish?.Invoke ();
+			public bool IsAuthenticated => false;
+			public string ID => null;
+			public string Email => null;
+			public Dictionary<string, string> UserData => null;
+			public string RawUserData { get; set; }
+			public void ReceivedGoogleCode (string code) { }
+			public Size GetScaledScreenSize () => new Size (360, 640);
+			public Size MeasureTextSize (string text, double width, double fontSize, string fontName = null) => new Size (Math.Min (width, (text ?? "").Length * fontSize * 0.6), fontSize * 1.2);
 		}
 
 		class Device : IDeviceInfo

@@ -55,9 +55,10 @@ namespace ElteVan.GUI.Views
 			set
 			{
 				SetValue(ContentViewProperty, value);
-				// Besides storing the view, the setter adds it to the container and rescans it for
-				// IControlState children.
-				ContentContainer.Children.Add(value);
+				// Besides storing the view, the setter adds it to the container (once, and not the
+				// default view that all buttons share) and rescans it for IControlState children.
+				if (value.Parent == null && value != ContentViewProperty.DefaultValue)
+					ContentContainer.Children.Add(value);
 
 				//get all state items for later
 				_controlStateItems = StateItemsInContentView();

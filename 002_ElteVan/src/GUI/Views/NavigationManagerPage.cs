@@ -305,8 +305,11 @@ namespace ElteVan.GUI.Views
 			AttachPage(page);
 
 			var previous = _modalStack != null ? _modalStack.TopPage : null;
+			// The first modal page covers the page on top of the navigation stack.
+			var covered = previous == null ? TopPage : null;
 			if (previous == null)
 			{
+				covered.PageWillBeHidden();
 				_modalStack = new ModalNavStack(page);
 			}
 			else
@@ -327,6 +330,8 @@ namespace ElteVan.GUI.Views
 			RunTransition("modal-transition", transition, () => {
 				if (previous != null)
 					previous.PageWasHidden();
+				else
+					covered.PageWasHidden();
 				page.PageWasShown();
 			});
 		}
@@ -389,6 +394,8 @@ namespace ElteVan.GUI.Views
 			_modalStack = null;
 			foreach (var page in stack.Stack)
 				page.PageWillBeHidden();
+			var uncovered = TopPage;
+			uncovered.PageWillBeShown();
 
 			RunTransition("modal-transition", animated ? new Animation(t => _modalContainer.Opacity = 1 - t) : null, () => {
 				_modalContainer.Children.Remove(stack.TopPage.ModalContent);
@@ -396,6 +403,7 @@ namespace ElteVan.GUI.Views
 					_modalContainer.IsVisible = false;
 				foreach (var page in stack.Stack)
 					page.PageWasHidden();
+				uncovered.PageWasShown();
 				if (onCompletion != null)
 					onCompletion();
 			});

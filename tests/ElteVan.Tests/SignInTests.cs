@@ -1,0 +1,84 @@
+using System.Linq;
+using ElteVan.Domain.DTO.Business.V2;
+using ElteVan.GUI.Login;
+using ElteVan.GUI.Views;
+using ElteVan.Template.BottomBar;
+using ElteVan.Template.Module.BasicPointCounter;
+using Xunit;
+
+namespace ElteVan.Tests
+{
+	/// <summary>
+	/// Sign-in, sign-out and the home after sign-in, from new App() against the stand-in server.
+	/// </summary>
+	[Collection (ServerCollection.Name)]
+	public class SignInTests
+	{
+		readonly AppSession _session;
+
+		public SignInTests (AppSession session)
+		{
+			_session = session;
+			session.NewApp ();
+		}
+
+		string PointCounter => AppSession.Named<CustomFontStateLabel> (AppSession.Find<BasicPointCounter> (_session.Home), "PointNumber").Text;
+
+		string UserLabel => AppSession.Named<CustomFontStateLabel> (AppSession.Find<MoreBar> (_session.Home), "UserLabel").Text;
+
+		[Fact]
+		public void MemberSignsInAndTheHomeShowsTheirPointsAndName ()
+		{
+			var registered = TestApp.PushRegistration.Registered;
+			_session.SignIn ();
+
+			_session.WaitFor (() => PointCounter == "500", "the member's 500 points");
+			Assert.Equal ("Eva de Vries", UserLabel);
+			Assert.Equal ("member@eltevan.test", App.CurrentUser.Email);
+			Assert.True (TestApp.PushRegistration.Registered > registered);
+		}
+
+		[Fact]
+		public void WrongPasswordShowsTheErrorAndStaysOnTheLoginPage ()
+		{
+			var login = _session.OpenLogin ();
+			_session.SubmitLogin (AppSession.Email, "wrong");
+
+			Assert.Contains ("not correct", AppSession.WebView (login).Html);
+			Assert.Same (login, _session.Top);
+			Assert.False (_session.SignedIn);
+			Assert.Null (App.CurrentUser);
+		}
+
+		[Fact]
+		public void AnEndedSessionSignsTheMemberOutToTheLoginPage ()
+		{
+			_session.SignIn ();
+			_session.WaitFor (() => PointCounter == "500", "the member's points");
+
+			// The server forgets the token; the next refresh of the home gets a 401.
+			lock (_session.Server)
+				_session.Server.AccessTokens.Clear ();
+			App.PushActionResponder.ProcessPushAction (new PushMessage { Message = "Hello" });
+
+			_session.WaitFor (() => _session.Top is LoginPage, "the login page");
+			Assert.False (_session.SignedIn);
+			Assert.Null (App.CurrentUser);
+			Assert.Contains (_session.Alerts, a => a.StartsWith (Mobile.Localization.AppResources.UnauthorizedUserTitle));
+		}
+
+		[Fact]
+		public void PushNavigationWhileSignedOutIsReplayedAfterSignIn ()
+		{
+			var terms = AppStrings.GetString ("BaseAddress") + "web/Terms";
+			App.PushActionResponder.ProcessPushAction (new PushNavigationAction { Navigation = PageCategory.WebPage, Identifier = terms, Message = "New terms" });
+			_session.WaitForLogin ();
+
+			_session.SubmitLogin (AppSession.Email, AppSession.Password);
+
+			_session.WaitFor (() => _session.Top is PushNotificationWebModalPage, "the pushed page");
+			Assert.Equal (terms, ((PushNotificationWebModalPage)_session.Top).UrlString);
+			Assert.Contains (_session.Alerts, a => a.EndsWith ("|New terms"));
+		}
+	}
+}
