@@ -51,6 +51,21 @@ namespace ElteVan.Tests
 		}
 
 		[Fact]
+		public void ForgottenPasswordAsksTheServerForAResetAndReturnsToTheLoginPage ()
+		{
+			var login = _session.OpenLogin ();
+			AppSession.Click (AppSession.WebView (login), "Forgot your password?");
+			_session.WaitFor (() => _session.Top is ForgotLoginPage forgot && (AppSession.WebView (forgot).Html ?? "").Contains ("<form"), "the forgot form");
+
+			var web = AppSession.WebView ((ForgotLoginPage)_session.Top);
+			Assert.True (web.SubmitForm (new System.Collections.Generic.Dictionary<string, string> { { "Email", AppSession.Email } }).Wait (15000));
+			Assert.NotNull (_session.Server.FindEmail (AppSession.Email).ResetRequested);
+			AppSession.Click (web, "Back to sign in");
+
+			_session.WaitForLogin ();
+		}
+
+		[Fact]
 		public void AnEndedSessionSignsTheMemberOutToTheLoginPage ()
 		{
 			_session.SignIn ();
