@@ -8,7 +8,7 @@ namespace ElteVan.Droid
 	using ElteVan.GUI.Services.Contracts;
 
 	/// <summary>
-	/// Android device info for the shared layer; the device type is always Online and the
+	/// Android device info for the shared layer; the device type is always Android and the
 	/// advertising id is withheld when the user limits ad tracking.
 	/// </summary>
 	public class AndroidDeviceInfo : AndroidVersion, IDeviceInfo, IVersion
@@ -17,7 +17,7 @@ namespace ElteVan.Droid
 
 		public DeviceType GetDeviceType()
 		{
-			return DeviceType.Online;
+			return DeviceType.Android;
 		}
 
 		public string GetAdvertisingID()

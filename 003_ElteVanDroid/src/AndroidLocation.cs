@@ -19,12 +19,14 @@ using Xamarin.Forms;
 using Java.Interop;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
-using ElteVan.Domain.Extensions;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Services.Contracts;
 
 namespace ElteVan.Droid
 {
+	using BeaconManager = AltBeaconOrg.BoundBeacon.BeaconManager;
+	using Region = AltBeaconOrg.BoundBeacon.Region;
+
 	/// <summary>
 	/// Location and beacon service. It caches the last fix in memory and in IPersistService, and it
 	/// answers both the Google API client and the AltBeacon manager callbacks.
@@ -239,8 +241,7 @@ namespace ElteVan.Droid
 
 		public void StopLocationUpdates ()
 		{
-			// This sets _locationStarted to true, the same value StartLocationUpdates sets.
-			this._locationStarted = true;
+			this._locationStarted = false;
 
 			this._mGoogleAPIClient.Disconnect ();
 		}

@@ -6,7 +6,6 @@ using Autofac;
 using ElteVan.Domain;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Logging;
 using Newtonsoft.Json;
 using ElteVan.Droid.Services;
 
@@ -43,7 +42,7 @@ namespace ElteVan.Droid
                 {
                     // In the foreground the user is prompted before the action runs, and
                     // notification preferences are bypassed.
-                    App.PushActionResponder.ProcessPushAction(pushAction, promptBeforeExecuting: true, overridePushPreferences: true);
+                    App.PushActionResponder.ProcessPushAction(pushAction, true, true);
                 }
                 else
                 {

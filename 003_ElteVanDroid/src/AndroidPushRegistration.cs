@@ -9,11 +9,8 @@ using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.Core;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Logging;
-using ElteVan.GUI.Model;
 using ElteVan.GUI.Services;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.Services.PushActions;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -91,9 +88,9 @@ namespace ElteVan.Droid
                     registerException => { MessagingCenter.Send<object, Exception>(this, Constants.APIException, registerException); });
             };
 
-            // The "All" preference gates everything: when it is off, or the lookup fails, only app
+            // The push preference gates everything: when it is off, or the lookup fails, only app
             // info is registered and no hub or topic subscription is made.
-            settingsManager.GetPreference(DomainUserNotificationType.All,
+            settingsManager.GetPreference(DomainUserNotificationType.PushNotification,
                 pref =>
                 {
                     if (pref.On)

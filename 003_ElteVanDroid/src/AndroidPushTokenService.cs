@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Gms.Gcm.Iid;
 using Autofac;
+using ElteVan.Domain;
 using ElteVan.GUI.Services.Contracts;
 using System;
 

@@ -14,6 +14,8 @@ using ElteVan.GUI.Services.Contracts;
 namespace ElteVan.Droid
 {
 	using Geometry = Xamarin.Forms.Size;
+	using Application = Android.App.Application;
+	using View = Android.Views.View;
 
 	public class AndroidTextMeasurement : ITextMeasurement
 	{

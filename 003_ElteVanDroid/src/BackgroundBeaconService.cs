@@ -24,6 +24,9 @@ using Beacon = ElteVan.Domain.DTO.Business.V2.Beacon;
 
 namespace ElteVan.Droid
 {
+	using BeaconManager = AltBeaconOrg.BoundBeacon.BeaconManager;
+	using Location = Android.Locations.Location;
+
     [Service]
 	#pragma warning disable 612
 	public class BackgroundBeaconService : IntentService, IBootstrapNotifier

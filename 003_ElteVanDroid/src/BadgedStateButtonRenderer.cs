@@ -6,6 +6,7 @@ using Xamarin.Forms.Platform.Android;
 using ElteVan.GUI.Views;
 using ElteVan.GUI.Models;
 
+[assembly: ExportRenderer(typeof(BadgedStateButton), typeof(ElteVan.Droid.BadgedStateButtonRenderer))]
 namespace ElteVan.Droid
 {
 	/// <summary>

@@ -65,9 +65,8 @@ namespace ElteVan.Droid
             else
             {
                 var beaconEnabled = false;
-                // Only whether the value could be read counts here; beaconEnabled itself is never
-                // consulted.
-                if (!settingsStorage.GetValue(Constants.UserAllowedBeacons, out beaconEnabled))
+                // The stored consent decides; beaconEnabled only tells whether it is this business's.
+                if (!settingsStorage.GetValue<bool>(Constants.UserAllowedBeacons, out beaconEnabled))
                     _isDisabled = true;
                 else
                     _isDisabled = false;

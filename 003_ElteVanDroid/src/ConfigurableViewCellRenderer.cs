@@ -1,8 +1,9 @@
 using Android.Content;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using ElteVan.GUI.Profile.ViewCells;
+using ElteVan.GUI.Views;
 
+[assembly: ExportRenderer(typeof(ConfigurableViewCell), typeof(ElteVan.Droid.ConfigurableViewCellRenderer))]
 namespace ElteVan.Droid
 {
 	/// <summary>

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(XLabs.Forms.Controls.HybridWebView), typeof(ElteVan.Droid.HybridWebViewCustomRenderer))]
 namespace ElteVan.Droid
 {
 	using System;
@@ -11,8 +12,6 @@ namespace ElteVan.Droid
 	using Xamarin.Forms.Platform.Android;
 	using XLabs;
     using XLabs.Forms.Controls;
-    using XLabs.Forms.Mvvm;
-    using XLabs.Platform.Services;
 
     using Uri = Android.Net.Uri;
     using WebView = Android.Webkit.WebView;

@@ -5,8 +5,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ElteVan.GUI.Views;
 
+[assembly: ExportRenderer(typeof(RoundedBoxView), typeof(ElteVan.Droid.RoundedBoxViewRenderer))]
 namespace ElteVan.Droid
 {
+	using Rect = Android.Graphics.Rect;
+
 	/// <summary>
 	/// Draws a filled rounded rectangle with a stroke on top, with the radius capped at half the
 	/// shorter side.

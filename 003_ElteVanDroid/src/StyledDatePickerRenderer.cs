@@ -5,6 +5,7 @@ using Xamarin.Forms.Platform.Android;
 using ElteVan.GUI.Profile.FormViews;
 using ElteVan.GUI.Contracts;
 
+[assembly: ExportRenderer(typeof(StyledDatePicker), typeof(ElteVan.Droid.StyledDatePickerRenderer))]
 namespace ElteVan.Droid
 {
 	/// <summary>

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ElteVan.GUI.Profile.FormViews;
 
+[assembly: ExportRenderer(typeof(StyledEntry), typeof(ElteVan.Droid.StyledEntryRenderer))]
 namespace ElteVan.Droid
 {
 	/// <summary>

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ElteVan.GUI.Profile.FormViews;
 
+[assembly: ExportRenderer(typeof(StyledPicker), typeof(ElteVan.Droid.StyledPickerRenderer))]
 namespace ElteVan.Droid
 {
 	/// <summary>

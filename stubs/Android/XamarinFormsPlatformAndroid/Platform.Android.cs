@@ -25,11 +25,12 @@ namespace Xamarin.Forms.Platform.Android
 		Application application;
 		bool started, paused;
 
-		/// <summary>Makes app the current Forms application; the host reads its MainPage.</summary>
+		/// <summary>Makes app the current Forms application and shows it (its main page lays out and appears).</summary>
 		protected void LoadApplication(Application app)
 		{
 			application = app ?? throw new ArgumentNullException(nameof(app));
 			Xamarin.Forms.Application.Current = app;
+			Xamarin.Forms.Forms.ShowApplication(app);
 		}
 
 		protected override void OnCreate(Bundle savedInstanceState) => base.OnCreate(savedInstanceState);

@@ -1,7 +1,6 @@
 using System;
 using Android.Content;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.Services.Impl;
 using Xamarin.Forms.Platform.Android;
 
 namespace ElteVan.Droid.Services.Impl

@@ -109,7 +109,7 @@ namespace ElteVan.Droid.Services.Impl
 		public void WriteMessage(string message)
 		{
 			bool logToFile = false;
-			this.WriteMessage (message, LogLevel.Debug, logToFile);
+			this.WriteMessage (message, LogLevel.High, logToFile);
 		}
 
 		public void WriteMessage (string message, LogLevel level, bool logToFile = false)

@@ -6,7 +6,6 @@ using Android.App;
 
 using Newtonsoft.Json;
 
-using ElteVan.Domain.DTO.Config.V2;
 using ElteVan.GUI.Services.Implementations;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.Domain.DTO.User.V2;

@@ -36,8 +36,7 @@ namespace ElteVan.Droid.Services.Impl
 			if (id == 0)
 				return new Size (0, 0);
 
-			// Density is cast to int, so 1.5 becomes 1 and 2.75 becomes 2.
-			var d = ress.GetDrawableForDensity (id, (int)dm.Density);
+			var d = ress.GetDrawableForDensity (id, dm.DensityDpi);
 			// Like the screen size, minimum pixel size is divided by ScaledDensity to match it.
 			return new Size (d.MinimumWidth / dm.ScaledDensity, d.MinimumHeight / dm.ScaledDensity);
 		}

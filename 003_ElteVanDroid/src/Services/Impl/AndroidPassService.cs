@@ -1,6 +1,5 @@
 using System;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Contracts.Impl;
 using Xamarin.Forms;
 
 namespace ElteVan.Droid.Services.Impl

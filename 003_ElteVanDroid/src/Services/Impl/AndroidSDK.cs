@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using Com.Sessionm.Api;
 using Com.Sessionm.Api.Identity;
-using ElteVan.GUI.Services.Impl;
 using Xamarin.Forms.Platform.Android;
 
 namespace ElteVan.Droid.Services.Impl

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Net;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.Services.Impl;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 

@@ -93,7 +93,7 @@ namespace ElteVan.Droid.Services.Impl
 				if (MainActivity.IsAppActive)
 					return ApplicationStatus.Active;
 
-				return ApplicationStatus.Inactive;					
+				return ApplicationStatus.Background;					
 			}
 		}
 
