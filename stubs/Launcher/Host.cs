@@ -93,12 +93,11 @@ namespace ElteVan.Stubs.Launcher
 		public string Screen()
 		{
 			string last = null;
-			for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 10; Thread.Sleep(100))
+			for (int same = 0, tries = 0; same < 4 && tries < 100; tries++, Thread.Sleep(100))
 			{
 				Xamarin.Forms.Forms.WaitIdle();
 				var now = Xamarin.Forms.Forms.Invoke(Render);
-				if (now == last)
-					break;
+				same = now == last ? same + 1 : 0;
 				last = now;
 			}
 			return last;
