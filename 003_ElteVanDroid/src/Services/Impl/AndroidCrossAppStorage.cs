@@ -133,7 +133,7 @@ namespace ElteVan.Droid.Services.Impl
 						Device.BeginInvokeOnMainThread(async () =>
 						{
 							var result = await App.AlertPresenter.DisplayAlert(AppStrings.GetLocalizedString("StorageRequestTitle"), AppStrings.GetLocalizedString("StorageRequestBody"), AppStrings.GetLocalizedString("DontAllow"), AppStrings.GetLocalizedString("Allow"));
-							if (result != AlertResult.DefaultButton)
+							if (result != AlertResult.Cancel)
 							{
 								ActivityCompat.RequestPermissions(MainActivity.GetActivity(), new [] { Manifest.Permission.WriteExternalStorage }, 100);
 							}
