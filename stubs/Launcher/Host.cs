@@ -9,7 +9,6 @@ using Application = Android.App.Application;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using AltBeaconOrg.BoundBeacon;
