@@ -22,6 +22,8 @@ using ZXing.Net.Mobile.Forms;
 
 namespace ElteVan.Stubs.Launcher
 {
+	using BeaconManager = AltBeaconOrg.BoundBeacon.BeaconManager;
+
 	public class Host
 	{
 		public const string Prompt = ">";
