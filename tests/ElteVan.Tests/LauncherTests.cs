@@ -30,7 +30,7 @@ namespace ElteVan.Tests
 		}
 
 		/// <summary>One Launcher process, driven through its commands.</summary>
-		sealed class Run : IDisposable
+		internal sealed class Run : IDisposable
 		{
 			readonly Process _process;
 
