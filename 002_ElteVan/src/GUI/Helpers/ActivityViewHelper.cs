@@ -29,7 +29,7 @@ namespace ElteVan.GUI.Helpers
         /// <summary>
         /// Changes the view passed in and returns that same instance for chaining.
         /// </summary>
-        public static ActivityView FormatActivityView(ActivityView activityView)
+        public static ActivityView FormatActivityView(this ActivityView activityView)
         {
             activityView.BackgroundColor = ActivityBackgroundColor;
             activityView.GetLabel().TextColor = ActivityFontColor;

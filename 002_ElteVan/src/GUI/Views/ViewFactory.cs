@@ -13,6 +13,15 @@ namespace ElteVan
 	{
 		static readonly Dictionary<string, Func<object>> _views = new Dictionary<string, Func<object>>
 		{
+			{ PageBindingKeys.MorePage, () => new Template.Feature.Menu.MorePage() },
+			{ PageBindingKeys.ProfilePage, () => new Template.Feature.Profile.ProfilePage() },
+			{ PageBindingKeys.EditProfilePage, () => new Template.Feature.Profile.EditProfilePage() },
+			{ PageBindingKeys.StorePage, () => new Template.Feature.BasicStore.StorePage() },
+			{ PageBindingKeys.StoreCategoryPage, () => new Template.Feature.BasicStore.StoreCategoryPage() },
+			{ PageBindingKeys.PurchasePage, () => new Template.Feature.Purchase.PurchasePage() },
+			{ PageBindingKeys.RedeemPage, () => new Template.Feature.Redeem.RedeemPage() },
+			{ PageBindingKeys.PointConfirmationPage, () => new Template.Feature.RewardConfirmation.PointConfirmationPage() },
+			{ "RewardHistoryPage", () => new Template.Feature.RewardHistory.RewardHistoryPage() },
 			{ PageBindingKeys.WebPage, () => new PushNotificationWebModalPage() },
 			{ PageBindingKeys.LoginPage, () => App.StaffApp ? new GUI.Login.AdminLoginPage() : new GUI.Login.LoginPage() },
 			{ PageBindingKeys.ForgotLoginPage, () => new GUI.Login.ForgotLoginPage() },

@@ -28,8 +28,8 @@ namespace ElteVan.Template.Feature.BasicStore
 			Title = AppResources.CategoryPageTitle;
 
 			ScrollView containerScroller = new ScrollView();
-			containerScroller.SetLayoutFlags(AbsoluteLayoutFlags.All);
-			containerScroller.SetLayoutBounds(new Rectangle(0, 0, 1, 1));
+			AbsoluteLayout.SetLayoutFlags(containerScroller, AbsoluteLayoutFlags.All);
+			AbsoluteLayout.SetLayoutBounds(containerScroller, new Rectangle(0, 0, 1, 1));
 			containerScroller.Content = ContainerStack;
 
 
@@ -185,8 +185,8 @@ namespace ElteVan.Template.Feature.BasicStore
 				if (_containerStack == null)
 				{
 					_containerStack = new StackLayout();
-					_containerStack.SetLayoutFlags(AbsoluteLayoutFlags.All);
-					_containerStack.SetLayoutBounds(new Rectangle(0, 0, 1, 1));
+					AbsoluteLayout.SetLayoutFlags(_containerStack, AbsoluteLayoutFlags.All);
+					AbsoluteLayout.SetLayoutBounds(_containerStack, new Rectangle(0, 0, 1, 1));
 				}
 				return _containerStack;
 			}
@@ -241,7 +241,7 @@ namespace ElteVan.Template.Feature.BasicStore
 					{
 						layoutView.Padding = new Thickness(layoutView.Padding.Left, ((barHeight - currentTopPadding) * time + currentTopPadding), layoutView.Padding.Right, layoutView.Padding.Bottom);
 					}, 0, 1);
-					a.Commit(layoutView, "store-padding", length: 1000, rate: (uint)msecs, easing: Easing.SinInOut, finished: (double d, bool b) => { });
+					a.Commit(layoutView, "store-padding", rate: 1000, length: (uint)msecs, easing: Easing.SinInOut, finished: (double d, bool b) => { });
 				}
 			}
 			else

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile.Localization;
-using ElteVan.GUI.Services.Factories;
 using ElteVan.GUI.Services.Implementations;
 using Xamarin;
 using ElteVan.GUI.Models;
@@ -17,7 +16,6 @@ using ElteVan.Domain;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.GUI.AlertHandling;
-using ElteVan.GUI.Services.Contracts.V2;
 
 namespace ElteVan.Template.Feature.BasicStore
 {

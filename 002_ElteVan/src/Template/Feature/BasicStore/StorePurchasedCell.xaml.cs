@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Messages;
 using ElteVan.GUI.Views;
 using ElteVan.Domain.DTO.Business.V2;
 using Xamarin.Forms.Xaml;

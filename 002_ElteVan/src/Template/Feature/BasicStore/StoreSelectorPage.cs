@@ -6,7 +6,6 @@ using ElteVan.GUI.Models;
 using System.Linq;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.GUI.Views;
-using ElteVan.GUI.Utils;
 
 namespace ElteVan.Template.Feature.BasicStore
 {

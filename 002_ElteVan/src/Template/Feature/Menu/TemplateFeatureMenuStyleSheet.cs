@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using ElteVanRegistration.Helpers;
 using ElteVan.GUI.Helpers;
 
 namespace ElteVan.Template.Feature.Menu

@@ -1,19 +1,14 @@
 using System;
 using System.Text;
 using ElteVan.Domain;
-using ElteVan.Domain.DTO.Core.V2;
-using ElteVan.Domain.DTO.Error;
 using ElteVan.Domain.DTO.User.V2;
 using ElteVan.Domain.Services.Implementations.V2;
 using ElteVan.GUI;
 using ElteVan.GUI.AlertHandling;
-using ElteVan.GUI.Delegates;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
-using ElteVan.GUI.Services.Warehouse;
 using Xamarin.Forms;
-using XLabs.Forms.Controls;
 using ElteVan.Domain.DTO.Core;
 
 namespace ElteVan.Template.Feature.Profile
@@ -45,7 +40,7 @@ namespace ElteVan.Template.Feature.Profile
 						Device.BeginInvokeOnMainThread (async () =>
 							{
 					
-								if (accountResponse.Code == LTResponseCodeEnum.SuccessCode) 
+								if (accountResponse.Code == DomainResponseCode.Success) 
 									{
 									UserAccount = accountResponse.Payload;
 

@@ -14,10 +14,8 @@ using ElteVan.Domain.DTO.Core;
 using ElteVan.GUI.Services.Contracts;
 using Autofac;
 using ElteVan.GUI.Models;
-using ElteVan.Domain.DTO.Util;
 using ElteVan.GUI.Helpers;
 using ElteVan.Mobile.Localization;
-using Xamarin.Forms.Maps;
 
 namespace ElteVan.Template.Feature.Profile
 {
@@ -256,7 +254,7 @@ namespace ElteVan.Template.Feature.Profile
 							{
 								newView = new PickerEntryView();
 							}
-							else if (optionDefinition.DisplayType == OptionDisplayType.RadioGroup)
+							else if (optionDefinition.DisplayType == OptionDisplayType.Radio)
 							{
 								newView = new RadioEntryView();
 							}
@@ -669,7 +667,7 @@ namespace ElteVan.Template.Feature.Profile
 								{
 									// our first guess is that the service was very upset about
 									// an email address already being registered
-									if (accountResponse.ErrorCode == ApiErrorCodes.DUPLICATE_ACCOUNT)
+									if (accountResponse.ErrorCode == Domain.ErrorCodes.UserAlreadyExists)
 									{
 										string messageText = TemplateFeatureProfileStylesheet.UseUpperCase ? AppResources.AccountExists.ToUpper() : AppResources.AccountExists;
 										AlertResult loginResult = await App.AlertPresenter.DisplayAlert(messageText, accountResponse.Message, AppResources.Ok, AppResources.SignIn);
@@ -683,7 +681,7 @@ namespace ElteVan.Template.Feature.Profile
 
 									}
 
-									else if (accountResponse.ErrorCode == ApiErrorCodes.NEW_CLAIM_REQUIRES_EXISTING_CLAIM && accountResponse.Payload.Item2 != null)
+									else if (accountResponse.ErrorCode == Domain.ErrorCodes.SocialUserAlreadyExists && accountResponse.Payload.Item2 != null)
 									{
 										// Maps each alert button position to its claim type, so
 										// the AlertResult cast to int selects the claim. For
@@ -725,7 +723,7 @@ namespace ElteVan.Template.Feature.Profile
 															else
 															{
 																MessagingCenter.Send<object, DomainResponse>(this, Domain.Constants.APIError, socialResponse);
-																if(socialResponse.ErrorCode == ApiErrorCodes.INVALID_SOCIAL_ACCOUNT_EMAIL)
+																if(socialResponse.ErrorCode == Domain.ErrorCodes.EmailNotSharedFromSocial)
 																{
 																	await App.AlertPresenter.DisplayAlert(AppResources.EmailRequired, AppResources.SocialEmailRequiredMessage, AppResources.Ok, null);
 																	MessagingCenter.Send<object, DomainResponse>(this, Domain.Constants.APIError, socialResponse);
@@ -779,7 +777,7 @@ namespace ElteVan.Template.Feature.Profile
 										}
 									}
 
-									else if (accountResponse.ErrorCode == ApiErrorCodes.ACCOUNT_INVALID_WITH_SIGNIN_OPTION)
+									else if (accountResponse.ErrorCode == Domain.ErrorCodes.EltevanUserAlreadyExists)
 									{
 										AlertResult result = await App.AlertPresenter.DisplayAlert(AppResources.AccountExists, "An account already exists with this email address. Would you like to use this existing account?", AppResources.No, AppResources.Yes);
 										if(result != AlertResult.Cancel)
@@ -800,7 +798,7 @@ namespace ElteVan.Template.Feature.Profile
 										}
 									}
 
-									else if(accountResponse.ErrorCode == ApiErrorCodes.INVALID_SOCIAL_ACCOUNT_EMAIL)
+									else if(accountResponse.ErrorCode == Domain.ErrorCodes.EmailNotSharedFromSocial)
 									{
 										await App.AlertPresenter.DisplayAlert(AppResources.EmailRequired, AppResources.SocialEmailRequiredMessage, AppResources.Ok, null);
 										MessagingCenter.Send<object, DomainResponse>(this, Domain.Constants.APIError, accountResponse);

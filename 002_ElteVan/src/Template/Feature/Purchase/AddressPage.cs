@@ -285,10 +285,10 @@ namespace ElteVan.Template.Feature.Purchase
 
 			// Border uses the background colour so the field shows no visible outline.
 			newField.FormatView (backgroundColor: TemplateFeaturePurchaseStylesheet.FormFieldBackgroundColor, 
-				borderColor: TemplateFeaturePurchaseStylesheet.FormFieldBackgroundColor, 
-				fontColor: TemplateFeaturePurchaseStylesheet.FormFontColor,
+				backgroundErrorColor: TemplateFeaturePurchaseStylesheet.FormFieldBackgroundColor, 
+				textColor: TemplateFeaturePurchaseStylesheet.FormFontColor,
 				fontFamily: TemplateFeaturePurchaseStylesheet.FormFont, 
-				fontAttribute: AppStylesheet.FontAttributeFromFontKey( TemplateFeaturePurchaseStylesheet.FormFont).ToString(), 
+				fontAttributes: AppStylesheet.FontAttributeFromFontKey( TemplateFeaturePurchaseStylesheet.FormFont).ToString(), 
 				fontSize: TemplateFeaturePurchaseStylesheet.FormFontSize
 			);
 

@@ -4,7 +4,6 @@ using System.Linq;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.User.V2;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Feature.Reward.Presenter;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Profile.FormViews;
@@ -12,7 +11,6 @@ using Xamarin.Forms;
 
 using ElteVan.Mobile.Localization;
 using ElteVan.GUI.Views;
-using ElteVan.Domain.DTO.Clerk.V2;
 
 namespace ElteVan.Template.Feature.Purchase
 {
@@ -113,7 +111,7 @@ namespace ElteVan.Template.Feature.Purchase
             IPresentationStyle viewPage = null;
             // Rewards that are not fulfilled automatically need a shipping address first.
             // Auto-fulfilled rewards go straight to confirmation.
-            if (Reward.Fulfillment != FulfillmentType.Auto) {
+            if (Reward.Fulfillment != FulfillmentRequirements.None) {
                 viewPage = new AddressPage ();
             } else {
                 viewPage = new ConfirmPage();
@@ -279,8 +277,8 @@ namespace ElteVan.Template.Feature.Purchase
             var selectedCost = GetSelectedItem().Price;
             // Integer division rounds down. For example, 250 points and a price of 100 give 2. A
             // stock Quantity of -1 or below is ignored, and any lower stock caps the result, so a
-            // stock of 1 gives 1.
-            var maxQuantity = (AvailablePoints / selectedCost);
+            // stock of 1 gives 1. A free reward is limited by its stock alone (one when unlimited).
+            var maxQuantity = selectedCost > 0 ? (AvailablePoints / selectedCost) : Math.Max(Reward.Quantity, 1);
             if ((Reward.Quantity > -1) && (Reward.Quantity < maxQuantity))
             {
                 return Reward.Quantity;

@@ -15,7 +15,6 @@ using ElteVan.GUI.Models;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile.Localization;
-using ElteVan.Template.Feature.Redeem.StyleSheet;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -81,7 +80,7 @@ namespace ElteVan.Template.Feature.Redeem
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        if (userResponse.Code == ResponseCode.Ok)
+                        if (userResponse.Code == DomainResponseCode.Success)
                         {
                             // E-mail verification is checked before profile completeness, so an
                             // unverified member only sees the verify prompt. The page is dismissed
@@ -147,7 +146,7 @@ namespace ElteVan.Template.Feature.Redeem
                     {
                         Device.BeginInvokeOnMainThread(() =>
                 {
-                    if (claimResponse.Code == ResponseCode.Ok)
+                    if (claimResponse.Code == DomainResponseCode.Success)
                     {
                         RedemptionCode.Label.Text = claimResponse.Payload.Code;
                         if (!String.IsNullOrEmpty(claimResponse.Payload.CodeImageUri))

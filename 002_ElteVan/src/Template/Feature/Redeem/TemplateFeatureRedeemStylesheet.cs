@@ -1,8 +1,6 @@
 using System;
 using Xamarin.Forms;
-using XLabs.Forms.Controls;
 using ElteVan.GUI.Helpers;
-using ElteVan.Library.Model;
 
 namespace ElteVan.Template.Feature.Redeem
 {

@@ -11,8 +11,6 @@ using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile;
-using SessionM.Payload;
-using ActionResponse = SessionM.Payload.ActionResponse;
 using ElteVan.Mobile.Localization;
 
 namespace ElteVan.Template.Feature.RewardConfirmation

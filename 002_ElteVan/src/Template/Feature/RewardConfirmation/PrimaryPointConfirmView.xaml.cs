@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
-using SessionM.Payload;
 using ElteVan.GUI.Views;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Mobile.Localization;

@@ -17,7 +17,6 @@ using Xamarin.Forms.Xaml;
 /// </summary>
 namespace ElteVan.Template.Feature.RewardHistory
 {
-	[XamlFilePath("/Users/developer/Documents/development/eltevan.mobile.build/white-label/ElteVan.Template.Feature.RewardHistory/RewardHistoryPage.xaml")]
 	public partial class RewardHistoryPage : GeneralNavigationPage, IAuthPage
 	{
 		/// <summary>
@@ -28,6 +27,7 @@ namespace ElteVan.Template.Feature.RewardHistory
 		{
 			InitializeComponent();
 			Title = AppResources.RewardHistoryTitle;
+			RewardHistoryListView.ItemTemplate = new DataTemplate(() => CellTemplate);
 
 			// Each NoRewardHistory message adds a new label, so repeated messages stack labels on
 			// top of one another.
@@ -45,10 +45,10 @@ namespace ElteVan.Template.Feature.RewardHistory
 						Opacity = 0
 					};
 
-					noRewardsLabel.SetLayoutFlags(AbsoluteLayoutFlags.PositionProportional);
+					AbsoluteLayout.SetLayoutFlags(noRewardsLabel, AbsoluteLayoutFlags.PositionProportional);
 					// Position is proportional and size automatic, centring the label in Container
 					// at its natural size.
-					noRewardsLabel.SetLayoutBounds(new Rectangle(0.5f,0.5f,AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
+					AbsoluteLayout.SetLayoutBounds(noRewardsLabel, new Rectangle(0.5f,0.5f,AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 					Container.Children.Add(noRewardsLabel);
 
