@@ -165,7 +165,7 @@ namespace ElteVan.Template.Feature.BasicStore
 					(exception) => {
 						MessagingCenter.Send<object, Exception> (this, Constants.APIException, exception);
 					}, 
-					false,
+					shouldRefresh,
 					TypeID, CategoryID);
 
 			});
