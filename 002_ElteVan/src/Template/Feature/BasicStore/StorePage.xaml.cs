@@ -55,14 +55,15 @@ namespace ElteVan.Template.Feature.BasicStore
 			StoreStack.Opacity = 0d;
 
 			// The stack is hidden so stale rewards are not shown. If the page is not visible, the
-			// load waits for the next OnAppearing through _shouldRefreshFromAPI.
-			Action prepareToRefresh = () => {
+			// load waits for the next OnAppearing through _shouldRefreshFromAPI. A local function
+			// that uses only the page, so the subscriptions hold the page weakly.
+			void prepareToRefresh() {
 				_shouldRefreshFromAPI = true;
 				StoreStack.Opacity = 0d;
 				if (_pageIsShown) {
 					LoadFromServer();
 				}
-			};
+			}
 
 			MessagingCenter.Subscribe<object, string> (this, Constants.RewardPurchased, 
 				(sender, purchasedReward) => {
