@@ -19,6 +19,8 @@ namespace ElteVan.Tests
 		public GuiViewsTests ()
 		{
 			Forms.Init ();
+			// An app or the staff pages run before may have set upper-case bar titles.
+			GUI.Helpers.NavigationHelper.UseUpperCase = false;
 		}
 
 		class TestPage : GeneralNavigationPage
