@@ -53,6 +53,11 @@ namespace ElteVan.GUI.Views
 			GroupHeaderTemplate = new DataTemplate(typeof(GroupHeaderCell));
 		}
 
+		/// <summary>
+		/// The group item belongs in: an existing one from ModelContent (isNew false) or a new one.
+		/// </summary>
+		public abstract T GetGroupForItem(object item, out bool isNew);
+
 		protected override void HandleItemAppearing(ItemVisibilityEventArgs e)
 		{
 			if (e.Item is T)

@@ -25,6 +25,17 @@ namespace ElteVan
 			{ PageBindingKeys.WebPage, () => new PushNotificationWebModalPage() },
 			{ PageBindingKeys.LoginPage, () => App.StaffApp ? new GUI.Login.AdminLoginPage() : new GUI.Login.LoginPage() },
 			{ PageBindingKeys.ForgotLoginPage, () => new GUI.Login.ForgotLoginPage() },
+			{ PageBindingKeys.ActivityPage, () => new Template.Feature.Activity.ActivityPage() },
+			{ PageBindingKeys.EventsPage, () => new Template.Feature.Events.EventsPage() },
+			{ PageBindingKeys.EventDetailPage, () => new Template.Feature.Events.HTMLEventDetailPage() },
+			{ PageBindingKeys.MessagesPage, () => new Template.Feature.Inbox.MessagesPage() },
+			{ PageBindingKeys.MessageDetailPage, () => new Template.Feature.Inbox.HTMLMessageDetailPage() },
+			{ PageBindingKeys.KeywordPage, () => new Template.Feature.Keyword.KeywordPage() },
+			{ PageBindingKeys.Scanner, () => new Template.Feature.Scanner.ScannerPage() },
+			{ PageBindingKeys.LocationPage, () => new Template.Feature.Locations.LocationGroupPage() },
+			{ PageBindingKeys.LocationDetailPage, () => new Template.Feature.Locations.LocationDetailPage() },
+			{ PageBindingKeys.WaysToEarnPage, () => new Template.Feature.WaysToEarn.WaysToEarnPage() },
+			{ PageBindingKeys.WaysToEarnModalPage, () => new Template.Feature.WaysToEarn.WaysToEarnModalPage() },
 		};
 
 		public static object GetViewWithType(string key)

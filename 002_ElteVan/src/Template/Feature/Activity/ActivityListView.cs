@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ElteVan.Domain;
 using ElteVan.GUI.Models;
-using ElteVan.GUI.RestrictionStrategies;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;
 using ElteVan.Domain.DTO.Core;
@@ -11,7 +10,6 @@ using ElteVan.Domain.DTO.Business.V2;
 using Autofac;
 using ElteVan.Domain.Services.Contracts.V2;
 using System.Diagnostics;
-using SessionM.API;
 using ElteVan.GUI.Contracts;
 
 namespace ElteVan.Template.Feature.Activity
@@ -44,7 +42,7 @@ namespace ElteVan.Template.Feature.Activity
                     // The service reply is handed to onFinish only on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        if (activityResponse.Code == ResultCode.Ok)
+                        if (activityResponse.Code == DomainResponseCode.Success)
                         {
                             var activity = new List<MemberActivity>();
                             activity.AddRange(activityResponse.Payload);

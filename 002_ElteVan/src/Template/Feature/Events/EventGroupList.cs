@@ -180,9 +180,7 @@ namespace ElteVan.Template.Feature.Events
 
 			var t = DateTime.UtcNow;
 
-			// This compares the sum of day-of-year and year, so two different dates can match. For
-			// example, 31 Dec 2023 (day 365) and 1 Jan 2388 (day 1) both total 2388.
-			if (t.DayOfYear + t.Year == e.Start.DayOfYear + e.Start.Year)
+			if (t.Date == e.Start.Date)
 			{
 				newGroup.Title = AppResources.Today.ToUpper ();
 			}

@@ -7,7 +7,6 @@ using ElteVan.Domain.DTO.User.V2;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.Domain.Services.Implementations.V2.Requests;
 using ElteVan.GUI.Contracts;
-using ElteVan.GUI.Devices;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;
@@ -77,7 +76,7 @@ namespace ElteVan.Template.Feature.Events
 							// The detail page is looked up by the type name "EventDetailPage", so
 							// whatever the view factory maps to that name must implement
 							// IEventDetailPage or the tap does nothing.
-							var eventDetailView = this.ViewFactory.GetViewWithType ("EventDetailPage") as ElteVan.GUI.Contracts.IPresentationStyle;
+							var eventDetailView = ViewFactory.GetViewWithType ("EventDetailPage") as ElteVan.GUI.Contracts.IPresentationStyle;
 
 							var detailPresenter = eventDetailView as ElteVan.GUI.Contracts.IEventDetailPage;
 

@@ -94,7 +94,7 @@ namespace ElteVan.Template.Feature.Events
 						// so both go through the main thread.
 						Device.BeginInvokeOnMainThread(() => 
 						{
-							if(eventResponse.Code == CoreDStatusCode.Success)
+							if(eventResponse.Code == DomainResponseCode.Success)
 							{
 								bool isOldResponse = false;
 								foreach (var item in eventResponse.Payload)

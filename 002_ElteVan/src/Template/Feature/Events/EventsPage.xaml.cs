@@ -9,7 +9,6 @@ using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
-using ElteVan.GUI.ViewCells;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Services.Contracts;
 using ElteVan.Domain.DTO.Core;

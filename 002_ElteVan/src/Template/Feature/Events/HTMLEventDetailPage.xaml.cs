@@ -148,7 +148,7 @@ namespace ElteVan.Template.Feature.Events
 		{
 			Device.BeginInvokeOnMainThread( () => 
 				{
-					var nextPageContainer = this.ViewFactory.GetViewWithType("WebPage") as IPresentationStyle;
+					var nextPageContainer = ViewFactory.GetViewWithType("WebPage") as IPresentationStyle;
 
 					var pageDisplay = nextPageContainer as IWebPagePresenter;
 

@@ -109,7 +109,7 @@ namespace ElteVan.Template.Feature.Inbox
 									// success and on an error code alike, but the exception
 									// callback below only broadcasts.
 									Device.BeginInvokeOnMainThread (() => {
-										if ( deleteResponse.Code == DomainResponse.ResponseCode.Success )
+										if ( deleteResponse.Code == DomainResponseCode.Success )
 										{
 											App.LoggerService.WriteMessage ("*** Message was deleted ***");
 										}

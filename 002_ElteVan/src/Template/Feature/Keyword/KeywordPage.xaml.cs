@@ -10,7 +10,6 @@ using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile.Localization;
 using Xamarin.Forms;
-using XLabs.Forms.Pages;
 using Xamarin.Forms.Xaml;
 using ElteVan.Domain;
 using ElteVan.GUI.Profile.FormViews;
@@ -113,7 +112,7 @@ namespace ElteVan.Template.Feature.Keyword
 						// Programs must hold at least one entry.
 						programService.GetPoints (businessDetail.ID, businessDetail.Programs [0].ID, keyword, CodeType.Keyword, CodeSource.Text, getPointsResponse => {
 							Device.BeginInvokeOnMainThread (() => {
-								if (getPointsResponse.Code == ResponseCode.OK) {
+								if (getPointsResponse.Code == DomainResponseCode.Success) {
 
 									// The modal is dismissed first, and the follow-up runs in the
 									// dismissal callback, so the confirmation page and the alert

@@ -454,7 +454,7 @@ namespace ElteVan.Template.Feature.Locations
         }
 
         // Distance units follow the device region, metric regions getting kilometres.
-        DistanceUOMSystem uom = RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.Metric : DistanceUOMSystem.English;
+        DistanceUOMSystem uom = RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.Metric : DistanceUOMSystem.Imperial;
 
         App.GetCurrentBusiness((businessDetail) =>
           {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ElteVan.Domain.Services.Contracts.V2;
 using ElteVan.Domain.DTO.Core;
 using ElteVan.Domain.DTO.Business.V2;
+using ElteVan.GUI.Views;
 
 namespace ElteVan.Template.Feature.Locations
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Autofac;
 using ElteVan.Domain;
-using ElteVan.Domain.CustomEventArgs;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.Core;
 using ElteVan.Domain.DTO.User.V2;
@@ -71,7 +70,7 @@ namespace ElteVan.Template.Feature.Locations
             {
                 // The unit follows the phone's region, not the member's profile; a metric region
                 // asks for km and any other asks for mi.
-                DistanceUOMSystem uom = (RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.km : DistanceUOMSystem.mi);
+                DistanceUOMSystem uom = (RegionInfo.CurrentRegion.IsMetric ? DistanceUOMSystem.Metric : DistanceUOMSystem.Imperial);
 
                 App.GetCurrentBusiness((businessDetail) =>
                 {
@@ -103,7 +102,7 @@ namespace ElteVan.Template.Feature.Locations
                             // updates the bound list.
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                if (locationResponse.Code == DomainPayloadResponse<List<Location>>.CodeEnum.SUCCESS)
+                                if (locationResponse.Code == DomainResponseCode.Success)
                                 {
                                     callback(locationResponse.Payload, success);
                                 }
@@ -147,7 +146,7 @@ namespace ElteVan.Template.Feature.Locations
                         businessDetail.ID,
                         (userResponse) =>
                         {
-                            if (userResponse.Code == DomainPayloadResponse<UserAccount>.CodeEnum.SUCCESS)
+                            if (userResponse.Code == DomainResponseCode.Success)
                             {
                                 // The account is cached, so later pages reuse its postal code
                                 // without fetching it again.

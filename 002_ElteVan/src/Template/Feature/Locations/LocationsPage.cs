@@ -7,8 +7,6 @@ using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Views;
 using ElteVan.Mobile.Localization;
 using ElteVan.Template.Feature.Locations;
-using XLabs;
-using XLabs.Ioc;
 using Xamarin.Forms;
 using ElteVan.GUI.Helpers;
 

@@ -7,7 +7,6 @@ using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Services.Contracts;
-using ElteVan.GUI.ViewModels.Contracts;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -94,7 +93,7 @@ namespace ElteVan.Template.Feature.Scanner
                                 {
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
-                                        if (scanResponse.Code == ResponseCode.Successful)
+                                        if (scanResponse.Code == DomainResponseCode.Success)
                                         {
                                             App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.KeywordEntered, "Success");
                                             // The scanner modal is dismissed first, so the

@@ -1,4 +1,3 @@
-using ElteVan.Domain.Models.Contracts;
 using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Helpers;
 using Xamarin.Forms;
