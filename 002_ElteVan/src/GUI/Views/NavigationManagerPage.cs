@@ -38,7 +38,7 @@ namespace ElteVan.GUI.Views
 			AbsoluteLayout.SetLayoutFlags(_navigationBar, AbsoluteLayoutFlags.WidthProportional);
 			AbsoluteLayout.SetLayoutBounds(_navigationBar, new Rectangle(0, 0, 1, NavigationBarHeight));
 
-			_modalHeader = new ModalHeader();
+			_modalHeader = new ModalHeader { HeightRequest = NavigationBarHeight };
 			_modalHeader.GetButton().ClickedHandler = () => DismissModalPage();
 			_modalHeader.GetBackButton().ClickedHandler = PopModalPage;
 			_modalContainer = new Grid

@@ -23,6 +23,8 @@ namespace ElteVan.Template.Feature.Activity
         public ActivityListView() : base()
         {
             ItemsPerPage = Constants.RecentActivityItemsPerPage;
+            HasUnevenRows = true;
+            ItemTemplate = new DataTemplate(typeof(ActivityViewCell));
             ItemSelected += (object sender, SelectedItemChangedEventArgs e) =>
             {
                 // Clears the selection at once so rows never stay highlighted and the same row can

@@ -57,7 +57,7 @@ namespace ElteVan.Template.Feature.Events
                 // however long it is.
                 double titleSize = textMeasurement.MeasureTextSize(t.Name, double.MaxValue, TemplateFeatureEventsStylesheet.TitleFontSize, eventTitleFont).Height;
                 // A single space gives the height of one line of the date line.
-                double dateSize = textMeasurement.MeasureTextSize(" ", double.MaxValue, TemplateFeatureEventsStylesheet.TitleSubFontSize, eventTitleFont).Height;
+                double dateSize = textMeasurement.MeasureTextSize(" ", double.MaxValue, TemplateFeatureEventsStylesheet.TitleSubFontSize, eventTitleSubFont).Height;
                 double descriptionSize = 0;
 
                 // The description line is sized only when Description is set, but it measures the

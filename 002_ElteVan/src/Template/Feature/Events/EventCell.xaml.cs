@@ -112,7 +112,7 @@ namespace ElteVan.Template.Feature.Events
                 new Rectangle( calendarEventMargin.Left + thumbAvailableWidth,
                     runningY,
                     (textAvailableWidth),
-                    titleLabelSize.Request.Height ) );
+                    eventDateLabelSize.Request.Height ) );
 
             runningY = runningY + eventDateLabelSize.Request.Height;
 
@@ -131,9 +131,7 @@ namespace ElteVan.Template.Feature.Events
             var eventModel = BindingContext as Event;
             if (eventModel != null) {
 
-                if(eventModel.EventTypeCategory == EventTypeCategory.PointEarning) {
-                    PointsEarningEventImage.IsVisible = true;
-                }
+                PointsEarningEventImage.IsVisible = eventModel.EventTypeCategory == EventTypeCategory.PointEarning;
 
                 var eventMedia = eventModel.GetMediaOfType(MediaType.Image);
 

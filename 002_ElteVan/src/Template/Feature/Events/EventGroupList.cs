@@ -155,7 +155,7 @@ namespace ElteVan.Template.Feature.Events
 						(eventException) => {
 
 							// message center!
-							MessagingCenter.Send<object, Exception>(this, Constants.APIError, eventException);
+							MessagingCenter.Send<object, Exception>(this, Constants.APIException, eventException);
 						},
 						true
 					);

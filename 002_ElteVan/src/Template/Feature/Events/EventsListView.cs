@@ -19,6 +19,7 @@ namespace ElteVan.Template.Feature.Events
 			ItemsPerPage = Constants.EventItemsPerPage;
 			HasUnevenRows = true;
 			RowHeight = 60;
+			ItemTemplate = new DataTemplate(typeof(EventCell));
 			ItemSelected += (sender, e) => 
 			{
 				if (e.SelectedItem != null) 
@@ -120,7 +121,7 @@ namespace ElteVan.Template.Feature.Events
 					}, 
 					eventException => 
 					{
-						MessagingCenter.Send<object, Exception>(this, Constants.APIError, eventException);
+						MessagingCenter.Send<object, Exception>(this, Constants.APIException, eventException);
 					},
 					false
 				);

@@ -157,7 +157,7 @@ namespace ElteVan.Template.Feature.Events
 									App.LoggerService.WriteMessage("TIME: " + (DateTime.Now.Ticks - timer));
 								});
 						}, (summaryException) => {
-							MessagingCenter.Send<object, Exception> (this, Constants.APIError, summaryException);
+							MessagingCenter.Send<object, Exception> (this, Constants.APIException, summaryException);
 						});
 
 

@@ -22,7 +22,7 @@ namespace ElteVan.Template.Feature.Inbox
   /// the user confirms.
   /// </summary>
   public class HTMLMessageDetailPage : GUI.Views.WebNavigationPage,
-	   IMessageDetailScreen, IPushNavigationActionPage
+	   IMessageDetailScreen, IPushNavigationActionPage, IAuthPage
   {
 		public static readonly string TrackingCategory = "MessageDetailPage";
 

@@ -502,7 +502,7 @@ namespace ElteVan.Template.Feature.Locations
                 }
               }, (userException) =>
               {
-                MessagingCenter.Send<object, Exception>(this, Constants.APIError, userException);
+                MessagingCenter.Send<object, Exception>(this, Constants.APIException, userException);
               });
           });
       }

@@ -164,9 +164,7 @@ namespace ElteVan.Template.Feature.Locations
                         },
                         (userException) =>
                         {
-                            // This exception goes out under APIError, not APIException as in the
-                            // location branch.
-                            MessagingCenter.Send((object)this, Constants.APIError, userException);
+                            MessagingCenter.Send((object)this, Constants.APIException, userException);
                         }
                     );
                 });

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace ElteVan.Template.Feature.WebPage
 {
-    public partial class StandardWebModalPage : ContentPage, IWebPagePresenter
+    public partial class StandardWebModalPage : ContentPage, IWebPagePresenter, IModalPage, IPresentationStyle, IPushNavigationActionPage, IAuthPage
     {
         /// <summary>
         /// InitializeComponent must run first, because the XAML creates the WebViewWithControls
