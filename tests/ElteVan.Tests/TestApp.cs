@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Autofac;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.Domain.DTO.User.V2;
+using ElteVan.GUI.Contracts;
 using ElteVan.GUI.Services.Contracts;
 using Xamarin.Forms;
 
@@ -31,7 +32,7 @@ namespace ElteVan.Tests
 				builder.RegisterType<Network> ().As<INetworkConnectionService> ();
 				builder.RegisterType<Device> ().As<IDeviceInfo> ();
 				builder.RegisterInstance (PushRegistration).As<IPushRegistration> ();
-				builder.RegisterType<Platform> ().As<IAnalytics> ().As<ILocationService> ().As<IGoogleSignOn> ().As<IScreenSize> ().As<ITextMeasurement> ();
+				builder.RegisterType<Platform> ().As<IAnalytics> ().As<ILocationService> ().As<IGoogleSignOn> ().As<IScreenSize> ().As<ITextMeasurement> ().As<IImageMeasurement> ().As<IDeviceAlert> ();
 			});
 		}
 
@@ -66,13 +67,16 @@ namespace ElteVan.Tests
 			public void UnregisterDevice () => Unregistered++;
 		}
 
-		/// <summary>A phone with no location fix, no Google account and a 360 x 640 screen that records analytics events.</summary>
-		class Platform : IAnalytics, ILocationService, IGoogleSignOn, IScreenSize, ITextMeasurement
+		/// <summary>Whether the phone has a location fix (at Amsterdam Centraal).</summary>
+		public static bool LocationOn;
+
+		/// <summary>A phone with no Google account and a 360 x 640 screen that records analytics events.</summary>
+		class Platform : IAnalytics, ILocationService, IGoogleSignOn, IScreenSize, ITextMeasurement, IImageMeasurement, IDeviceAlert
 		{
 			public void RecordEvent (string category, string action, string label, double value = 0) { lock (Events) Events.Add (category + "/" + action); }
-			public double GetLat () => 0;
-			public double GetLon () => 0;
-			public bool IsEnabled () => false;
+			public double GetLat () => LocationOn ? 52.3791 : 0;
+			public double GetLon () => LocationOn ? 4.9003 : 0;
+			public bool IsEnabled () => LocationOn;
 			public void StartLocationUpdates () { }
 			public void StopLocationUpdates () { }
 			public bool SupportsBeacons () => false;
@@ -91,6 +95,9 @@ namespace ElteVan.Tests
 			public void ReceivedGoogleCode (string code) { }
 			public Size GetScaledScreenSize () => new Size (360, 640);
 			public Size MeasureTextSize (string text, double width, double fontSize, string fontName = null) => new Size (Math.Min (width, (text ?? "").Length * fontSize * 0.6), fontSize * 1.2);
+			public Size GetBackgroundPointImageSize () => new Size (40, 40);
+			public Size GetImageSizeForResourceNamed (string resourceName) => new Size (12, 12);
+			public void ShortVibrate () { }
 		}
 
 		class Device : IDeviceInfo
