@@ -41,7 +41,7 @@ namespace ElteVan.Tests
 				run.SignIn ();
 				run.Do ("home");
 				run.Do ("location 52.3752 4.8960");
-				run.Do ("beacon f7826da6-4fa2-4e98-8024-bc5b71e0893e 100 1 -60");
+				run.Do ("beacon 6f1c2a4e-0b7d-4c1e-9a53-2d8e5b7c1a01 100 1 -60");
 
 				Assert.Contains ("Welcome to ElteVan Centrum! Ask for today's coffee.", run.Do ("notifications"));
 				var checkIn = LastCheckIn ("bcn-centrum-door");
