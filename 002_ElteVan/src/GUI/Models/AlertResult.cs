@@ -11,10 +11,8 @@ namespace ElteVan.GUI.Models {
 		Cancel = -2,
 		None = -1,
 		OK = 0,
-		DefaultButton = 0,
 		Button1 = 0,
-		Button2 = 1,
-		Button3 = 2
+		Button2 = 1
 	}
 
 }
