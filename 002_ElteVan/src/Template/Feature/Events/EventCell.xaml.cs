@@ -131,7 +131,9 @@ namespace ElteVan.Template.Feature.Events
             var eventModel = BindingContext as Event;
             if (eventModel != null) {
 
-                PointsEarningEventImage.IsVisible = eventModel.EventTypeCategory == EventTypeCategory.PointEarning;
+                if(eventModel.EventTypeCategory == EventTypeCategory.PointEarning) {
+                    PointsEarningEventImage.IsVisible = true;
+                }
 
                 var eventMedia = eventModel.GetMediaOfType(MediaType.Image);
 
