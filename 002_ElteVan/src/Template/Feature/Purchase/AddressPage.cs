@@ -283,7 +283,7 @@ namespace ElteVan.Template.Feature.Purchase
 				FormFieldHelper.PresentErrorsForFormField(newField, ElteVan.Mobile.Localization.AppResources.FixErrors, ElteVan.Mobile.Localization.AppResources.FulfillErrorBody);
 			};
 
-			// Border uses the background colour so the field shows no visible outline.
+			// The error background is the plain background, so the field keeps its look.
 			newField.FormatView (backgroundColor: TemplateFeaturePurchaseStylesheet.FormFieldBackgroundColor, 
 				backgroundErrorColor: TemplateFeaturePurchaseStylesheet.FormFieldBackgroundColor, 
 				textColor: TemplateFeaturePurchaseStylesheet.FormFontColor,
