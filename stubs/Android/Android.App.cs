@@ -1,7 +1,6 @@
 // Stand-in for Mono.Android's Android.App: activities, services, the application, pending intents and notifications.
 // Activities keep a back stack: StartActivity creates the target class (or hands it an OnNewIntent, per its launch
-// mode) and runs its lifecycle; Activity.Started records every intent started and Activity.StartActivityHook lets a
-// host take them over. Services named by an intent are created and run. NotificationManager keeps what is posted.
+// mode) and runs its lifecycle. Services named by an intent are created and run. NotificationManager keeps what is posted.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,25 +13,12 @@ using Android.Views;
 
 namespace Android.App
 {
-	public class ContextThemeWrapper : ContextWrapper
-	{
-	}
-
-	public class Activity : ContextThemeWrapper
+	public class Activity : ContextWrapper
 	{
 		static readonly List<Activity> stack = new List<Activity>();
 		static readonly Queue<System.Action> pending = new Queue<System.Action>();
 		static bool running;
 		bool resumed;
-
-		/// <summary>Every intent passed to StartActivity, in order, for a host to read.</summary>
-		public static List<Intent> Started { get; } = new List<Intent>();
-
-		/// <summary>Host hook: when set, it receives every StartActivity in place of the built-in back stack.</summary>
-		public static System.Action<Context, Intent> StartActivityHook { get; set; }
-
-		/// <summary>The activities alive, bottom first.</summary>
-		public static IReadOnlyList<Activity> BackStack { get { lock (stack) return stack.ToList(); } }
 
 		/// <summary>The activity on top of the back stack, or null.</summary>
 		public static Activity Current { get { lock (stack) return stack.LastOrDefault(); } }
@@ -111,13 +97,6 @@ namespace Android.App
 
 		internal static void Start(Context context, Intent intent)
 		{
-			lock (Started)
-				Started.Add(intent);
-			if (StartActivityHook != null)
-			{
-				StartActivityHook(context, intent);
-				return;
-			}
 			var type = Components.Resolve(typeof(Activity), intent).FirstOrDefault();
 			if (type != null)
 				Run(() => Open(type, intent));
@@ -289,10 +268,10 @@ namespace Android.App
 		CancelCurrent = 0x10000000,
 	}
 
-	/// <summary>Holds an intent and what to do with it; Send() does it (start the activity or service, or broadcast).</summary>
+	/// <summary>Holds an intent and what to do with it; Send() does it (start the activity or service).</summary>
 	public sealed class PendingIntent : Java.Lang.Object
 	{
-		enum Kind { Activity, Service, Broadcast }
+		enum Kind { Activity, Service }
 
 		readonly Context context;
 		readonly Kind kind;
@@ -310,7 +289,6 @@ namespace Android.App
 
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, Kind.Activity, requestCode, intent);
 		public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, Kind.Service, requestCode, intent);
-		public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, Kind.Broadcast, requestCode, intent);
 
 		public void Send() => Send(null);
 
@@ -329,8 +307,7 @@ namespace Android.App
 			switch (kind)
 			{
 				case Kind.Activity: context.StartActivity(intent); break;
-				case Kind.Service: context.StartService(intent); break;
-				default: context.SendBroadcast(intent); break;
+				default: context.StartService(intent); break;
 			}
 		}
 

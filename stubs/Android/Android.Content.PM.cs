@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.Content.PM and Android.Content.Res: the package manager (component
-// enabled state kept for real, device features a host may change), resources and assets.
+// enabled state kept for real, the device's features), resources and assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,21 +14,12 @@ namespace Android.Content.PM
 		internal static readonly PackageManager Instance = new PackageManager();
 		readonly Dictionary<string, ComponentEnabledState> states = new Dictionary<string, ComponentEnabledState>();
 
-		/// <summary>Host setting: the features this device has.</summary>
-		public static HashSet<string> SystemFeatures { get; } = new HashSet<string> { FeatureBluetoothLe };
-
-		public bool HasSystemFeature(string name) => SystemFeatures.Contains(name);
+		public bool HasSystemFeature(string name) => name == FeatureBluetoothLe;
 
 		public void SetComponentEnabledSetting(ComponentName componentName, ComponentEnabledState newState, ComponentEnableOption flags)
 		{
 			lock (states)
 				states[componentName.ClassName] = newState;
-		}
-
-		public ComponentEnabledState GetComponentEnabledSetting(ComponentName componentName)
-		{
-			lock (states)
-				return states.TryGetValue(componentName.ClassName, out var s) ? s : ComponentEnabledState.Default;
 		}
 
 		/// <summary>Whether a manifest component runs: its set state, else its attribute's Enabled.</summary>
@@ -86,15 +77,10 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
-	/// <summary>Resource ids by "type/name"; a host may add the drawables it has. The display metrics are the window's.</summary>
+	/// <summary>The app's resources: there are no drawables here. The display metrics are the window's.</summary>
 	public class Resources : Java.Lang.Object
 	{
 		internal static readonly Resources Instance = new Resources();
-
-		public static Dictionary<string, int> Identifiers { get; } = new Dictionary<string, int>();
-
-		/// <summary>Host setting: the minimum size in pixels of each drawable id.</summary>
-		public static Dictionary<int, Android.Graphics.Drawables.Drawable> Drawables { get; } = new Dictionary<int, Android.Graphics.Drawables.Drawable>();
 
 		public Android.Util.DisplayMetrics DisplayMetrics
 		{
@@ -106,23 +92,17 @@ namespace Android.Content.Res
 			}
 		}
 
-		/// <summary>Host setting: the app's string resources by name; package_name is the package name unless set here.</summary>
-		public static Dictionary<string, string> Strings { get; } = new Dictionary<string, string>();
-
-		/// <summary>Answers the value a manifest attribute names: "@string/NAME" is looked up, anything else is itself.</summary>
+		/// <summary>Answers the value a manifest attribute names: "@string/package_name" is the package name, anything else is itself.</summary>
 		internal string Resolve(string value)
 		{
 			if (value == null || !value.StartsWith("@string/"))
 				return value;
-			var name = value.Substring("@string/".Length);
-			return Strings.TryGetValue(name, out var s) ? s : name == "package_name" ? Context.AppPackageName : null;
+			return value == "@string/package_name" ? Context.AppPackageName : null;
 		}
 
-		public int GetIdentifier(string name, string defType, string defPackage)
-			=> Identifiers.TryGetValue(defType + "/" + name, out var id) ? id : 0;
+		public int GetIdentifier(string name, string defType, string defPackage) => 0;
 
-		public Android.Graphics.Drawables.Drawable GetDrawableForDensity(int id, int density)
-			=> Drawables.TryGetValue(id, out var d) ? d : throw new Resources.NotFoundException();
+		public Android.Graphics.Drawables.Drawable GetDrawableForDensity(int id, int density) => throw new Resources.NotFoundException();
 
 		public class NotFoundException : Java.Lang.RuntimeException
 		{

@@ -37,11 +37,8 @@ namespace Android.Content
 			set => dataDirectory = value;
 		}
 
-		/// <summary>Host setting: the package name the app runs under.</summary>
-		public static string AppPackageName { get; set; } = "com.eltevan.droid";
-
-		/// <summary>Host setting: the device's answer per permission; a permission not listed is granted.</summary>
-		public static Dictionary<string, Permission> PermissionStates { get; } = new Dictionary<string, Permission>();
+		/// <summary>The package name the app runs under.</summary>
+		public static string AppPackageName { get; } = "com.eltevan.droid";
 
 		public virtual Context ApplicationContext => Android.App.Application.Context;
 		public virtual string PackageName => AppPackageName;
@@ -66,8 +63,8 @@ namespace Android.Content
 
 		public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
-		public virtual Permission CheckSelfPermission(string permission)
-			=> PermissionStates.TryGetValue(permission, out var state) ? state : Permission.Granted;
+		/// <summary>The device grants every permission.</summary>
+		public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
 
 		public virtual void StartActivity(Intent intent) => Activity.Start(this, intent);
 
@@ -86,12 +83,6 @@ namespace Android.Content
 			lock (receivers)
 				receivers.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter));
 			return null;
-		}
-
-		public virtual void UnregisterReceiver(BroadcastReceiver receiver)
-		{
-			lock (receivers)
-				receivers.RemoveAll(r => r.Key == receiver);
 		}
 
 		/// <summary>Delivers the intent at once to every matching registered receiver and enabled manifest receiver.</summary>
@@ -228,7 +219,6 @@ namespace Android.Content
 
 		public string Action { get; set; }
 		public Android.Net.Uri Data { get; set; }
-		public string MimeType { get; private set; }
 		public ActivityFlags Flags { get; private set; }
 		public ComponentName Component { get; set; }
 
@@ -238,7 +228,7 @@ namespace Android.Content
 		public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 		public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 		public Intent SetAction(string action) { Action = action; return this; }
-		public Intent SetType(string type) { MimeType = type; return this; }
+		public Intent SetType(string type) => this;
 		public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
 
 		Bundle EnsureExtras() => extras ?? (extras = new Bundle());
@@ -249,10 +239,7 @@ namespace Android.Content
 		public Intent PutExtra(string name, IParcelable value) { EnsureExtras().PutParcelable(name, value); return this; }
 		public Intent PutExtras(Bundle bundle) { EnsureExtras().PutAll(bundle); return this; }
 
-		public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
 		public string GetStringExtra(string name) => extras?.GetString(name);
-		public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-		public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
 		public Java.Lang.Object GetParcelableExtra(string name) => extras?.GetParcelable(name) as Java.Lang.Object;
 
 		public static Intent CreateChooser(Intent target, string title)
@@ -392,20 +379,11 @@ namespace Android.Content
 	{
 		public ClipData(string label, string[] mimeTypes, Item item)
 		{
-			Label = label;
-			MimeTypes = mimeTypes;
-			ItemAt0 = item;
 		}
-
-		public string Label { get; }
-		public string[] MimeTypes { get; }
-		public Item ItemAt0 { get; }
 
 		public class Item : Java.Lang.Object
 		{
-			public Item(string text) { Text = text; }
-
-			public string Text { get; }
+			public Item(string text) { }
 		}
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's device services: Android.Locations, Android.Bluetooth(.LE), Android.Net,
 // Android.Provider, Android.Preferences, Android.Accounts and Manifest. The devices answer plainly and a host
-// drives them: LocationManager.ReportFix sets the location, BluetoothAdapter.Enable/Disable switch the radio
-// (broadcasting ActionStateChanged), BluetoothLeScanner.ReportScanResult delivers an advertisement to the scans.
+// drives them: LocationManager.ReportFix sets the location, BluetoothLeScanner.ReportScanResult delivers an
+// advertisement to the scans.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,13 +35,9 @@ namespace Android.Locations
 
 	public class LocationManager : Java.Lang.Object
 	{
-		public const string GpsProvider = "gps";
 		public const string NetworkProvider = "network";
 
 		internal static readonly LocationManager Instance = new LocationManager();
-
-		/// <summary>Host setting: the location providers switched on.</summary>
-		public static HashSet<string> EnabledProviders { get; } = new HashSet<string> { GpsProvider, NetworkProvider };
 
 		/// <summary>The last fix the host reported, or null.</summary>
 		public static Location LastFix { get; private set; }
@@ -57,9 +53,7 @@ namespace Android.Locations
 			FixReported?.Invoke(fix);
 		}
 
-		public bool IsProviderEnabled(string provider) => EnabledProviders.Contains(provider);
-
-		public Location GetLastKnownLocation(string provider) => IsProviderEnabled(provider) ? LastFix : null;
+		public bool IsProviderEnabled(string provider) => provider == NetworkProvider;
 	}
 }
 
@@ -72,35 +66,17 @@ namespace Android.Bluetooth
 		public string Address { get; }
 	}
 
-	/// <summary>The Bluetooth radio. A host switches it with Enable/Disable; each change is broadcast as ActionStateChanged.</summary>
+	/// <summary>The Bluetooth radio, always on.</summary>
 	public sealed class BluetoothAdapter : Java.Lang.Object
 	{
 		public const string ActionRequestEnable = "android.bluetooth.adapter.action.REQUEST_ENABLE";
 		public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
-		public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
-		public const int StateOff = 10;
-		public const int StateOn = 12;
-
-		bool enabled = true;
 
 		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter();
 
-		public bool IsEnabled => enabled;
+		public bool IsEnabled => true;
 
-		public LE.BluetoothLeScanner BluetoothLeScanner => enabled ? LE.BluetoothLeScanner.Instance : null;
-
-		public bool Enable() => SetState(true);
-
-		public bool Disable() => SetState(false);
-
-		bool SetState(bool on)
-		{
-			if (enabled == on)
-				return false;
-			enabled = on;
-			Android.App.Application.Context.SendBroadcast(new Intent(ActionStateChanged).PutExtra(ExtraState, on ? StateOn : StateOff));
-			return true;
-		}
+		public LE.BluetoothLeScanner BluetoothLeScanner => LE.BluetoothLeScanner.Instance;
 
 		[Register("android/bluetooth/BluetoothAdapter$LeScanCallback", "", "")]
 		public interface ILeScanCallback : IJavaObject
@@ -145,7 +121,7 @@ namespace Android.Bluetooth.LE
 		public int Rssi { get; }
 	}
 
-	/// <summary>The LE scanner: ReportScanResult (the host's hand on the radio) reaches every scan running while Bluetooth is on.</summary>
+	/// <summary>The LE scanner: ReportScanResult (the host's hand on the radio) reaches every scan running.</summary>
 	public sealed class BluetoothLeScanner : Java.Lang.Object
 	{
 		internal static readonly BluetoothLeScanner Instance = new BluetoothLeScanner();
@@ -158,8 +134,6 @@ namespace Android.Bluetooth.LE
 		/// <summary>Host entry: a device with this address advertises scanRecord, heard at rssi dBm.</summary>
 		public static void ReportScanResult(string address, int rssi, byte[] scanRecord)
 		{
-			if (!BluetoothAdapter.DefaultAdapter.IsEnabled)
-				return;
 			List<ScanCallback> targets;
 			lock (Instance.scans)
 				targets = Instance.scans.ToList();
@@ -223,17 +197,15 @@ namespace Android.Net
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => ConnectivityManager.Connected;
+		public bool IsConnected => true;
 	}
 
-	/// <summary>A host may take the network away with Connected = false.</summary>
+	/// <summary>The network is always there.</summary>
 	public class ConnectivityManager : Java.Lang.Object
 	{
 		internal static readonly ConnectivityManager Instance = new ConnectivityManager();
 
-		public static bool Connected { get; set; } = true;
-
-		public NetworkInfo ActiveNetworkInfo => Connected ? new NetworkInfo() : null;
+		public NetworkInfo ActiveNetworkInfo => new NetworkInfo();
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.OS: Bundle (real key/value store), Build (host-settable device facts),
+// Stand-in for Mono.Android's Android.OS: Bundle (real key/value store), Build (the device facts),
 // Environment (external storage is a real folder under Context.DataDirectory) and the Vibrator device.
 using System;
 using System.Collections.Generic;
@@ -48,26 +48,25 @@ namespace Android.OS
 		O = 26,
 	}
 
-	/// <summary>The device's build facts; a host may change them.</summary>
+	/// <summary>The device's build facts.</summary>
 	public static class Build
 	{
-		public static string Model { get; set; } = "ElteVan Stand-in";
+		public static string Model { get; } = "ElteVan Stand-in";
 
 		public static class VERSION
 		{
-			public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.O;
-			public static string Release { get; set; } = "8.0";
+			public static BuildVersionCodes SdkInt { get; } = BuildVersionCodes.O;
+			public static string Release { get; } = "8.0";
 		}
 	}
 
-	/// <summary>External storage is the folder sdcard under Context.DataDirectory; a host may set its state.</summary>
+	/// <summary>External storage is the folder sdcard under Context.DataDirectory, always mounted.</summary>
 	public static class Environment
 	{
 		public const string MediaMounted = "mounted";
 		public const string MediaMountedReadOnly = "mounted_ro";
-		public const string MediaUnmounted = "unmounted";
 
-		public static string ExternalStorageState { get; set; } = MediaMounted;
+		public static string ExternalStorageState { get; } = MediaMounted;
 
 		public static Java.IO.File ExternalStorageDirectory
 		{
@@ -80,17 +79,13 @@ namespace Android.OS
 		}
 	}
 
-	/// <summary>The vibrator: it keeps each vibration asked for, in milliseconds, for a host to read.</summary>
+	/// <summary>The vibrator: it does nothing.</summary>
 	public class Vibrator : Java.Lang.Object
 	{
 		internal static readonly Vibrator Instance = new Vibrator();
 
-		public static List<long> Vibrations { get; } = new List<long>();
-
 		public void Vibrate(long milliseconds)
 		{
-			lock (Vibrations)
-				Vibrations.Add(milliseconds);
 		}
 	}
 

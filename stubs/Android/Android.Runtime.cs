@@ -79,7 +79,6 @@ namespace Android.Runtime
 
 		public static IntPtr GetObjectField(IntPtr jobject, IntPtr jfieldID) => IntPtr.Zero;
 		public static bool GetBooleanField(IntPtr jobject, IntPtr jfieldID) => false;
-		public static int GetIntField(IntPtr jobject, IntPtr jfieldID) => 0;
 		public static long GetLongField(IntPtr jobject, IntPtr jfieldID) => 0;
 		public static long GetStaticLongField(IntPtr jclass, IntPtr jfieldID) => 0;
 		public static void SetField(IntPtr jobject, IntPtr jfieldID, IntPtr val) { }

@@ -1,5 +1,5 @@
-// Stand-in for the Android Support libraries (Xamarin.Android.Support.v4, .CustomTabs): permission checks read the
-// device's answers (Context.PermissionStates), a permission request is answered at once through the activity's
+// Stand-in for the Android Support libraries (Xamarin.Android.Support.v4, .CustomTabs): permission checks ask the
+// context (which grants them), a permission request is answered at once through the activity's
 // OnRequestPermissionsResult, NotificationCompat builds a Notification, a custom tab starts an ACTION_VIEW intent.
 using Android.App;
 using Android.Content;
@@ -58,8 +58,7 @@ namespace Android.Support.V4.Content
 {
 	public static class ContextCompat
 	{
-		public static Permission CheckSelfPermission(Context context, string permission)
-			=> Android.Content.Context.PermissionStates.TryGetValue(permission, out var state) ? state : Permission.Granted;
+		public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
 	}
 }
 

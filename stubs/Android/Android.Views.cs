@@ -145,12 +145,12 @@ namespace Android.Views
 		public Display DefaultDisplay { get; } = new Display();
 	}
 
-	/// <summary>The screen; a host may set its size and density.</summary>
+	/// <summary>The screen: its size and density.</summary>
 	public class Display : Java.Lang.Object
 	{
-		public static int WidthPixels { get; set; } = 1080;
-		public static int HeightPixels { get; set; } = 1920;
-		public static float Density { get; set; } = 3f;
+		public static int WidthPixels { get; } = 1080;
+		public static int HeightPixels { get; } = 1920;
+		public static float Density { get; } = 3f;
 
 		public void GetMetrics(DisplayMetrics outMetrics)
 		{
@@ -276,7 +276,6 @@ namespace Android.Widget
 		public GravityFlags Gravity { get; set; }
 		public Android.Views.TextAlignment TextAlignment { get; set; }
 		public Color TextColor { get; private set; }
-		public Color HintTextColor { get; private set; }
 
 		/// <summary>The text size in pixels.</summary>
 		public float TextSize { get; set; } = 14 * Android.Views.Display.Density;
@@ -287,7 +286,7 @@ namespace Android.Widget
 
 		public void SetTextColor(Color color) => TextColor = color;
 
-		public void SetHintTextColor(Color color) => HintTextColor = color;
+		public void SetHintTextColor(Color color) { }
 
 		/// <summary>Lays the text out in a fixed-width font (each character half the text size wide, lines 1.2 sizes high),
 		/// wrapping words at the width the spec allows.</summary>
@@ -437,9 +436,8 @@ namespace Android.Graphics
 		public Color Color { get; set; }
 		public bool AntiAlias { get; set; }
 		public float StrokeWidth { get; set; }
-		public Style CurrentStyle { get; private set; }
 
-		public void SetStyle(Style style) => CurrentStyle = style;
+		public void SetStyle(Style style) { }
 
 		public enum Style
 		{

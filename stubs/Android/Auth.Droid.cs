@@ -1,6 +1,5 @@
-// Stand-ins for Xamarin.Auth (droid) and the Facebook C# SDK. The OAuth2 sign-in page is the host's to drive: GetUI
-// lists the authenticator in OAuth2Authenticator.Pending and answers an ACTION_VIEW intent for its authorize URL;
-// the host then calls OnPageLoading with the redirect URL the page ends on (or OnCancelled). Requests go over HTTP.
+// Stand-ins for Xamarin.Auth (droid) and the Facebook C# SDK. GetUI answers an ACTION_VIEW intent for the OAuth2
+// authorize URL. Requests go over HTTP.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,9 +60,6 @@ namespace Xamarin.Auth
 			this.redirectUrl = redirectUrl;
 		}
 
-		/// <summary>The sign-in pages shown and not yet finished, for the host to answer.</summary>
-		public static List<OAuth2Authenticator> Pending { get; } = new List<OAuth2Authenticator>();
-
 		public bool ShowUIErrors { get; set; } = true;
 
 		public Uri AuthorizeUrl => new Uri(authorizeUrl + (authorizeUrl.Query.Length > 0 ? "&" : "?") + "client_id=" + Uri.EscapeDataString(clientId)
@@ -72,36 +68,7 @@ namespace Xamarin.Auth
 		public event EventHandler<AuthenticatorCompletedEventArgs> Completed;
 		public event EventHandler<AuthenticatorErrorEventArgs> Error;
 
-		public Intent GetUI(Context context)
-		{
-			lock (Pending)
-				Pending.Add(this);
-			return new Intent(Intent.ActionView, Android.Net.Uri.Parse(AuthorizeUrl.AbsoluteUri));
-		}
-
-		/// <summary>The page is loading url: at the redirect URL its fragment (or query) carries the token or the error.</summary>
-		public virtual void OnPageLoading(Uri url)
-		{
-			if (!url.AbsoluteUri.StartsWith(redirectUrl.AbsoluteUri, StringComparison.OrdinalIgnoreCase))
-				return;
-			var values = (url.Fragment.TrimStart('#') + "&" + url.Query.TrimStart('?')).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
-				.Select(p => p.Split(new[] { '=' }, 2)).GroupBy(p => Uri.UnescapeDataString(p[0]))
-				.ToDictionary(g => g.Key, g => g.First().Length > 1 ? Uri.UnescapeDataString(g.First()[1]) : "");
-			if (values.TryGetValue("error", out var error))
-				Finish(() => Error?.Invoke(this, new AuthenticatorErrorEventArgs(values.TryGetValue("error_description", out var d) ? d : error)));
-			else if (values.ContainsKey("access_token"))
-				Finish(() => Completed?.Invoke(this, new AuthenticatorCompletedEventArgs(new Account("", values))));
-		}
-
-		/// <summary>The user left the page.</summary>
-		public void OnCancelled() => Finish(() => Completed?.Invoke(this, new AuthenticatorCompletedEventArgs(null)));
-
-		void Finish(Action raise)
-		{
-			lock (Pending)
-				Pending.Remove(this);
-			raise();
-		}
+		public Intent GetUI(Context context) => new Intent(Intent.ActionView, Android.Net.Uri.Parse(AuthorizeUrl.AbsoluteUri));
 	}
 
 	public class Response
@@ -151,7 +118,7 @@ namespace Xamarin.Auth
 
 namespace Facebook
 {
-	/// <summary>Graph API calls over HTTP; GraphUrl may be pointed elsewhere by a host.</summary>
+	/// <summary>Graph API calls over HTTP.</summary>
 	public class FacebookClient
 	{
 		static readonly HttpClient http = new HttpClient();
@@ -159,7 +126,7 @@ namespace Facebook
 
 		public FacebookClient(string accessToken) { this.accessToken = accessToken; }
 
-		public static string GraphUrl { get; set; } = "https://graph.facebook.com";
+		const string GraphUrl = "https://graph.facebook.com";
 
 		/// <summary>GETs the path and answers its JSON object as an IDictionary&lt;string, object&gt;.</summary>
 		public async Task<object> GetTaskAsync(string path)

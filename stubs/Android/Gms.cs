@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.GooglePlayServices (Android.Gms.*): Play Services answer plainly. The API client connects at
-// once (failing when a host sets GooglePlayServicesUtil.Availability to an error); fused location hands the
-// host's fixes (LocationManager.ReportFix) to the pending intents that asked for updates; GCM tokens are made per
-// device and sender; topic subscriptions and analytics hits are kept for a host to read.
+// once; fused location hands the host's fixes (LocationManager.ReportFix) to the pending intents that asked for
+// updates; GCM tokens are made per device and sender; topic subscriptions and analytics hits go nowhere.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +15,6 @@ namespace Android.Gms.Common
 	public class ConnectionResult : Java.Lang.Object, IParcelable
 	{
 		public const int Success = 0;
-		public const int ServiceMissing = 1;
 
 		public ConnectionResult(int statusCode) { ErrorCode = statusCode; }
 
@@ -28,10 +26,7 @@ namespace Android.Gms.Common
 
 	public static class GooglePlayServicesUtil
 	{
-		/// <summary>Host setting: the Play Services status this device reports.</summary>
-		public static int Availability { get; set; } = ConnectionResult.Success;
-
-		public static int IsGooglePlayServicesAvailable(Context context) => Availability;
+		public static int IsGooglePlayServicesAvailable(Context context) => ConnectionResult.Success;
 
 		public static bool ShowErrorDialogFragment(int errorCode, Activity activity, int requestCode) => true;
 	}
@@ -68,7 +63,7 @@ namespace Android.Gms.Common.Apis
 			public Builder(Context context) { }
 
 			public Builder AddConnectionCallbacks(IConnectionCallbacks listener) { client.Callbacks.Add(listener); return this; }
-			public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) { client.FailedListeners.Add(listener); return this; }
+			public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) => this;
 			public Builder AddApi(Api api) => this;
 			public GoogleApiClient Build() => client;
 		}
@@ -77,7 +72,6 @@ namespace Android.Gms.Common.Apis
 		{
 			bool connected;
 			internal readonly List<IConnectionCallbacks> Callbacks = new List<IConnectionCallbacks>();
-			internal readonly List<IOnConnectionFailedListener> FailedListeners = new List<IOnConnectionFailedListener>();
 
 			public override bool IsConnected => connected;
 			public override bool IsConnecting => false;
@@ -86,13 +80,6 @@ namespace Android.Gms.Common.Apis
 			{
 				if (connected)
 					return;
-				var status = Android.Gms.Common.GooglePlayServicesUtil.Availability;
-				if (status != Android.Gms.Common.ConnectionResult.Success)
-				{
-					foreach (var l in FailedListeners.ToList())
-						l.OnConnectionFailed(new Android.Gms.Common.ConnectionResult(status));
-					return;
-				}
 				connected = true;
 				foreach (var c in Callbacks.ToList())
 					c.OnConnected(null);
@@ -111,13 +98,9 @@ namespace Android.Gms.Location
 	{
 		public const int PriorityBalancedPowerAccuracy = 102;
 
-		public long Interval { get; private set; }
-		public long FastestInterval { get; private set; }
-		public int Priority { get; private set; }
-
-		public LocationRequest SetInterval(long millis) { Interval = millis; return this; }
-		public LocationRequest SetFastestInterval(long millis) { FastestInterval = millis; return this; }
-		public LocationRequest SetPriority(int priority) { Priority = priority; return this; }
+		public LocationRequest SetInterval(long millis) => this;
+		public LocationRequest SetFastestInterval(long millis) => this;
+		public LocationRequest SetPriority(int priority) => this;
 	}
 
 	public class LocationResult : Java.Lang.Object, IParcelable
@@ -214,30 +197,19 @@ namespace Android.Gms.Gcm
 		public const string InstanceIdScope = "GCM";
 	}
 
-	/// <summary>Topic subscriptions, kept per token for a host to read.</summary>
+	/// <summary>Topic subscriptions: there is no GCM here, so they go nowhere.</summary>
 	public class GcmPubSub : Java.Lang.Object
 	{
 		static readonly GcmPubSub instance = new GcmPubSub();
-
-		public static Dictionary<string, HashSet<string>> Subscriptions { get; } = new Dictionary<string, HashSet<string>>();
 
 		public static GcmPubSub GetInstance(Context context) => instance;
 
 		public void Subscribe(string registrationToken, string topic, Bundle extras)
 		{
-			lock (Subscriptions)
-			{
-				if (!Subscriptions.TryGetValue(registrationToken, out var topics))
-					Subscriptions[registrationToken] = topics = new HashSet<string>();
-				topics.Add(topic);
-			}
 		}
 
 		public void Unsubscribe(string registrationToken, string topic)
 		{
-			lock (Subscriptions)
-				if (Subscriptions.TryGetValue(registrationToken, out var topics))
-					topics.Remove(topic);
 		}
 	}
 }
@@ -273,13 +245,10 @@ namespace Android.Gms.Ads.Identifier
 {
 	public static class AdvertisingIdClient
 	{
-		/// <summary>Host setting: whether the user limits ad tracking.</summary>
-		public static bool LimitAdTracking { get; set; }
-
 		public static Info GetAdvertisingIdInfo(Context context)
 		{
 			var id = Android.Provider.Settings.Secure.GetString(null, Android.Provider.Settings.Secure.AndroidId);
-			return new Info(new Guid(id.PadRight(32, '0')).ToString(), LimitAdTracking);
+			return new Info(new Guid(id.PadRight(32, '0')).ToString(), false);
 		}
 
 		public class Info : Java.Lang.Object
@@ -310,31 +279,20 @@ namespace Android.Gms.Analytics
 		public static GoogleAnalytics GetInstance(Context context) => instance;
 
 		public Logger Logger { get; } = new Logger();
-		public int LocalDispatchPeriod { get; private set; }
-
-		public void SetLocalDispatchPeriod(int dispatchPeriodInSeconds) => LocalDispatchPeriod = dispatchPeriodInSeconds;
+		public void SetLocalDispatchPeriod(int dispatchPeriodInSeconds) { }
 
 		public Tracker NewTracker(string trackingId) => new Tracker(trackingId);
 	}
 
-	/// <summary>Keeps every hit sent, with its tracking id as "&amp;tid", for a host to read.</summary>
+	/// <summary>The hits sent go nowhere.</summary>
 	public class Tracker : Java.Lang.Object
 	{
-		readonly string trackingId;
+		public Tracker(string trackingId) { }
 
-		public Tracker(string trackingId) { this.trackingId = trackingId; }
-
-		public static List<IDictionary<string, string>> Hits { get; } = new List<IDictionary<string, string>>();
-
-		public bool ExceptionReporting { get; private set; }
-
-		public void EnableExceptionReporting(bool enable) => ExceptionReporting = enable;
+		public void EnableExceptionReporting(bool enable) { }
 
 		public void Send(IDictionary<string, string> parameters)
 		{
-			var hit = new Dictionary<string, string>(parameters) { ["&tid"] = trackingId };
-			lock (Hits)
-				Hits.Add(hit);
 		}
 	}
 }

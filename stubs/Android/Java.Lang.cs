@@ -61,8 +61,6 @@ namespace Java.Lang
 
 		public Boolean(bool value) { this.value = value; }
 
-		public bool BooleanValue() => value;
-
 		public override string ToString() => value ? "true" : "false";
 	}
 
@@ -84,8 +82,6 @@ namespace Java.Lang
 		readonly long value;
 
 		public Long(long value) { this.value = value; }
-
-		public long LongValue() => value;
 
 		public override string ToString() => value.ToString();
 	}

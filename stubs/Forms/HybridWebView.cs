@@ -52,18 +52,6 @@ namespace XLabs.Forms.Controls
 				callbacks[name] = action;
 		}
 
-		public bool RemoveCallback(string name)
-		{
-			lock (callbacks)
-				return callbacks.Remove(name);
-		}
-
-		public void RemoveAllCallbacks()
-		{
-			lock (callbacks)
-				callbacks.Clear();
-		}
-
 		/// <summary>Runs the page's function of that name (its Native calls and the page functions it calls).</summary>
 		public void CallJsFunction(string funcName, params object[] parameters)
 		{

@@ -21,10 +21,7 @@ namespace Xamarin.Forms.Maps
 	{
 		public Distance(double meters)
 		{
-			Meters = meters;
 		}
-
-		public double Meters { get; }
 	}
 
 	public sealed class MapSpan

@@ -20,8 +20,6 @@ namespace ZXing.Net.Mobile.Forms
 		public event Action<Result> OnScanResult;
 
 		public bool IsScanning { get; set; }
-		public bool IsAnalyzing { get; set; } = true;
-		public bool IsTorchOn { get; private set; }
 		public ZXing.Mobile.MobileBarcodeScanningOptions Options { get; set; } = new ZXing.Mobile.MobileBarcodeScanningOptions();
 
 		public void AutoFocus()
@@ -30,15 +28,14 @@ namespace ZXing.Net.Mobile.Forms
 
 		public void ToggleTorch()
 		{
-			IsTorchOn = !IsTorchOn;
 		}
 
 		/// <summary>Hands a code read by the (absent) camera to the listeners, as the scanner does while it
-		/// scans and analyses and the code is of a format asked for. Returns whether it was handed on.</summary>
+		/// scans and the code is of a format asked for. Returns whether it was handed on.</summary>
 		public bool RaiseScanResult(Result result)
 		{
 			var formats = Options?.PossibleFormats;
-			if (!IsScanning || !IsAnalyzing || result == null || (formats != null && formats.Count > 0 && !formats.Contains(result.BarcodeFormat)))
+			if (!IsScanning || result == null || (formats != null && formats.Count > 0 && !formats.Contains(result.BarcodeFormat)))
 				return false;
 			OnScanResult?.Invoke(result);
 			return true;
