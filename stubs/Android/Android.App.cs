@@ -55,13 +55,8 @@ namespace Android.App
 			{
 				if (IsFinishing)
 					return;
-				IsFinishing = true;
 				bool wasTop = Current == this;
-				Pause();
-				OnStop();
-				OnDestroy();
-				lock (stack)
-					stack.Remove(this);
+				Destroy();
 				if (wasTop)
 					Current?.Resume();
 			});
