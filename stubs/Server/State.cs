@@ -63,7 +63,7 @@ namespace ElteVan.Stubs.Server
 		public readonly List<JsonObject> ProfileFields, Codes, WaysToEarn, Categories, ItemTypes, Items, Groups, Locations, Events, Beacons;
 		readonly List<JsonObject> _messages;
 		public readonly List<User> Users = new List<User>();
-		public readonly Dictionary<string, string> AccessTokens = new Dictionary<string, string>(), RefreshTokens = new Dictionary<string, string>();
+		public readonly Dictionary<string, string> AccessTokens = new Dictionary<string, string>();
 		public readonly Dictionary<string, HashSet<string>> CodeUse = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
 		public readonly Dictionary<string, CheckIn> CheckIns = new Dictionary<string, CheckIn>();
 		public readonly Dictionary<string, string> Devices = new Dictionary<string, string>();
@@ -159,7 +159,6 @@ namespace ElteVan.Stubs.Server
 			string token() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
 			var t = (token(), token());
 			AccessTokens[t.Item1] = u.ID;
-			RefreshTokens[t.Item2] = u.ID;
 			u.LastLogin = DateTime.Now;
 			return t;
 		}
