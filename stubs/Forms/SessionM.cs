@@ -1,5 +1,5 @@
 // Stand-in for the Forms side of the SessionM SDK (not served here): the feed message the activity feed
-// shows. The SDK's reporting calls only mark the message, as there is no SessionM service to tell.
+// shows. The SDK's reporting calls do nothing, as there is no SessionM service to tell.
 namespace SessionM.SDK.Campaigns
 {
 	public enum MessageActionType
@@ -19,17 +19,13 @@ namespace SessionM.SDK.Campaigns
 		public string SubHeader { get; set; }
 		public string Description { get; set; }
 		public int Points { get; set; }
-		public bool Seen { get; private set; }
-		public bool Tapped { get; private set; }
 
 		public void NotifySeen()
 		{
-			Seen = true;
 		}
 
 		public void NotifyTapped()
 		{
-			Tapped = true;
 		}
 
 		public void ShowAd()

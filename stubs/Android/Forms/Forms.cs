@@ -19,9 +19,6 @@ namespace Xamarin.Forms
 		/// <summary>The URIs the app asked the device to open (Device.OpenUri), in order.</summary>
 		public static List<Uri> OpenedUris { get; } = new List<Uri>();
 
-		/// <summary>Whether the app asked to quit.</summary>
-		public static bool QuitRequested { get; internal set; }
-
 		/// <summary>Sets up the platform once; later calls change nothing.</summary>
 		public static void Init()
 		{

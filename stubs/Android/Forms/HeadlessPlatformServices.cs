@@ -100,7 +100,6 @@ namespace Xamarin.Forms
 
 		public void QuitApplication()
 		{
-			Forms.QuitRequested = true;
 		}
 
 		/// <summary>Ticks on the main thread after each interval while the callback returns true.</summary>
