@@ -63,8 +63,8 @@ namespace AltBeaconOrg.BoundBeacon {
 			BeaconParsers.Add (new BeaconParser ().SetBeaconLayout (BeaconParser.AltbeaconLayout));
 		}
 
-		/// <summary>How long a monitored region may go unseen before it is left (default 10 s).</summary>
-		public static long RegionExitPeriod { get; set; } = 10000;
+		/// <summary>How long a monitored region may go unseen before it is left (10 s).</summary>
+		const long RegionExitPeriod = 10000;
 
 		public static BeaconManager GetInstanceForApplication (Context context)
 		{
@@ -73,17 +73,13 @@ namespace AltBeaconOrg.BoundBeacon {
 		}
 
 		public IList<BeaconParser> BeaconParsers { get; } = new List<BeaconParser> ();
-		public long ForegroundScanPeriod { get; private set; } = 1100;
-		public long ForegroundBetweenScanPeriod { get; private set; }
-		public long BackgroundScanPeriod { get; private set; } = 10000;
-		public long BackgroundBetweenScanPeriod { get; private set; } = 300000;
-		public bool BackgroundMode { get; private set; }
 
-		public void SetForegroundScanPeriod (long p) => ForegroundScanPeriod = p;
-		public void SetForegroundBetweenScanPeriod (long p) => ForegroundBetweenScanPeriod = p;
-		public void SetBackgroundScanPeriod (long p) => BackgroundScanPeriod = p;
-		public void SetBackgroundBetweenScanPeriod (long p) => BackgroundBetweenScanPeriod = p;
-		public void SetBackgroundMode (bool backgroundMode) => BackgroundMode = backgroundMode;
+		/// <summary>The scan cycle here is a fixed second, so the periods and the mode change nothing.</summary>
+		public void SetForegroundScanPeriod (long p) { }
+		public void SetForegroundBetweenScanPeriod (long p) { }
+		public void SetBackgroundScanPeriod (long p) { }
+		public void SetBackgroundBetweenScanPeriod (long p) { }
+		public void SetBackgroundMode (bool backgroundMode) { }
 		public void SetRangeNotifier (IRangeNotifier notifier) { lock (gate) rangeNotifier = notifier; }
 
 		/// <summary>A copy: callers may stop ranging while they walk it.</summary>
