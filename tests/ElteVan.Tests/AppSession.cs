@@ -70,7 +70,7 @@ namespace ElteVan.Tests
 		public HomePage Home => (HomePage)Host.AllPages.First ();
 
 		/// <summary>The page on top: the modal shown, else the last page pushed.</summary>
-		public object Top => Forms.Invoke (() => Host.AllPages.LastOrDefault ());
+		public object Top => Forms.Invoke (() => Host?.AllPages.LastOrDefault ());
 
 		public bool SignedIn => App.Container.Resolve<IAuthService> ().AccessToken != null;
 
@@ -108,7 +108,8 @@ namespace ElteVan.Tests
 		{
 			var clock = Stopwatch.StartNew ();
 			while (!Forms.Invoke (condition)) {
-				Assert.True (clock.Elapsed.TotalSeconds < seconds, "Timed out waiting for " + what + "; on top: " + Top + "; alerts: " + string.Join (" / ", Alerts));
+				if (clock.Elapsed.TotalSeconds >= seconds)
+					Assert.Fail ("Timed out waiting for " + what + "; on top: " + Top + "; alerts: " + string.Join (" / ", Alerts));
 				Thread.Sleep (20);
 			}
 		}

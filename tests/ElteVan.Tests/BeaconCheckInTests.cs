@@ -48,8 +48,7 @@ namespace ElteVan.Tests
 				Assert.NotNull (checkIn);
 				Assert.Null (checkIn.Out);
 				// Nothing is sighted any more: the region is left once the exit period has passed.
-				for (var clock = System.Diagnostics.Stopwatch.StartNew (); checkIn.Out == null; System.Threading.Thread.Sleep (100))
-					Assert.True (clock.Elapsed.TotalSeconds < 30, "no check-out");
+				_session.WaitFor (() => checkIn.Out != null, "the check-out", 30);
 				Assert.Same (checkIn, LastCheckIn ("bcn-centrum-door"));
 			}
 		}
