@@ -114,6 +114,13 @@ namespace ElteVan.Tests
 			}
 		}
 
+		/// <summary>Waits until a page of that type is on top and returns it.</summary>
+		public T WaitForTop<T> () where T : class
+		{
+			WaitFor (() => Top is T, typeof (T).Name);
+			return (T)Top;
+		}
+
 		/// <summary>The named view of a XAML page or view (its x:Name).</summary>
 		public static T Named<T> (Element root, string name) where T : Element => Forms.Invoke (() => root.FindByName<T> (name));
 

@@ -58,18 +58,12 @@ namespace ElteVan.Tests
 
 		int Points { get { lock (_s.Server) return _member.AvailablePoints; } }
 
-		T Top<T> () where T : class
-		{
-			_s.WaitFor (() => _s.Top is T, typeof (T).Name);
-			return (T)_s.Top;
-		}
-
 		/// <summary>Taps the home tile of that model type and waits for its page.</summary>
 		T Open<T, TModel> () where T : class
 		{
 			var button = Forms.Invoke (() => _s.Home.Descendants ().OfType<LabelModelTile> ().First (t => t.BindingContext is TModel).FindByName<BadgedStateButton> ("Button"));
 			Forms.Invoke (() => button.ClickedHandler ());
-			return Top<T> ();
+			return _s.WaitForTop<T> ();
 		}
 
 		List<object> Rows (Element page) => Forms.Invoke (() => ((System.Collections.IEnumerable)page.Descendants ().OfType<ListView> ().First ().ItemsSource).Cast<object> ().ToList ());
@@ -96,7 +90,7 @@ namespace ElteVan.Tests
 
 			Forms.Invoke (() => AppSession.Named<GUI.Profile.FormViews.TextEntryView> (page, "KeywordEntry").SetValue ("welcome"));
 			Forms.Invoke (() => done.ClickedHandler ());
-			Top<PointConfirmationPage> ();
+			_s.WaitForTop<PointConfirmationPage> ();
 			_s.WaitFor (() => _s.Alerts.Contains ("Keyword Received|Welcome to ElteVan Rewards! You earned 50 points."), "the keyword's message");
 			Assert.Equal (550, Points);
 		}
@@ -110,7 +104,7 @@ namespace ElteVan.Tests
 				Assert.True (Forms.Invoke (() => camera.RaiseScanResult (new Result (code, null, null, BarcodeFormat.QR_CODE))));
 			};
 			scan ("EV-1001");
-			Top<PointConfirmationPage> ();
+			_s.WaitForTop<PointConfirmationPage> ();
 			Assert.Equal (600, Points);
 			Forms.Invoke (() => _s.Host.DismissModalPage ());
 
@@ -127,7 +121,7 @@ namespace ElteVan.Tests
 				_s.Server.AddPoints (_member, 25, "Summer keyword", 0);
 			var counter = AppSession.Named<BadgedStateButton> (AppSession.Find<BasicPointCounter> (_s.Home), "Button");
 			Forms.Invoke (() => counter.ClickedHandler ());
-			var page = Top<ActivityPage> ();
+			var page = _s.WaitForTop<ActivityPage> ();
 			_s.WaitFor (() => Rows (page).Count == 2, "the member's activity");
 			Assert.Equal (new [] { "Summer keyword", "+25" }, Cell (AppSession.Find<ActivityListView> (page), Rows (page) [0]).Skip (1));
 		}
@@ -142,7 +136,7 @@ namespace ElteVan.Tests
 			Assert.Contains ("New roasts are in", Cell (AppSession.Find<MessagesListView> (inbox), messages [1]));
 
 			Select (inbox, messages [1]);
-			var detail = Top<HTMLMessageDetailPage> ();
+			var detail = _s.WaitForTop<HTMLMessageDetailPage> ();
 			_s.WaitFor (() => (AppSession.WebView (detail).Html ?? "").Contains ("Three new roasts"), "the message page");
 			lock (_s.Server)
 				Assert.NotNull (_member.Inbox.First (m => (string)m ["ID"] == messages [1].ID) ["DateRead"]);
@@ -165,7 +159,7 @@ namespace ElteVan.Tests
 			Assert.Equal ("ELTEVAN CAFÉ HAARLEM", Cell (list, Rows (page) [2]) [1]);
 
 			Select (page, Rows (page) [0]);
-			var detail = Top<LocationDetailPage> ();
+			var detail = _s.WaitForTop<LocationDetailPage> ();
 			var texts = Texts (detail);
 			Assert.Contains ("+31 20 555 0101", texts);
 			Assert.Contains ("09:00 – 21:00", texts);
@@ -188,7 +182,7 @@ namespace ElteVan.Tests
 			Assert.Equal ("Coffee tasting", Cell (AppSession.Find<EventsListView> (page), Rows (page) [0]) [0]);
 
 			Select (page, Rows (page) [0]);
-			var detail = Top<HTMLEventDetailPage> ();
+			var detail = _s.WaitForTop<HTMLEventDetailPage> ();
 			var web = AppSession.Named<HybridWebViewCustom> (detail, "WebView");
 			_s.WaitFor (() => web.HeightRequest == 480, "the page's CalculatedHeight");
 			Assert.Contains ("Taste three new roasts with our baristas.", web.Html);
@@ -196,7 +190,7 @@ namespace ElteVan.Tests
 			Assert.Equal ("geo:0,0?q=52.3752,4.896(ElteVan Centrum)", Forms.OpenedUris.Last ().ToString ());
 
 			AppSession.Click (web, "More information");
-			Assert.Equal ("http://127.0.0.1:5080/events/tasting", Top<GUI.Contracts.IWebPagePresenter> ().UrlString);
+			Assert.Equal ("http://127.0.0.1:5080/events/tasting", _s.WaitForTop<GUI.Contracts.IWebPagePresenter> ().UrlString);
 		}
 	}
 }

@@ -50,12 +50,6 @@ namespace ElteVan.Tests
 				(_member.AvailablePoints, _member.Rewards, _member.History, _member.Activities, _member.Profile, _member.Settings) = (_points, _rewards, _history, _activities, _profile, _settings);
 		}
 
-		T Top<T> () where T : class
-		{
-			_s.WaitFor (() => _s.Top is T, typeof (T).Name);
-			return (T)_s.Top;
-		}
-
 		static void Tap (Element view) => Forms.Invoke (() => (view as BadgedStateButton ?? view.Parent.Parent.Parent as BadgedStateButton).ClickedHandler ());
 
 		static T Named<T> (Element root, string name) where T : Element => AppSession.Named<T> (root, name);
@@ -67,7 +61,7 @@ namespace ElteVan.Tests
 			_s.SignIn ();
 			var tile = Forms.Invoke (() => _s.Home.Descendants ().OfType<HomePageCellContent> ().First (c => c.BindingContext is StoreHomeCellModel));
 			Tap (Named<BadgedStateButton> (tile, "CellButton"));
-			var store = Top<StorePage> ();
+			var store = _s.WaitForTop<StorePage> ();
 			_s.WaitFor (() => All<StoreAvailableItemView> (store).Any (v => v.Reward != null), "the store's rewards");
 			return store;
 		}
@@ -75,7 +69,7 @@ namespace ElteVan.Tests
 		PurchasePage OpenItem (StorePage store, string name)
 		{
 			Tap (All<StoreAvailableItemView> (store).First (v => v.Reward?.Name == name));
-			var page = Top<PurchasePage> ();
+			var page = _s.WaitForTop<PurchasePage> ();
 			_s.WaitFor (() => page.FindByName<ScrollView> ("ScrollView").Opacity > 0, "the purchase page");
 			return page;
 		}
@@ -83,7 +77,7 @@ namespace ElteVan.Tests
 		void Buy (StorePage store, string name)
 		{
 			Tap (Named<BadgedStateButton> (OpenItem (store, name), "PurchaseButton"));
-			Tap (Named<BadgedStateTextButton> (Top<ConfirmPage> (), "ContinueButton"));
+			Tap (Named<BadgedStateTextButton> (_s.WaitForTop<ConfirmPage> (), "ContinueButton"));
 		}
 
 		[Fact]
@@ -107,7 +101,7 @@ namespace ElteVan.Tests
 			// The points were spent elsewhere after the store loaded: the server refuses the purchase.
 			lock (_s.Server)
 				_member.AvailablePoints = 50;
-			Buy (Top<StorePage> (), "Free coffee");
+			Buy (_s.WaitForTop<StorePage> (), "Free coffee");
 
 			_s.WaitFor (() => _s.Alerts.Any (a => a.StartsWith (Mobile.Localization.AppResources.PurchaseFailed + "|You need 50 more points")), "the refusal");
 			Assert.Equal (50, _member.AvailablePoints);
@@ -130,13 +124,13 @@ namespace ElteVan.Tests
 			_s.WaitFor (() => All<StorePurchasedCellView> (store).Any (), "my rewards");
 			Tap (Named<BadgedStateButton> (All<StorePurchasedCellView> (store).Single (), "RedeemButton"));
 
-			var redeem = Top<RedeemPage> ();
+			var redeem = _s.WaitForTop<RedeemPage> ();
 			_s.WaitFor (() => !string.IsNullOrEmpty (Named<BadgedStateTextButton> (redeem, "RedemptionCode").Label.Text), "the code");
 			Assert.Empty (_member.Rewards);
 
 			Tap (Named<BadgedStateButton> (redeem, "CloseButton"));
-			Forms.Invoke (() => ((NavigationButton)Top<StorePage> ().RightItem).ClickedHandler ());
-			var history = Named<RewardHistoryListView> (Top<RewardHistoryPage> (), "RewardHistoryListView");
+			Forms.Invoke (() => ((NavigationButton)_s.WaitForTop<StorePage> ().RightItem).ClickedHandler ());
+			var history = Named<RewardHistoryListView> (_s.WaitForTop<RewardHistoryPage> (), "RewardHistoryListView");
 			_s.WaitFor (() => history.ModelContent.Any (h => h.DealName == "Free coffee"), "the coffee in the history");
 		}
 
@@ -154,7 +148,7 @@ namespace ElteVan.Tests
 		{
 			var login = _s.OpenLogin ();
 			Forms.Invoke (() => AppSession.Click (AppSession.WebView (login), "Create an account"));
-			var profile = Top<ProfilePage> ();
+			var profile = _s.WaitForTop<ProfilePage> ();
 			_s.WaitFor (() => Named<StackLayout> (profile, "UserProfileFields").Children.Count > 0, "the profile fields");
 			Forms.Invoke (() => {
 				profile.EmailEntryView.SetValue (email);
@@ -187,7 +181,7 @@ namespace ElteVan.Tests
 			_s.WaitFor (() => !_member.Settings ["Email"].On, "the e-mail setting saved");
 
 			Forms.Invoke (() => list.SelectedItem = rows.Single (r => r.Target == "EditProfilePage"));
-			var edit = Top<EditProfilePage> ();
+			var edit = _s.WaitForTop<EditProfilePage> ();
 			var postal = default (TextEntryView);
 			_s.WaitFor (() => (postal = Named<StackLayout> (edit, "UserProfileFields").Children.OfType<TextEntryView> ().FirstOrDefault (f => f.ProfileField.AttributeName == "PostalCode")) != null, "the postal code field");
 			Forms.Invoke (() => postal.SetValue ("1000 AA"));
