@@ -26,7 +26,6 @@ namespace ElteVan.Tests
 		public CoreServiceTests ()
 		{
 			TestApp.Init ();
-			TestApp.NetworkAvailable = true;
 		}
 
 		static T Await<T> (Action<Action<T>> start)
@@ -41,12 +40,16 @@ namespace ElteVan.Tests
 		public void NoNetworkGivesError9999WithoutARequest ()
 		{
 			TestApp.NetworkAvailable = false;
-			using (var server = new LoopbackServer ((0, 200, "{\"Successful\":true}"))) {
-				var response = Await<DomainPayloadResponse<List<BusinessDetails>>> (done =>
-					App.Container.Resolve<IBusinessService> ().GetBusinesses ("b", null, BusinessSort.Name, ListSortDirection.Ascending, 0, 1, done, ex => throw ex));
-				Assert.Equal (DomainResponseCode.Error, response.Code);
-				Assert.Equal (9999, response.ErrorCode);
-				Assert.Equal (0, server.Requests);
+			try {
+				using (var server = new LoopbackServer ((0, 200, "{\"Successful\":true}"))) {
+					var response = Await<DomainPayloadResponse<List<BusinessDetails>>> (done =>
+						App.Container.Resolve<IBusinessService> ().GetBusinesses ("b", null, BusinessSort.Name, ListSortDirection.Ascending, 0, 1, done, ex => throw ex));
+					Assert.Equal (DomainResponseCode.Error, response.Code);
+					Assert.Equal (9999, response.ErrorCode);
+					Assert.Equal (0, server.Requests);
+				}
+			} finally {
+				TestApp.NetworkAvailable = true;
 			}
 		}
 
