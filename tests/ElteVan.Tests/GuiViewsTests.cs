@@ -18,7 +18,7 @@ namespace ElteVan.Tests
 	{
 		public GuiViewsTests ()
 		{
-			Forms.Init ();
+			TestApp.Init ();
 			// An app or the staff pages run before may have set upper-case bar titles.
 			GUI.Helpers.NavigationHelper.UseUpperCase = false;
 		}
