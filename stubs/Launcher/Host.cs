@@ -11,8 +11,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using AltBeaconOrg.BoundBeacon;
 using Android.App;
+using Android.Bluetooth.LE;
 using Android.Content;
 using Xamarin.Forms.Internals;
 using ElteVan.GUI.Views;
@@ -22,8 +22,6 @@ using ZXing.Net.Mobile.Forms;
 
 namespace ElteVan.Stubs.Launcher
 {
-	using BeaconManager = AltBeaconOrg.BoundBeacon.BeaconManager;
-
 	public class Host
 	{
 		public const string Prompt = ">";
@@ -80,7 +78,7 @@ namespace ElteVan.Stubs.Launcher
 				case "oauth": return Execute("link " + Context.AppPackageName + ":/oauth2redirect?code=" + Uri.EscapeDataString(words[1]));
 				case "location": OnMain(() => Android.Locations.LocationManager.ReportFix(double.Parse(words[1]), double.Parse(words[2]))); break;
 				case "beacon":
-					OnMain(() => BeaconManager.ReportSighting(new Beacon(Identifier.Parse(words[1]), Identifier.FromInt(int.Parse(words[2])), Identifier.FromInt(int.Parse(words[3])), int.Parse(words[4]))));
+					OnMain(() => BluetoothLeScanner.ReportScanResult("00:00:00:00:00:01", int.Parse(words[4]), IBeaconRecord(Guid.Parse(words[1]), ushort.Parse(words[2]), ushort.Parse(words[3]))));
 					break;
 				case "scan": OnMain(() => Scan(rest(1))); break;
 				case "notifications": return Notifications();
@@ -314,6 +312,15 @@ namespace ElteVan.Stubs.Launcher
 			var format = formats == null || formats.Count == 0 || formats.Contains(ZXing.BarcodeFormat.QR_CODE) ? ZXing.BarcodeFormat.QR_CODE : formats[0];
 			if (!scanner.RaiseScanResult(new ZXing.Result(code, null, null, format)))
 				throw new InvalidOperationException("the scanner is not scanning");
+		}
+
+		/// <summary>The advertisement an iBeacon sends (flags, then Apple's manufacturer data 0215, UUID, major, minor, power), as the radio hands it on.</summary>
+		static byte[] IBeaconRecord(Guid uuid, ushort major, ushort minor)
+		{
+			var id = uuid.ToByteArray();
+			Array.Reverse(id, 0, 4); Array.Reverse(id, 4, 2); Array.Reverse(id, 6, 2);
+			return new byte[] { 0x02, 0x01, 0x06, 0x1A, 0xFF, 0x4C, 0x00, 0x02, 0x15 }.Concat(id)
+				.Concat(new[] { (byte)(major >> 8), (byte)major, (byte)(minor >> 8), (byte)minor, (byte)0xC5 }).ToArray();
 		}
 
 		static string Notifications()

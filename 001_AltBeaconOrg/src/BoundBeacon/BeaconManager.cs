@@ -150,7 +150,7 @@ namespace AltBeaconOrg.BoundBeacon {
 		}
 
 		/// <summary>A beacon is heard: ranges it and enters the monitored regions it belongs to.</summary>
-		public static void ReportSighting (Beacon beacon)
+		static void ReportSighting (Beacon beacon)
 		{
 			var manager = instance;
 			if (manager == null)
