@@ -78,6 +78,8 @@ namespace ElteVan.Tests
 		{
 			Forms.Invoke (() => App.Container?.Resolve<IAuthService> ().DestoryAllTokens ());
 			Assert.True (Forms.WaitIdle ());
+			// An inbox list leaves its delete handler in this static, which would keep the old app alive.
+			MessageCell.Delete = null;
 			var old = Replace ();
 			// The app before this one (its pages and ErrorHandler) must stop listening to the messages:
 			// it goes once its last timer (a point counter) has run out and the main thread has moved on.
@@ -119,6 +121,23 @@ namespace ElteVan.Tests
 		{
 			WaitFor (() => Top is T, typeof (T).Name);
 			return (T)Top;
+		}
+
+		/// <summary>Taps the home tile of that model type.</summary>
+		public void TapTile<TModel> ()
+		{
+			var button = Forms.Invoke (() => Home.Descendants ().OfType<Template.Module.HorizLabelCompoundLayout.LabelModelTile> ().First (t => t.BindingContext is TModel).FindByName<BadgedStateButton> ("Button"));
+			Forms.Invoke (() => button.ClickedHandler ());
+		}
+
+		/// <summary>Opens the more menu from the bottom bar and returns its list once it is filled.</summary>
+		public ListView OpenMoreMenu ()
+		{
+			var reveal = Named<BadgedStateButton> (Find<Template.BottomBar.MoreBar> (Home), "RevealButton");
+			Forms.Invoke (() => reveal.ClickedHandler ());
+			var list = default (ListView);
+			WaitFor (() => (list = Find<Template.BottomBar.HomeAbsoluteLayout> (Home).MorePage?.FindByName<ListView> ("ListView"))?.ItemsSource != null, "the more menu");
+			return list;
 		}
 
 		/// <summary>The named view of a XAML page or view (its x:Name).</summary>

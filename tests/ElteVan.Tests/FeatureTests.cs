@@ -13,7 +13,6 @@ using ElteVan.Template.Feature.Locations;
 using ElteVan.Template.Feature.RewardConfirmation;
 using ElteVan.Template.Feature.Scanner;
 using ElteVan.Template.Module.BasicPointCounter;
-using ElteVan.Template.Module.HorizLabelCompoundLayout;
 using Xamarin.Forms;
 using Xunit;
 using ZXing;
@@ -47,8 +46,6 @@ namespace ElteVan.Tests
 		public void Dispose ()
 		{
 			TestApp.LocationOn = false;
-			// The inbox list leaves its delete handler in this static, which would keep the old app alive.
-			MessageCell.Delete = null;
 			lock (_s.Server) {
 				(_member.AvailablePoints, _member.TotalPoints, _member.Activities, _member.Inbox) = _saved;
 				foreach (var use in _s.Server.CodeUse)
@@ -61,8 +58,7 @@ namespace ElteVan.Tests
 		/// <summary>Taps the home tile of that model type and waits for its page.</summary>
 		T Open<T, TModel> () where T : class
 		{
-			var button = Forms.Invoke (() => _s.Home.Descendants ().OfType<LabelModelTile> ().First (t => t.BindingContext is TModel).FindByName<BadgedStateButton> ("Button"));
-			Forms.Invoke (() => button.ClickedHandler ());
+			_s.TapTile<TModel> ();
 			return _s.WaitForTop<T> ();
 		}
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.GUI.Login;
+using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
 using ElteVan.Template.BottomBar;
 using ElteVan.Template.Module.BasicPointCounter;
@@ -66,15 +67,26 @@ namespace ElteVan.Tests
 		}
 
 		[Fact]
+		public void SigningOutFromTheMenuReturnsToTheLoginPage ()
+		{
+			_session.SignIn ();
+			var list = _session.OpenMoreMenu ();
+			Xamarin.Forms.Forms.Invoke (() => list.SelectedItem = list.ItemsSource.Cast<ActionCellModel> ().Single (r => r.ActionType == ActionType.SignOut));
+
+			_session.WaitFor (() => _session.Top is LoginPage && !_session.SignedIn, "the login page, signed out");
+			Assert.Contains (_session.Alerts, a => a.StartsWith (Mobile.Localization.AppResources.SignOut + "|"));
+		}
+
+		[Fact]
 		public void AnEndedSessionSignsTheMemberOutToTheLoginPage ()
 		{
 			_session.SignIn ();
 			_session.WaitFor (() => PointCounter == "500", "the member's points");
 
-			// The server forgets the token; the next refresh of the home gets a 401.
+			// The server forgets the token; opening the inbox gets a 401.
 			lock (_session.Server)
 				_session.Server.AccessTokens.Clear ();
-			App.PushActionResponder.ProcessPushAction (new PushMessage { Message = "Hello" });
+			_session.TapTile<MessageHomeCellModel> ();
 
 			_session.WaitFor (() => _session.Top is LoginPage, "the login page");
 			Assert.False (_session.SignedIn);

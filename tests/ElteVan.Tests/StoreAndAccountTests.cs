@@ -166,10 +166,7 @@ namespace ElteVan.Tests
 		public void TheMemberSavesAProfileFieldAndANotificationSetting ()
 		{
 			_s.SignIn ();
-			var bar = AppSession.Find<MoreBar> (_s.Home);
-			Tap (Named<BadgedStateButton> (bar, "RevealButton"));
-			var list = default (ListView);
-			_s.WaitFor (() => (list = AppSession.Find<HomeAbsoluteLayout> (_s.Home).MorePage?.FindByName<ListView> ("ListView"))?.ItemsSource != null, "the more menu");
+			var list = _s.OpenMoreMenu ();
 			var rows = Forms.Invoke (() => list.ItemsSource.Cast<ActionCellModel> ().ToList ());
 
 			var email = rows.Single (r => r.ActionType == ActionType.AdjustSetting && r.NotificationType == Domain.DTO.User.V2.NotificationType.Email);
