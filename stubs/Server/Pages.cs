@@ -62,7 +62,8 @@ namespace ElteVan.Stubs.Server
 						Successful = true, AccessToken = t.Access, RefreshToken = t.Refresh, UserID = u.ID, WasAuthReissued = true, ErrorCode = (int?)null, ErrorMessage = (string)null,
 						BusinessID = c.S.BusinessID, AccessLevel = u.AccessLevel
 					};
-					return Page("Signed in", $"<p>Signed in as {E(u.Email)}.</p>\n<script>\n{Native("HandleAuthResponse", auth)}\n</script>");
+					// The spinner stays up while the app takes the sign-in over.
+					return Page("Signed in", $"<p>Signed in as {E(u.Email)}.</p>\n<script>\n{Native("ShowActivityIndicator", "")}\n{Native("HandleAuthResponse", auth)}\n</script>");
 				}
 				error = "The e-mail address or password is not correct.";
 			}

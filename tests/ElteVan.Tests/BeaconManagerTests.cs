@@ -54,6 +54,7 @@ namespace ElteVan.Tests
 			Assert.False (_session.SignedIn);
 			Assert.IsType<AdminLoginPage> (_session.Top);
 			Assert.True (Layout.ShowOverlay);
+			Assert.Contains (_session.Alerts, a => a.StartsWith ("Unable to login|You don't have the required permissions"));
 		}
 
 		[Fact]
