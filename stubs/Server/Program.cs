@@ -473,12 +473,12 @@ namespace ElteVan.Stubs.Server
 				if (string.IsNullOrWhiteSpace(value))
 				{
 					if (d.B("IsRequired"))
-						add(name, d.S("IsRequiredErrorMessage"));
+						add("Profile." + name, d.S("IsRequiredErrorMessage"));
 				}
 				else if (d.I("FieldType") == 0 && d.S("Regex") != null && !System.Text.RegularExpressions.Regex.IsMatch(value, d.S("Regex")))
-					add(name, d.S("RegexErrorMessage"));
+					add("Profile." + name, d.S("RegexErrorMessage"));
 				else if (d.I("FieldType") == 2 && d["Pairs"]?[value] == null)
-					add(name, d.S("InvalidValueErrorMessage"));
+					add("Profile." + name, d.S("InvalidValueErrorMessage"));
 			}
 			return errors;
 		}

@@ -177,13 +177,17 @@ namespace ElteVan.Tests
 			});
 			_s.WaitFor (() => !_member.Settings ["Email"].On, "the e-mail setting saved");
 
-			Forms.Invoke (() => list.SelectedItem = rows.Single (r => r.Target == "EditProfilePage"));
-			var edit = _s.WaitForTop<EditProfilePage> ();
-			var postal = default (TextEntryView);
-			_s.WaitFor (() => (postal = Named<StackLayout> (edit, "UserProfileFields").Children.OfType<TextEntryView> ().FirstOrDefault (f => f.ProfileField.AttributeName == "PostalCode")) != null, "the postal code field");
-			Forms.Invoke (() => postal.SetValue ("1000 AA"));
-			Tap (Named<BadgedStateButton> (edit, "SubmitButton"));
-			_s.WaitFor (() => _member.Profile ["PostalCode"] == "1000 AA" && !(_s.Top is EditProfilePage), "the postal code saved");
+			// An invalid value is kept, and shown with its error when the page opens again.
+			foreach (var value in new [] { "!!", "1000 AA" }) {
+				Forms.Invoke (() => list.SelectedItem = rows.Single (r => r.Target == "EditProfilePage"));
+				var edit = _s.WaitForTop<EditProfilePage> ();
+				var postal = default (TextEntryView);
+				_s.WaitFor (() => (postal = Named<StackLayout> (edit, "UserProfileFields").Children.OfType<TextEntryView> ().FirstOrDefault (f => f.ProfileField.AttributeName == "PostalCode")) != null, "the postal code field");
+				Forms.Invoke (() => postal.SetValue (value));
+				Tap (Named<BadgedStateButton> (edit, "SubmitButton"));
+				_s.WaitFor (() => _member.Profile ["PostalCode"] == value && !(_s.Top is EditProfilePage), "the postal code saved");
+			}
+			Assert.Contains (_s.Alerts, a => a.EndsWith ("- Enter a valid postal code"));
 		}
 	}
 }
