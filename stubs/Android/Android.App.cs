@@ -90,11 +90,17 @@ namespace Android.App
 		public void DeliverPermissionsResult(int requestCode, string[] permissions)
 			=> OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => CheckSelfPermission(p)).ToArray());
 
+		/// <summary>The intents started that no activity of the app takes (another app's, such as a browser's), in order.</summary>
+		public static List<Intent> ForOtherApps { get; } = new List<Intent>();
+
 		internal static void Start(Context context, Intent intent)
 		{
 			var type = Components.Resolve(typeof(Activity), intent).FirstOrDefault();
 			if (type != null)
 				Run(() => Open(type, intent));
+			else
+				lock (ForOtherApps)
+					ForOtherApps.Add(intent);
 		}
 
 		// Lifecycle steps run one after another: a StartActivity made inside OnCreate waits until that OnCreate is done.

@@ -2,7 +2,8 @@
 // fetches its Uri over HTTP, keeps the HTML, and runs the page's Native("name", data) calls against the
 // registered callbacks (name a string literal; data a JSON or string literal, handed on as a string). Calls
 // outside named functions run on load, before LoadFinished; a named function's calls run when it is called
-// (CallJsFunction, or a call in other script). SubmitForm sends the page's form and loads the reply.
+// (CallJsFunction, or a call in other script); an assignment location.href = "url" loads that page. Text and
+// Links read the page as a reader sees it; Click follows a link. SubmitForm sends the page's form and loads the reply.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,8 @@ namespace XLabs.Forms.Controls
 	{
 		static readonly HttpClient Http = new HttpClient();
 		static readonly Regex Scripts = new Regex(@"<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
-		static readonly Regex Calls = new Regex(@"\b(function\s+)?([A-Za-z_$][\w$]*)\s*\(");
+		static readonly Regex Calls = new Regex(@"\b(function\s+)?([A-Za-z_$][\w$]*)\s*\(|\blocation(?:\.href)?\s*=(?!=)");
+		static readonly Regex Anchors = new Regex(@"<a\b([^>]*)>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 		static readonly Regex Attributes = new Regex(@"([\w-]+)\s*=\s*(?:""([^""]*)""|'([^']*)'|([^\s>]+))");
 
 		readonly Dictionary<string, Action<string>> callbacks = new Dictionary<string, Action<string>>();
@@ -60,6 +62,30 @@ namespace XLabs.Forms.Controls
 				Run(body, 0);
 		}
 
+		/// <summary>The page's headings, paragraphs and list items as plain text (the text of links is in Links).</summary>
+		public IEnumerable<string> Text => Regex.Matches(Html ?? "", @"<(h[1-6]|p|li)\b[^>]*>(.*?)</\1>", RegexOptions.Singleline | RegexOptions.IgnoreCase)
+			.Cast<Match>().Select(m => Plain(Anchors.Replace(m.Groups[2].Value, ""))).Where(t => t.Length > 0).ToList();
+
+		/// <summary>The texts of the page's links.</summary>
+		public IEnumerable<string> Links => Anchors.Matches(Html ?? "").Cast<Match>().Select(m => Plain(m.Groups[2].Value)).ToList();
+
+		/// <summary>Follows the page's link of that text: runs its onclick, else loads its href.</summary>
+		public void Click(string text)
+		{
+			var link = Anchors.Matches(Html ?? "").Cast<Match>().FirstOrDefault(m => Plain(m.Groups[2].Value) == text)
+				?? throw new InvalidOperationException("The page has no link " + text + ".");
+			var a = ReadAttributes(link.Groups[1].Value);
+			string onclick, href;
+			if (a.TryGetValue("onclick", out onclick))
+				Run(onclick, 0);
+			else if (a.TryGetValue("href", out href) && !href.StartsWith("#"))
+				Uri = Resolve(href);
+		}
+
+		Uri Resolve(string address) => uri != null ? new Uri(uri, address) : new Uri(address);
+
+		static string Plain(string html) => WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, "<[^>]*>", " "), @"\s+", " ")).Trim();
+
 		/// <summary>Runs the Native calls and page-function calls in a piece of script, e.g. a button's onclick.</summary>
 		public void InjectJavaScript(string script)
 		{
@@ -94,7 +120,7 @@ namespace XLabs.Forms.Controls
 			string action, method;
 			formAttributes.TryGetValue("action", out action);
 			formAttributes.TryGetValue("method", out method);
-			var target = string.IsNullOrEmpty(action) ? uri : (uri != null ? new Uri(uri, action) : new Uri(action));
+			var target = string.IsNullOrEmpty(action) ? uri : Resolve(action);
 			var body = new FormUrlEncodedContent(values);
 			if ("get".Equals(method, StringComparison.OrdinalIgnoreCase))
 				target = new UriBuilder(target) { Query = body.ReadAsStringAsync().Result }.Uri;
@@ -162,6 +188,13 @@ namespace XLabs.Forms.Controls
 					return;
 				at = m.Index + m.Length;
 				string body;
+				if (!m.Groups[2].Success)
+				{
+					var target = Literal(script, ref at);
+					if (target != null)
+						Uri = Resolve(target);
+					continue;
+				}
 				if (m.Groups[1].Success)
 					continue;
 				if (m.Groups[2].Value != "Native")

@@ -56,7 +56,10 @@ namespace ElteVan.Stubs.Launcher
 			return Screen();
 		}
 
-		public string Execute(string line)
+		/// <summary>Runs the command and returns the screen, then the URIs the app has opened since the last command.</summary>
+		public string Execute(string line) => Command(line) + Opened();
+
+		string Command(string line)
 		{
 			var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0)
@@ -65,7 +68,7 @@ namespace ElteVan.Stubs.Launcher
 			switch (words[0])
 			{
 				case "tap": OnMain(() => Tap(Item(words[1]))); break;
-				case "type": OnMain(() => ((InputView)Item(words[1])).Text = rest(2)); break;
+				case "type": OnMain(() => Type(Item(words[1]), rest(2))); break;
 				case "web": Web(words); break;
 				case "back": OnMain(() => Activity.Current?.OnBackPressed()); break;
 				case "home": OnMain(() => Application.Context.StartActivity(new Intent(Application.Context, typeof(HomeScreen)))); break;
@@ -75,7 +78,7 @@ namespace ElteVan.Stubs.Launcher
 					OnMain(() => Application.Context.StartService(new Intent("com.google.android.c2dm.intent.RECEIVE").PutExtra("from", "launcher").PutExtra(Domain.Constants.PushAction, rest(1))));
 					break;
 				case "link": OnMain(() => Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(words[1])))); break;
-				case "oauth": return Execute("link " + Context.AppPackageName + ":/oauth2redirect?code=" + Uri.EscapeDataString(words[1]));
+				case "oauth": return Command("link " + Context.AppPackageName + ":/oauth2redirect?code=" + Uri.EscapeDataString(words[1]));
 				case "location": OnMain(() => Android.Locations.LocationManager.ReportFix(double.Parse(words[1]), double.Parse(words[2]))); break;
 				case "beacon":
 					OnMain(() => BluetoothLeScanner.ReportScanResult("00:00:00:00:00:01", int.Parse(words[4]), IBeaconRecord(Guid.Parse(words[1]), ushort.Parse(words[2]), ushort.Parse(words[3]))));
@@ -163,12 +166,12 @@ namespace ElteVan.Stubs.Launcher
 
 		void Walk(Element element, StringBuilder text)
 		{
-			if (element is VisualElement visual && !visual.IsVisible)
+			if (element is VisualElement visual && !Shown(visual))
 				return;
 			switch (element)
 			{
 				case Button button:
-					Add(text, button, "button: " + button.Text);
+					Add(text, button, "button: " + button.Text + Disabled(button));
 					return;
 				case Entry _:
 				case Editor _:
@@ -180,17 +183,27 @@ namespace ElteVan.Stubs.Launcher
 				case Switch toggle:
 					Add(text, toggle, "switch: " + (toggle.IsToggled ? "on" : "off"));
 					return;
+				case DatePicker date:
+					Add(text, date, "date: " + date.Date.ToString("yyyy-MM-dd"));
+					return;
+				case Picker picker:
+					Add(text, picker, "choice: " + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "") + " (" + string.Join(", ", picker.Items) + ")");
+					return;
 				case ListView list:
 					Rows(list, text);
 					return;
 				case HybridWebView web:
 					Add(text, web, "web: " + web.Uri + (web.Html != null && web.Html.Contains("<form", StringComparison.OrdinalIgnoreCase) ? " (form)" : ""));
+					foreach (var line in web.Text)
+						text.AppendLine("    " + line);
+					foreach (var link in web.Links)
+						Add(text, (Action)(() => web.Click(link)), "link: " + link);
 					return;
 				case ZXingScannerView scanner:
 					Add(text, scanner, "scanner" + (scanner.IsScanning ? " (scanning)" : ""));
 					return;
 				case View view when Tappable(view) != null:
-					Add(text, view, "button: " + Texts(view));
+					Add(text, view, "button: " + Texts(view) + Disabled(view));
 					return;
 				case Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()):
 					Add(text, label, "label: " + (label.Text ?? label.FormattedText.ToString()));
@@ -206,7 +219,7 @@ namespace ElteVan.Stubs.Launcher
 			if (!list.IsGroupingEnabled)
 			{
 				for (var i = 0; i < items.Count; i++)
-					Add(text, new Row(list, -1, i, items[i]), "row: " + CellText(items[i]));
+					AddRow(text, new Row(list, -1, i, items[i]));
 				return;
 			}
 			for (var g = 0; g < items.Count; g++)
@@ -214,8 +227,18 @@ namespace ElteVan.Stubs.Launcher
 				var group = items.GetGroup(g);
 				text.AppendLine("-- " + CellText(group.HeaderContent));
 				for (var i = 0; i < group.Count; i++)
-					Add(text, new Row(list, g, i, group[i]), "row: " + CellText(group[i]));
+					AddRow(text, new Row(list, g, i, group[i]));
 			}
+		}
+
+		/// <summary>The row, then each switch in its view (laid out to the list's width, as a list lays out the rows it shows).</summary>
+		void AddRow(StringBuilder text, Row row)
+		{
+			if (row.Cell is ViewCell cell && cell.View != null)
+				Xamarin.Forms.Forms.ShowCell(cell, new Rectangle(0, 0, row.List.Width, row.Cell.Height > 0 ? row.Cell.Height : row.List.RowHeight > 0 ? row.List.RowHeight : 40));
+			Add(text, row, "row: " + CellText(row.Cell));
+			foreach (var toggle in ((row.Cell as ViewCell)?.View?.Descendants() ?? Enumerable.Empty<Element>()).OfType<Switch>().Where(Visible))
+				Add(text, toggle, "switch: " + (toggle.IsToggled ? "on" : "off"));
 		}
 
 		class Row
@@ -251,9 +274,32 @@ namespace ElteVan.Stubs.Launcher
 		static bool Visible(Element element)
 		{
 			for (var e = element; e != null; e = e.Parent)
-				if (e is VisualElement v && !v.IsVisible)
+				if (e is VisualElement v && !Shown(v))
 					return false;
 			return true;
+		}
+
+		/// <summary>Shown to the eye: visible and not fully transparent.</summary>
+		static bool Shown(VisualElement view) => view.IsVisible && view.Opacity > 0;
+
+		/// <summary>The app's buttons say so through their own Enabled.</summary>
+		static string Disabled(VisualElement view) => view.IsEnabled && (view as BadgedStateButton)?.Enabled != false ? "" : " (disabled)";
+
+		/// <summary>What the app asked the device to open since the last call: Device.OpenUri and ACTION_VIEW intents for other apps.</summary>
+		static string Opened()
+		{
+			var uris = new List<string>();
+			lock (Xamarin.Forms.Forms.OpenedUris)
+			{
+				uris.AddRange(Xamarin.Forms.Forms.OpenedUris.Select(u => u.OriginalString));
+				Xamarin.Forms.Forms.OpenedUris.Clear();
+			}
+			lock (Activity.ForOtherApps)
+			{
+				uris.AddRange(Activity.ForOtherApps.Where(i => i.Action == Intent.ActionView).Select(i => i.Data?.ToString()));
+				Activity.ForOtherApps.Clear();
+			}
+			return string.Concat(uris.Select(u => "opened: " + u + "\n"));
 		}
 
 		#endregion
@@ -284,6 +330,7 @@ namespace ElteVan.Stubs.Launcher
 				case Action answer: answer(); return;
 				case Button button: button.SendClicked(); return;
 				case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return;
+				case SearchBar search: ((ISearchBarController)search).OnSearchButtonPressed(); return;
 				case Entry entry: entry.SendCompleted(); return;
 				case Row row when row.Group < 0: row.List.NotifyRowTapped(row.Index, row.Cell); return;
 				case Row row: row.List.NotifyRowTapped(row.Group, row.Index, row.Cell); return;
@@ -295,6 +342,21 @@ namespace ElteVan.Stubs.Launcher
 					return;
 				}
 			throw new InvalidOperationException("nothing to tap there");
+		}
+
+		/// <summary>Types into an entry, sets a date (yyyy-MM-dd) or picks the choice of that text.</summary>
+		static void Type(object item, string value)
+		{
+			switch (item)
+			{
+				case DatePicker date:
+					date.Date = DateTime.ParseExact(value, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+					return;
+				case Picker picker:
+					picker.SelectedIndex = picker.Items.IndexOf(value) is var i && i >= 0 ? i : throw new InvalidOperationException("no choice " + value);
+					return;
+			}
+			((InputView)item).Text = value;
 		}
 
 		void Web(string[] words)

@@ -47,9 +47,12 @@ namespace ElteVan.Stubs.Server
 
 		// The form posts back here; a good e-mail and password give a page that hands the tokens to the
 		// app (AdminAuthResponse: an AuthResponse plus BusinessID and AccessLevel for the staff app).
+		// When the app finds no account on the device, eltevanLoginUnsuccessful() reloads the page saying so.
 		static object Login(Call c)
 		{
-			string error = null;
+			string error = c.Q.GetValueOrDefault("DeviceAccount") == "none" ? "No account was found on this device." : null;
+			var request = c.H.Request;
+			var notFound = request.Path + request.QueryString + (c.Q.ContainsKey("DeviceAccount") ? "" : (request.QueryString.HasValue ? "&" : "?") + "DeviceAccount=none");
 			var email = c.Q.GetValueOrDefault("Email");
 			if (Posted(c))
 			{
@@ -70,10 +73,12 @@ namespace ElteVan.Stubs.Server
 			return Page("Sign in", "<h1>Sign in</h1>\n" + (error == null ? "" : $"<p class=\"error\">{E(error)}</p>\n")
 				+ $"<form method=\"post\" action=\"{Action(c)}\">\n<label>E-mail <input type=\"email\" name=\"Email\" value=\"{E(email)}\"></label>\n"
 				+ "<label>Password <input type=\"password\" name=\"Password\"></label>\n<button type=\"submit\">Sign in</button>\n</form>\n"
+				+ $"<p>{Link("Use the account on this device", "ElteVanLogin", "")}</p>\n"
 				+ $"<p>{Link("Forgot your password?", "ForgotPassword", new { Email = email ?? "" })}</p>\n"
 				+ $"<p>{Link("Create an account", "CreateAccount", "")}</p>\n"
 				+ $"<p>{Link("Sign in with Facebook", "FacebookLogin", "")} {Link("Sign in with Google", "GoogleLogin", "")}</p>\n"
-				+ $"<p>{Link("Cancel", "Cancel", "")}</p>");
+				+ $"<p>{Link("Cancel", "Cancel", "")}</p>\n"
+				+ $"<script>\nfunction eltevanLoginUnsuccessful() {{ location.href = {JsonSerializer.Serialize(notFound)}; }}\n</script>");
 		}
 
 		static object Forgot(Call c)

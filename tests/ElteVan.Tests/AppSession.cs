@@ -164,12 +164,7 @@ namespace ElteVan.Tests
 		public static HybridWebViewCustom WebView (Page page) => Named<HybridWebViewCustom> (page, "WebView");
 
 		/// <summary>Taps the link of that text on the page loaded in the web view (runs its onclick).</summary>
-		public static void Click (HybridWebViewCustom web, string text)
-		{
-			var link = System.Text.RegularExpressions.Regex.Match (web.Html ?? "", "<a [^>]*onclick='([^']*)'[^>]*>" + System.Text.RegularExpressions.Regex.Escape (text) + "</a>");
-			Assert.True (link.Success, "No link " + text);
-			web.InjectJavaScript (System.Net.WebUtility.HtmlDecode (link.Groups [1].Value));
-		}
+		public static void Click (HybridWebViewCustom web, string text) => web.Click (text);
 
 		/// <summary>Fills in and sends the sign-in form of the login page on top, and waits for the reply page.</summary>
 		public void SubmitLogin (string email, string password)

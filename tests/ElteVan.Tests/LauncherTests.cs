@@ -20,8 +20,11 @@ namespace ElteVan.Tests
 		const string Terms = "http://127.0.0.1:5080/web/terms";
 		readonly string _data = Path.Combine (Path.GetTempPath (), "eltevan-launcher-" + Guid.NewGuid ().ToString ("N"));
 
+		readonly AppSession _server;
+
 		public LauncherTests (AppSession server)
 		{
+			_server = server;
 		}
 
 		public void Dispose ()
@@ -67,6 +70,8 @@ namespace ElteVan.Tests
 			public string Number (string text) =>
 				Regex.Match (Screen, @"^\[(\d+)\][^\n]*" + Regex.Escape (text), RegexOptions.Multiline | RegexOptions.IgnoreCase).Groups [1].Value;
 
+			public string Type (string text, string value) => Do ("type " + Number (text) + " " + value);
+
 			public void SignIn ()
 			{
 				Tap ("Log In");
@@ -108,6 +113,39 @@ namespace ElteVan.Tests
 				run.SignIn ();
 			using (var run = new Run (_data))
 				Assert.Contains ("Eva de Vries", run.Do ("wait Eva de Vries"));
+		}
+
+		[Fact]
+		public void TheAccountOnTheDeviceSignsInAgainAfterAReinstall ()
+		{
+			using (var run = new Run (_data))
+				run.SignIn ();
+			// A reinstall keeps external storage (the cross-app credential) and loses the rest.
+			foreach (var dir in new [] { "shared_prefs", "forms" }.Select (d => Path.Combine (_data, d)).Where (Directory.Exists))
+				Directory.Delete (dir, true);
+			using (var run = new Run (_data)) {
+				run.Tap ("Log In");
+				run.Do ("wait link: Use the account");
+				run.Tap ("link: Use the account on this device");
+				Assert.Contains ("Eva de Vries", run.Do ("wait Eva de Vries"));
+			}
+		}
+
+		[Fact]
+		public void ANewMemberSignsUpWithABirthdayAndAGender ()
+		{
+			using (var run = new Run (_data)) {
+				run.Tap ("Log In");
+				run.Do ("wait link: Create an account");
+				run.Tap ("link: Create an account");
+				run.Do ("wait (Email");
+				foreach (var (field, value) in new [] { ("(Email", "nina@eltevan.test"), ("(Password", "Secret12"), ("(Confirm", "Secret12"), ("(First", "Nina"), ("(Last", "Bakker"), ("date:", "1992-05-17"), ("choice:", "Female") })
+					run.Type (field, value);
+				run.Tap ("Sign Up");
+				Assert.Contains ("Nina Bakker", run.Do ("wait Nina Bakker"));
+			}
+			var profile = _server.Server.FindEmail ("nina@eltevan.test").Profile;
+			Assert.Equal (("05/17/1992", "F"), (profile ["birthday"], profile ["gender"]));
 		}
 
 		[Fact]

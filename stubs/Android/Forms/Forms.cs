@@ -105,6 +105,13 @@ namespace Xamarin.Forms
 			page.SendAppearing();
 		}
 
+		/// <summary>Shows a list row as a list renderer does: its view is given to the platform and laid out in the row.</summary>
+		public static void ShowCell(ViewCell cell, Rectangle bounds)
+		{
+			Enable(cell.View);
+			cell.View.Layout(bounds);
+		}
+
 		static void Enable(Element element)
 		{
 			if (element is VisualElement view)
