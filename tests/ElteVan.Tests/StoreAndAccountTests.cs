@@ -54,15 +54,18 @@ namespace ElteVan.Tests
 
 		static T Named<T> (Element root, string name) where T : Element => AppSession.Named<T> (root, name);
 
-		static List<T> All<T> (StorePage store) => Forms.Invoke (() => store.NavPageContent.Descendants ().OfType<T> ().ToList ());
+		static List<T> All<T> (GUI.Contracts.INavigationPage page) => Forms.Invoke (() => page.NavPageContent.Descendants ().OfType<T> ().ToList ());
 
+		static List<string> Rewards (StorePage store) => All<StoreAvailableItemView> (store).Where (v => v.Reward != null).Select (v => v.Reward.Name).ToList ();
+
+		/// <summary>The whole store, from the more menu.</summary>
 		StorePage OpenStore ()
 		{
 			_s.SignIn ();
-			var tile = Forms.Invoke (() => _s.Home.Descendants ().OfType<HomePageCellContent> ().First (c => c.BindingContext is StoreHomeCellModel));
-			Tap (Named<BadgedStateButton> (tile, "CellButton"));
+			var list = _s.OpenMoreMenu ();
+			Forms.Invoke (() => list.SelectedItem = list.ItemsSource.Cast<ActionCellModel> ().Single (r => r.Target == "StorePage"));
 			var store = _s.WaitForTop<StorePage> ();
-			_s.WaitFor (() => All<StoreAvailableItemView> (store).Any (v => v.Reward != null), "the store's rewards");
+			_s.WaitFor (() => Rewards (store).Count == 5, "the store's rewards");
 			return store;
 		}
 
@@ -89,6 +92,21 @@ namespace ElteVan.Tests
 			_s.WaitFor (() => All<StorePurchasedCellView> (store).Any (c => Named<Label> (c, "RewardLabel").Text == "Free coffee"), "the coffee in my rewards");
 			Assert.Equal (400, _member.AvailablePoints);
 			Assert.Same (store, _s.Top);
+		}
+
+		[Fact]
+		public void TheHomeTileListsTheCategoriesAndACategoryOpensItsRewards ()
+		{
+			_s.SignIn ();
+			var tile = Forms.Invoke (() => _s.Home.Descendants ().OfType<HomePageCellContent> ().First (c => c.BindingContext is StoreHomeCellModel));
+			Tap (Named<BadgedStateButton> (tile, "CellButton"));
+			var categories = _s.WaitForTop<StoreCategoryPage> ();
+			_s.WaitFor (() => All<StoreAvailableItemView> (categories).Count (v => v.Reward != null) == 3, "the store's categories");
+			Tap (All<StoreAvailableItemView> (categories).First (v => v.Reward?.Name == "Merchandise"));
+
+			var store = _s.WaitForTop<StorePage> ();
+			_s.WaitFor (() => Rewards (store).Any (), "the category's rewards");
+			Assert.Equal (new [] { "ElteVan tote bag", "Concert tickets" }, Rewards (store));
 		}
 
 		[Fact]
