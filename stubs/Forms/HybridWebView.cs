@@ -2,7 +2,8 @@
 // fetches its Uri over HTTP, keeps the HTML, and runs the page's Native("name", data) calls against the
 // registered callbacks (name a string literal; data a JSON or string literal, handed on as a string). Calls
 // outside named functions run on load, before LoadFinished; a named function's calls run when it is called
-// (CallJsFunction, or a call in other script). SubmitForm sends the page's form and loads the reply.
+// (CallJsFunction, or a call in other script). SubmitForm sends the page's form and loads the reply. Redirects
+// are followed here, each address first offered to the host (ShouldOverrideUrlLoading).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +18,7 @@ namespace XLabs.Forms.Controls
 {
 	public class HybridWebView : View
 	{
-		static readonly HttpClient Http = new HttpClient();
+		static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 		static readonly Regex Scripts = new Regex(@"<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 		static readonly Regex Calls = new Regex(@"\b(function\s+)?([A-Za-z_$][\w$]*)\s*\(");
 		static readonly Regex Attributes = new Regex(@"([\w-]+)\s*=\s*(?:""([^""]*)""|'([^']*)'|([^\s>]+))");
@@ -28,6 +29,10 @@ namespace XLabs.Forms.Controls
 		int loads;
 
 		public event EventHandler LoadFinished;
+
+		/// <summary>The host's say on each address a redirect leads to, as a WebViewClient's ShouldOverrideUrlLoading:
+		/// true keeps the view on its page. An address that is not http(s) is not loaded either way.</summary>
+		public Func<Uri, bool> ShouldOverrideUrlLoading { get; set; }
 
 		/// <summary>The page last loaded, as HTML (null before the first load).</summary>
 		public string Html { get; private set; }
@@ -109,8 +114,10 @@ namespace XLabs.Forms.Controls
 			string html;
 			try
 			{
-				using (var reply = await request.ConfigureAwait(false))
+				using (var reply = await Follow(await request.ConfigureAwait(false)).ConfigureAwait(false))
 				{
+					if (reply == null)
+						return;
 					html = await reply.Content.ReadAsStringAsync().ConfigureAwait(false);
 					if (load == loads)
 						uri = reply.RequestMessage?.RequestUri ?? uri;
@@ -149,6 +156,25 @@ namespace XLabs.Forms.Controls
 			if (body.Success && ReadAttributes(body.Groups[1].Value).TryGetValue("onload", out onload))
 				Run(onload, 0);
 			LoadFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>Follows the reply's redirects (as GETs); null when the host takes an address over.</summary>
+		async Task<HttpResponseMessage> Follow(HttpResponseMessage reply)
+		{
+			for (int hops = 0; hops < 20 && (int)reply.StatusCode / 100 == 3 && reply.Headers.Location != null; hops++)
+			{
+				var next = new Uri(reply.RequestMessage.RequestUri, reply.Headers.Location);
+				if (ShouldOverrideUrlLoading?.Invoke(next) == true)
+				{
+					reply.Dispose();
+					return null;
+				}
+				if (next.Scheme != Uri.UriSchemeHttp && next.Scheme != Uri.UriSchemeHttps)
+					break;
+				reply.Dispose();
+				reply = await Http.GetAsync(next).ConfigureAwait(false);
+			}
+			return reply;
 		}
 
 		void Run(string script, int depth)

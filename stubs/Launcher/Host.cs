@@ -2,7 +2,8 @@
 // Context.DataDirectory and Forms' DataDirectory), starts the launcher activity through the Android stand-in
 // (SplashActivity → MainActivity.OnCreate: Forms.Init, InitializeDependencies, LoadApplication(new App()); then
 // OnResume), prints the screen as numbered text and turns commands into taps, typing, the back and home buttons
-// and device events. Activities and app code run on the Forms main thread.
+// and device events. Activities and app code run on the Forms main thread. The device's browser (Browser) shows
+// the http(s) pages the app opens.
 using System;
 using System.Collections.Generic;
 using Application = Android.App.Application;
@@ -14,6 +15,7 @@ using System.Threading;
 using Android.App;
 using Android.Bluetooth.LE;
 using Android.Content;
+using Android.OS;
 using Xamarin.Forms.Internals;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;
@@ -27,7 +29,7 @@ namespace ElteVan.Stubs.Launcher
 		public const string Prompt = ">";
 
 		public const string Help = "commands: tap N | type N TEXT | web N FIELD=VALUE ... | back | home | screen | wait TEXT | push JSON | link URL"
-			+ " | oauth CODE | location LAT LON | beacon UUID MAJOR MINOR RSSI | scan TEXT | notifications | tapnotification ID | quit";
+			+ " | location LAT LON | beacon UUID MAJOR MINOR RSSI | scan TEXT | notifications | tapnotification ID | quit";
 
 		readonly List<object> _items = new List<object>();
 		AlertArguments _alert;
@@ -75,7 +77,6 @@ namespace ElteVan.Stubs.Launcher
 					OnMain(() => Application.Context.StartService(new Intent("com.google.android.c2dm.intent.RECEIVE").PutExtra("from", "launcher").PutExtra(Domain.Constants.PushAction, rest(1))));
 					break;
 				case "link": OnMain(() => Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(words[1])))); break;
-				case "oauth": return Execute("link " + Context.AppPackageName + ":/oauth2redirect?code=" + Uri.EscapeDataString(words[1]));
 				case "location": OnMain(() => Android.Locations.LocationManager.ReportFix(double.Parse(words[1]), double.Parse(words[2]))); break;
 				case "beacon":
 					OnMain(() => BluetoothLeScanner.ReportScanResult("00:00:00:00:00:01", int.Parse(words[4]), IBeaconRecord(Guid.Parse(words[1]), ushort.Parse(words[2]), ushort.Parse(words[3]))));
@@ -95,6 +96,7 @@ namespace ElteVan.Stubs.Launcher
 			for (int same = 0, tries = 0; same < 4 && tries < 100; tries++, Thread.Sleep(100))
 			{
 				Xamarin.Forms.Forms.WaitIdle();
+				OnMain(OpenPages);
 				var now = Xamarin.Forms.Forms.Invoke(Render);
 				same = now == last ? same + 1 : 0;
 				last = now;
@@ -136,6 +138,12 @@ namespace ElteVan.Stubs.Launcher
 				text.AppendLine("choose: " + _sheet.Title);
 				foreach (var choice in new[] { _sheet.Cancel, _sheet.Destruction }.Concat(_sheet.Buttons).Where(c => c != null))
 					Add(text, (Action)(() => { var sheet = _sheet; _sheet = null; sheet.SetResult(choice); }), "button: " + choice);
+				return text.ToString();
+			}
+			if (Activity.Current is Browser browser)
+			{
+				text.AppendLine("== Browser: " + browser.Page.Uri);
+				Walk(browser.Page, text);
 				return text.ToString();
 			}
 			if (!(Activity.Current is Droid.MainActivity))
@@ -300,7 +308,14 @@ namespace ElteVan.Stubs.Launcher
 		void Web(string[] words)
 		{
 			var web = (HybridWebView)Item(words[1]);
-			var fields = words.Skip(2).Select(w => w.Split('=', 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+			// A word without "=" goes on with the value before it (a value with spaces).
+			var fields = new Dictionary<string, string>();
+			string field = null;
+			foreach (var word in words.Skip(2))
+				if (field != null && !word.Contains('='))
+					fields[field] += " " + word;
+				else
+					fields[field = word.Split('=', 2)[0]] = word.Contains('=') ? word.Split('=', 2)[1] : "";
 			if (!web.SubmitForm(fields).Wait(TimeSpan.FromSeconds(20)))
 				throw new TimeoutException("the form got no reply");
 		}
@@ -334,6 +349,57 @@ namespace ElteVan.Stubs.Launcher
 		{
 			lock (NotificationManager.Posted)
 				return NotificationManager.Posted.First(p => p.Key == id).Value;
+		}
+
+		#endregion
+
+		#region The device's browser
+
+		/// <summary>The device's browser: it takes ACTION_VIEW intents for http(s) pages and shows the page as a web
+		/// view. An address that a page redirects to under an authenticator's redirect URL goes to that authenticator,
+		/// one of another scheme (the app's own) goes out as an ACTION_VIEW intent; either way the browser closes.</summary>
+		[IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = "http")]
+		[IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = "https")]
+		public class Browser : Activity
+		{
+			public readonly HybridWebView Page = new HybridWebView();
+
+			protected override void OnCreate(Bundle savedInstanceState)
+			{
+				Page.ShouldOverrideUrlLoading = Leave;
+				Page.Uri = new Uri(Intent.Data.ToString());
+			}
+
+			bool Leave(Uri to)
+			{
+				var authenticator = Xamarin.Auth.WebAuthenticator.Waiting(to);
+				if (authenticator == null && (to.Scheme == Uri.UriSchemeHttp || to.Scheme == Uri.UriSchemeHttps))
+					return false;
+				OnMain(() =>
+				{
+					Finish();
+					if (authenticator != null)
+						authenticator.OnPageLoading(to);
+					else
+						StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(to.AbsoluteUri)));
+				});
+				return true;
+			}
+		}
+
+		int _pagesOpened;
+
+		/// <summary>The http(s) pages the app has opened since (Device.OpenUri) go to the browser, as on Android.</summary>
+		void OpenPages()
+		{
+			List<Uri> pages;
+			lock (Xamarin.Forms.Forms.OpenedUris)
+			{
+				pages = Xamarin.Forms.Forms.OpenedUris.Skip(_pagesOpened).ToList();
+				_pagesOpened = Xamarin.Forms.Forms.OpenedUris.Count;
+			}
+			foreach (var page in pages.Where(p => p.Scheme == Uri.UriSchemeHttp || p.Scheme == Uri.UriSchemeHttps))
+				Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(page.AbsoluteUri)));
 		}
 
 		#endregion

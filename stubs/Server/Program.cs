@@ -36,6 +36,7 @@ namespace ElteVan.Stubs.Server
 			app.Urls.Add(url);
 			State = new State(url);
 			Api.Map(app, State);
+			SignIn.Map(app);
 			app.Start();
 			return app;
 		}
@@ -174,6 +175,8 @@ namespace ElteVan.Stubs.Server
 				var type = claim.I("Type");
 				if (claim == null || type <= 0 || type >= State.ClaimTypes.Length || string.IsNullOrEmpty(claim.S("ClaimID")))
 					return Fail(1, "A social account is required.");
+				if (!SignIn.Vouches(State.ClaimTypes[type], claim.S("ClaimID"), claim.S("Token")))
+					return Fail(1, "The " + State.ClaimTypes[type] + " sign-in could not be confirmed.");
 				if (c.S.Users.Any(x => x != u && x.Claims.TryGetValue(State.ClaimTypes[type], out var other) && other.S("ClaimID") == claim.S("ClaimID")))
 					return Fail(102, "This social account is linked to another member.");
 				u.Claims[State.ClaimTypes[type]] = claim.Clone();
@@ -531,13 +534,14 @@ namespace ElteVan.Stubs.Server
 			}
 			u.Profile = profile;
 			foreach (var claim in a["Claims"] as JsonObject ?? new JsonObject())
-				if (claim.Value is JsonObject cl && Array.IndexOf(State.ClaimTypes, claim.Key) > 0)
+				if (claim.Value is JsonObject cl && Array.IndexOf(State.ClaimTypes, claim.Key) > 0 && SignIn.Vouches(claim.Key, cl.S("ClaimID"), cl.S("Token")))
 					u.Claims[claim.Key] = cl.Clone();
 			var tokens = isNew ? c.S.Issue(u) : default;
 			return new { Successful = true, UserID = u.ID, WasAuthReissued = isNew, AccessToken = tokens.Access, RefreshToken = tokens.Refresh, Account = Account(c.S, u, errors) };
 		}
 
 		// Finds the member by the social claim or creates one; the claim's e-mail may not belong to another member.
+		// A claim counts only when the sign-in stand-in vouches for its token (here and in SignupEdit and LinkSocialAccount).
 		static object SocialSignup(Call c)
 		{
 			var a = c.B["Account"] as JsonObject ?? new JsonObject();
@@ -545,6 +549,8 @@ namespace ElteVan.Stubs.Server
 			if (claim?.Value == null || string.IsNullOrEmpty(claim.Value.Value.S("ClaimID")))
 				return Fail(1, "A social account is required.");
 			var (type, cl) = (claim.Value.Key, claim.Value.Value.AsObject());
+			if (!SignIn.Vouches(type, cl.S("ClaimID"), cl.S("Token")))
+				return Fail(1, "The " + type + " sign-in could not be confirmed.");
 			var u = c.S.Users.FirstOrDefault(x => x.Claims.TryGetValue(type, out var o) && o.S("ClaimID") == cl.S("ClaimID"));
 			if (u == null)
 			{

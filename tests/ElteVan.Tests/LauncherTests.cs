@@ -20,8 +20,11 @@ namespace ElteVan.Tests
 		const string Terms = "http://127.0.0.1:5080/web/terms";
 		readonly string _data = Path.Combine (Path.GetTempPath (), "eltevan-launcher-" + Guid.NewGuid ().ToString ("N"));
 
+		readonly AppSession _session;
+
 		public LauncherTests (AppSession server)
 		{
+			_session = server;
 		}
 
 		public void Dispose ()
@@ -131,6 +134,24 @@ namespace ElteVan.Tests
 				var id = Regex.Match (run.Do ("notifications"), @"^\[(-?\d+)\] .*\| New terms", RegexOptions.Multiline).Groups [1].Value;
 				Assert.StartsWith ("== PushNotificationWebModalPage", run.Do ("tapnotification " + id));
 				Assert.StartsWith ("0 notification", run.Do ("notifications"));
+			}
+		}
+
+		[Fact (Skip = "The Launcher taps the login page's links once it shows them (issue 11).")]
+		public void SignInWithFacebookAsAMemberLinksTheAccountOnceTheirPasswordIsGiven ()
+		{
+			using (var run = new Run (_data)) {
+				run.Tap ("Log In");
+				run.Do ("wait (form)");
+				Assert.StartsWith ("== Browser: ", run.Tap ("Sign in with Facebook"));
+				Assert.StartsWith ("alert: Account found", run.Do ("web " + run.Number ("web:") + " Email=" + AppSession.Email + " Name=Eva de Vries"));
+				run.Tap ("Link Account");
+				run.Do ("wait (form)");
+				run.Do ("web " + run.Number ("web:") + " Password=" + AppSession.Password);
+				run.Do ("wait linked");
+				Assert.Contains ("Eva de Vries", run.Tap ("OK"));
+				lock (_session.Server)
+					Assert.True (_session.Server.FindEmail (AppSession.Email).Claims.ContainsKey ("Facebook"));
 			}
 		}
 

@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using Autofac;
 using ElteVan.Domain.DTO.Business.V2;
 using ElteVan.GUI.Login;
 using ElteVan.GUI.Models;
+using ElteVan.GUI.Services.Contracts;
 using ElteVan.GUI.Views;
 using ElteVan.Template.BottomBar;
 using ElteVan.Template.Module.BasicPointCounter;
@@ -37,6 +41,25 @@ namespace ElteVan.Tests
 			Assert.Equal ("Eva de Vries", UserLabel);
 			Assert.Equal ("member@eltevan.test", App.CurrentUser.Email);
 			Assert.True (TestApp.PushRegistration.Registered > registered);
+		}
+
+		[Fact]
+		public void SignInWithGoogleInTheBrowserSignsInANewMember ()
+		{
+			var login = _session.OpenLogin ();
+			AppSession.Click (AppSession.WebView (login), "Sign in with Google");
+
+			// The device's browser, as the Launcher's: the consent form redirects to the app's own address, whose
+			// code MainActivity hands to the Google sign-on.
+			Uri redirect = null;
+			var browser = Xamarin.Forms.Forms.Invoke (() => new XLabs.Forms.Controls.HybridWebView { ShouldOverrideUrlLoading = to => (redirect = to) != null, Uri = Xamarin.Forms.Forms.OpenedUris.Last () });
+			Assert.True (browser.Loading.Wait (15000));
+			Assert.True (browser.SubmitForm (new Dictionary<string, string> { { "Email", "new.google@eltevan.test" }, { "Name", "Nora Google" } }).Wait (15000));
+			App.Container.Resolve<IGoogleSignOn> ().ReceivedGoogleCode (Android.Net.Uri.Parse (redirect.AbsoluteUri).GetQueryParameter ("code"));
+
+			_session.WaitFor (() => App.CurrentUser?.Email == "new.google@eltevan.test" && !(_session.Top is LoginPage), "the new member's home");
+			Assert.Equal ("Nora Google", UserLabel);
+			Assert.True (_session.Server.FindEmail ("new.google@eltevan.test").Claims.ContainsKey ("Google"));
 		}
 
 		[Fact]

@@ -32,7 +32,8 @@ namespace ElteVan.Tests
 				builder.RegisterType<Network> ().As<INetworkConnectionService> ();
 				builder.RegisterType<Device> ().As<IDeviceInfo> ();
 				builder.RegisterInstance (PushRegistration).As<IPushRegistration> ();
-				builder.RegisterType<Platform> ().As<IAnalytics> ().As<ILocationService> ().As<IGoogleSignOn> ().As<IScreenSize> ().As<ITextMeasurement> ().As<IImageMeasurement> ().As<IDeviceAlert> ();
+				builder.RegisterType<Platform> ().As<IAnalytics> ().As<ILocationService> ().As<IScreenSize> ().As<ITextMeasurement> ().As<IImageMeasurement> ().As<IDeviceAlert> ();
+				builder.RegisterType<Droid.Services.Impl.AndroidGoogleSignOnOAuth> ().As<IGoogleSignOn> ().SingleInstance ();
 			});
 		}
 
@@ -70,8 +71,8 @@ namespace ElteVan.Tests
 		/// <summary>Whether the phone has a location fix (at Amsterdam Centraal).</summary>
 		public static bool LocationOn;
 
-		/// <summary>A phone with no Google account and a 360 x 640 screen that records analytics events.</summary>
-		class Platform : IAnalytics, ILocationService, IGoogleSignOn, IScreenSize, ITextMeasurement, IImageMeasurement, IDeviceAlert
+		/// <summary>A phone with a 360 x 640 screen that records analytics events.</summary>
+		class Platform : IAnalytics, ILocationService, IScreenSize, ITextMeasurement, IImageMeasurement, IDeviceAlert
 		{
 			public void RecordEvent (string category, string action, string label, double value = 0) { lock (Events) Events.Add (category + "/" + action); }
 			public double GetLat () => LocationOn ? 52.3791 : 0;
@@ -85,14 +86,6 @@ namespace ElteVan.Tests
 			public bool RangingBeacons => false;
 			public bool StartRangingBeacon (Beacon beacon, Action<IEnumerable<Beacon>> detect = null) => false;
 			public void StopRangingBeacon (Beacon beacon = null) { }
-			public void LoginGoogle (Action<Claim> onFinish, Action onError) => onError ();
-			public void LogoutGoogle (Action onFinish = null) => onFinish?.Invoke ();
-			public bool IsAuthenticated => false;
-			public string ID => null;
-			public string Email => null;
-			public Dictionary<string, string> UserData => null;
-			public string RawUserData { get; set; }
-			public void ReceivedGoogleCode (string code) { }
 			public Size GetScaledScreenSize () => new Size (360, 640);
 			public Size MeasureTextSize (string text, double width, double fontSize, string fontName = null) => new Size (Math.Min (width, (text ?? "").Length * fontSize * 0.6), fontSize * 1.2);
 			public Size GetBackgroundPointImageSize () => new Size (40, 40);

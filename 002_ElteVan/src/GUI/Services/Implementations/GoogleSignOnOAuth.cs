@@ -10,15 +10,12 @@ using Xamarin.Forms;
 namespace ElteVan.GUI.Services.Implementations
 {
 	/// <summary>
-	/// Google sign-in with the OAuth 2 code flow: LoginGoogle opens Google's consent page in the browser,
-	/// the platform hands the code from the redirect to ReceivedGoogleCode, which trades it for tokens;
-	/// the platform then asks for the profile in RequestUserProfile.
+	/// Google sign-in with the OAuth 2 code flow: LoginGoogle opens Google's consent page (GoogleAuthUrl) in the
+	/// browser, the platform hands the code from the redirect to ReceivedGoogleCode, which trades it for tokens
+	/// (GoogleTokenUrl); the platform then asks for the profile in RequestUserProfile.
 	/// </summary>
 	public abstract class GoogleSignOnOAuth : IGoogleSignOn
 	{
-		const string AuthorizeUrl = "https://accounts.google.com/o/oauth2/v2/auth";
-		const string TokenUrl = "https://www.googleapis.com/oauth2/v4/token";
-
 		protected bool _isAuthenticated;
 		protected Dictionary<string, string> _userData;
 		Action<Claim> _onFinish;
@@ -45,7 +42,7 @@ namespace ElteVan.GUI.Services.Implementations
 		{
 			_onFinish = onFinish;
 			_onError = onError;
-			Device.OpenUri (new Uri (AuthorizeUrl + "?response_type=code&client_id=" + Uri.EscapeDataString (AppStrings.GetString (Constants.GoogleAndroidClientID) ?? "")
+			Device.OpenUri (new Uri (AppStrings.GetString ("GoogleAuthUrl") + "?response_type=code&client_id=" + Uri.EscapeDataString (AppStrings.GetString (Constants.GoogleAndroidClientID) ?? "")
 				+ "&redirect_uri=" + Uri.EscapeDataString (AppStrings.GetString (Constants.GoogleRedirect) ?? "")
 				+ "&scope=" + Uri.EscapeDataString (AppStrings.GetString (Constants.GoogleScope) ?? "")));
 		}
@@ -60,12 +57,17 @@ namespace ElteVan.GUI.Services.Implementations
 
 		public async void ReceivedGoogleCode (string code)
 		{
+			// The callbacks of the login that the code answers are used once.
+			var onFinish = _onFinish;
+			var onError = _onError;
+			_onFinish = null;
+			_onError = null;
 			string tokenResponse;
 			try
 			{
 				using (var client = new HttpClient ())
 				{
-					var response = await client.PostAsync (TokenUrl, new FormUrlEncodedContent (new Dictionary<string, string> {
+					var response = await client.PostAsync (AppStrings.GetString ("GoogleTokenUrl"), new FormUrlEncodedContent (new Dictionary<string, string> {
 						{ "code", code },
 						{ "client_id", AppStrings.GetString (Constants.GoogleAndroidClientID) ?? "" },
 						{ "redirect_uri", AppStrings.GetString (Constants.GoogleRedirect) ?? "" },
@@ -78,10 +80,10 @@ namespace ElteVan.GUI.Services.Implementations
 			catch (Exception e)
 			{
 				App.LoggerService.WriteMessage ("Google token request failed: " + e.Message);
-				_onError?.Invoke ();
+				onError?.Invoke ();
 				return;
 			}
-			RequestUserProfile (tokenResponse, _onFinish, _onError);
+			RequestUserProfile (tokenResponse, onFinish, onError);
 		}
 
 		/// <summary>
