@@ -4,6 +4,7 @@
 // outside named functions run on load, before LoadFinished; a named function's calls run when it is called
 // (CallJsFunction, or a call in other script); an assignment location.href = "url" loads that page. Text and
 // Links read the page as a reader sees it; Click follows a link. SubmitForm sends the page's form and loads the reply.
+// Redirects are followed here, each address first offered to the host (ShouldOverrideUrlLoading).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +19,7 @@ namespace XLabs.Forms.Controls
 {
 	public class HybridWebView : View
 	{
-		static readonly HttpClient Http = new HttpClient();
+		static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
 		static readonly Regex Scripts = new Regex(@"<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 		static readonly Regex Calls = new Regex(@"\b(function\s+)?([A-Za-z_$][\w$]*)\s*\(|\blocation(?:\.href)?\s*=(?!=)");
 		static readonly Regex Anchors = new Regex(@"<a\b([^>]*)>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
@@ -30,6 +31,10 @@ namespace XLabs.Forms.Controls
 		int loads;
 
 		public event EventHandler LoadFinished;
+
+		/// <summary>The host's say on each address a redirect leads to, as a WebViewClient's ShouldOverrideUrlLoading:
+		/// true keeps the view on its page. An address that is not http(s) is not loaded either way.</summary>
+		public Func<Uri, bool> ShouldOverrideUrlLoading { get; set; }
 
 		/// <summary>The page last loaded, as HTML (null before the first load).</summary>
 		public string Html { get; private set; }
@@ -135,8 +140,10 @@ namespace XLabs.Forms.Controls
 			string html;
 			try
 			{
-				using (var reply = await request.ConfigureAwait(false))
+				using (var reply = await Follow(await request.ConfigureAwait(false)).ConfigureAwait(false))
 				{
+					if (reply == null)
+						return;
 					html = await reply.Content.ReadAsStringAsync().ConfigureAwait(false);
 					if (load == loads)
 						uri = reply.RequestMessage?.RequestUri ?? uri;
@@ -175,6 +182,25 @@ namespace XLabs.Forms.Controls
 			if (body.Success && ReadAttributes(body.Groups[1].Value).TryGetValue("onload", out onload))
 				Run(onload, 0);
 			LoadFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>Follows the reply's redirects (as GETs); null when the host takes an address over.</summary>
+		async Task<HttpResponseMessage> Follow(HttpResponseMessage reply)
+		{
+			for (int hops = 0; hops < 20 && (int)reply.StatusCode / 100 == 3 && reply.Headers.Location != null; hops++)
+			{
+				var next = new Uri(reply.RequestMessage.RequestUri, reply.Headers.Location);
+				if (ShouldOverrideUrlLoading?.Invoke(next) == true)
+				{
+					reply.Dispose();
+					return null;
+				}
+				if (next.Scheme != Uri.UriSchemeHttp && next.Scheme != Uri.UriSchemeHttps)
+					break;
+				reply.Dispose();
+				reply = await Http.GetAsync(next).ConfigureAwait(false);
+			}
+			return reply;
 		}
 
 		void Run(string script, int depth)

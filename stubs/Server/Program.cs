@@ -36,6 +36,7 @@ namespace ElteVan.Stubs.Server
 			app.Urls.Add(url);
 			State = new State(url);
 			Api.Map(app, State);
+			SignIn.Map(app);
 			app.Start();
 			return app;
 		}

@@ -72,6 +72,14 @@ namespace ElteVan.Tests
 
 			public string Type (string text, string value) => Do ("type " + Number (text) + " " + value);
 
+			/// <summary>Opens the login page and follows its link of that text.</summary>
+			public string LoginLink (string text)
+			{
+				Tap ("Log In");
+				Do ("wait link: " + text);
+				return Tap ("link: " + text);
+			}
+
 			public void SignIn ()
 			{
 				Tap ("Log In");
@@ -124,9 +132,7 @@ namespace ElteVan.Tests
 			foreach (var dir in new [] { "shared_prefs", "forms" }.Select (d => Path.Combine (_data, d)).Where (Directory.Exists))
 				Directory.Delete (dir, true);
 			using (var run = new Run (_data)) {
-				run.Tap ("Log In");
-				run.Do ("wait link: Use the account");
-				run.Tap ("link: Use the account on this device");
+				run.LoginLink ("Use the account on this device");
 				Assert.Contains ("Eva de Vries", run.Do ("wait Eva de Vries"));
 			}
 		}
@@ -135,9 +141,7 @@ namespace ElteVan.Tests
 		public void ANewMemberSignsUpWithABirthdayAndAGender ()
 		{
 			using (var run = new Run (_data)) {
-				run.Tap ("Log In");
-				run.Do ("wait link: Create an account");
-				run.Tap ("link: Create an account");
+				run.LoginLink ("Create an account");
 				run.Do ("wait (Email");
 				foreach (var (field, value) in new [] { ("(Email", "nina@eltevan.test"), ("(Password", "Secret12"), ("(Confirm", "Secret12"), ("(First", "Nina"), ("(Last", "Bakker"), ("date:", "1992-05-17"), ("choice:", "Female") })
 					run.Type (field, value);
@@ -169,6 +173,36 @@ namespace ElteVan.Tests
 				var id = Regex.Match (run.Do ("notifications"), @"^\[(-?\d+)\] .*\| New terms", RegexOptions.Multiline).Groups [1].Value;
 				Assert.StartsWith ("== PushNotificationWebModalPage", run.Do ("tapnotification " + id));
 				Assert.StartsWith ("0 notification", run.Do ("notifications"));
+			}
+		}
+
+		[Fact]
+		public void SignInWithGoogleSignsInANewMember ()
+		{
+			using (var run = new Run (_data)) {
+				Assert.StartsWith ("== Browser: ", run.LoginLink ("Sign in with Google"));
+				run.Do ("wait (form)");
+				run.Do ("web " + run.Number ("web:") + " Email=new.google@eltevan.test Name=Nora Google");
+				Assert.Contains ("Nora Google", run.Do ("wait Nora Google"));
+			}
+			lock (_server.Server)
+				Assert.True (_server.Server.FindEmail ("new.google@eltevan.test").Claims.ContainsKey ("Google"));
+		}
+
+		[Fact]
+		public void SignInWithFacebookAsAMemberLinksTheAccountOnceTheirPasswordIsGiven ()
+		{
+			using (var run = new Run (_data)) {
+				Assert.StartsWith ("== Browser: ", run.LoginLink ("Sign in with Facebook"));
+				run.Do ("wait (form)");
+				Assert.StartsWith ("alert: Account found", run.Do ("web " + run.Number ("web:") + " Email=" + AppSession.Email + " Name=Eva de Vries"));
+				run.Tap ("Link Account");
+				run.Do ("wait (form)");
+				run.Do ("web " + run.Number ("web:") + " Password=" + AppSession.Password);
+				run.Do ("wait linked");
+				Assert.Contains ("Eva de Vries", run.Tap ("OK"));
+				lock (_server.Server)
+					Assert.True (_server.Server.FindEmail (AppSession.Email).Claims.ContainsKey ("Facebook"));
 			}
 		}
 
