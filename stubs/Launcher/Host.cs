@@ -242,10 +242,11 @@ namespace ElteVan.Stubs.Launcher
 		/// <summary>The row, then each switch in its view (laid out to the list's width, as a list lays out the rows it shows).</summary>
 		void AddRow(StringBuilder text, Row row)
 		{
-			if (row.Cell is ViewCell cell && cell.View != null)
-				Xamarin.Forms.Forms.ShowCell(cell, new Rectangle(0, 0, row.List.Width, row.Cell.Height > 0 ? row.Cell.Height : row.List.RowHeight > 0 ? row.List.RowHeight : 40));
+			var cell = row.Cell as ViewCell;
+			if (cell?.View != null)
+				Xamarin.Forms.Forms.ShowCell(cell, new Rectangle(0, 0, row.List.Width, cell.Height > 0 ? cell.Height : row.List.RowHeight > 0 ? row.List.RowHeight : 40));
 			Add(text, row, "row: " + CellText(row.Cell));
-			foreach (var toggle in ((row.Cell as ViewCell)?.View?.Descendants() ?? Enumerable.Empty<Element>()).OfType<Switch>().Where(Visible))
+			foreach (var toggle in (cell?.View?.Descendants() ?? Enumerable.Empty<Element>()).OfType<Switch>().Where(Visible))
 				Add(text, toggle, "switch: " + (toggle.IsToggled ? "on" : "off"));
 		}
 

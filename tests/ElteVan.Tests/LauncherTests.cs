@@ -180,7 +180,8 @@ namespace ElteVan.Tests
 		public void SignInWithGoogleSignsInANewMember ()
 		{
 			using (var run = new Run (_data)) {
-				Assert.StartsWith ("== Browser: ", run.LoginLink ("Sign in with Google"));
+				run.LoginLink ("Sign in with Google");
+				Assert.StartsWith ("== Browser: ", run.Do ("wait /authorize?"));
 				run.Do ("wait (form)");
 				run.Do ("web " + run.Number ("web:") + " Email=new.google@eltevan.test Name=Nora Google");
 				Assert.Contains ("Nora Google", run.Do ("wait Nora Google"));
@@ -193,9 +194,11 @@ namespace ElteVan.Tests
 		public void SignInWithFacebookAsAMemberLinksTheAccountOnceTheirPasswordIsGiven ()
 		{
 			using (var run = new Run (_data)) {
-				Assert.StartsWith ("== Browser: ", run.LoginLink ("Sign in with Facebook"));
+				run.LoginLink ("Sign in with Facebook");
+				Assert.StartsWith ("== Browser: ", run.Do ("wait /authorize?"));
 				run.Do ("wait (form)");
-				Assert.StartsWith ("alert: Account found", run.Do ("web " + run.Number ("web:") + " Email=" + AppSession.Email + " Name=Eva de Vries"));
+				run.Do ("web " + run.Number ("web:") + " Email=" + AppSession.Email + " Name=Eva de Vries");
+				Assert.StartsWith ("alert: Account found", run.Do ("wait Account found"));
 				run.Tap ("Link Account");
 				run.Do ("wait (form)");
 				run.Do ("web " + run.Number ("web:") + " Password=" + AppSession.Password);
