@@ -373,11 +373,11 @@ namespace ElteVan.Stubs.Launcher
 			// A word without "=" goes on with the value before it (a value with spaces).
 			var fields = new Dictionary<string, string>();
 			string field = null;
-			foreach (var word in words.Skip(2))
-				if (field != null && !word.Contains('='))
-					fields[field] += " " + word;
+			foreach (var pair in words.Skip(2).Select(w => w.Split('=', 2)))
+				if (field != null && pair.Length == 1)
+					fields[field] += " " + pair[0];
 				else
-					fields[field = word.Split('=', 2)[0]] = word.Contains('=') ? word.Split('=', 2)[1] : "";
+					fields[field = pair[0]] = pair.Length > 1 ? pair[1] : "";
 			if (!web.SubmitForm(fields).Wait(TimeSpan.FromSeconds(20)))
 				throw new TimeoutException("the form got no reply");
 		}

@@ -39,7 +39,9 @@ namespace ElteVan.Stubs.Server
 		static string Page(string title, string body) =>
 			$"<!DOCTYPE html>\n<html>\n<head><meta charset=\"utf-8\"><meta name=\"viewport\" content=\"width=device-width\"><title>{E(title)}</title></head>\n<body>\n{body}\n</body>\n</html>\n";
 
-		static string Action(Call c) => E(c.H.Request.Path + c.H.Request.QueryString);
+		static string Action(Call c) => E(Self(c));
+
+		static string Self(Call c) => c.H.Request.Path + c.H.Request.QueryString;
 
 		static bool Posted(Call c) => c.H.Request.Method == "POST";
 
@@ -51,8 +53,7 @@ namespace ElteVan.Stubs.Server
 		static object Login(Call c)
 		{
 			string error = c.Q.GetValueOrDefault("DeviceAccount") == "none" ? "No account was found on this device." : null;
-			var request = c.H.Request;
-			var notFound = request.Path + request.QueryString + (c.Q.ContainsKey("DeviceAccount") ? "" : (request.QueryString.HasValue ? "&" : "?") + "DeviceAccount=none");
+			var notFound = Self(c) + (c.Q.ContainsKey("DeviceAccount") ? "" : (c.H.Request.QueryString.HasValue ? "&" : "?") + "DeviceAccount=none");
 			var email = c.Q.GetValueOrDefault("Email");
 			if (Posted(c))
 			{

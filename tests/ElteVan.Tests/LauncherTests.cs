@@ -80,6 +80,15 @@ namespace ElteVan.Tests
 				return Tap ("link: " + text);
 			}
 
+			/// <summary>Follows the login page's "Sign in with PROVIDER" and sends the sign-in stand-in's form in the browser.</summary>
+			public void SignInWith (string provider, string email, string name)
+			{
+				LoginLink ("Sign in with " + provider);
+				Assert.StartsWith ("== Browser: ", Do ("wait /authorize?"));
+				Do ("wait (form)");
+				Do ("web " + Number ("web:") + " Email=" + email + " Name=" + name);
+			}
+
 			public void SignIn ()
 			{
 				Tap ("Log In");
@@ -180,10 +189,7 @@ namespace ElteVan.Tests
 		public void SignInWithGoogleSignsInANewMember ()
 		{
 			using (var run = new Run (_data)) {
-				run.LoginLink ("Sign in with Google");
-				Assert.StartsWith ("== Browser: ", run.Do ("wait /authorize?"));
-				run.Do ("wait (form)");
-				run.Do ("web " + run.Number ("web:") + " Email=new.google@eltevan.test Name=Nora Google");
+				run.SignInWith ("Google", "new.google@eltevan.test", "Nora Google");
 				Assert.Contains ("Nora Google", run.Do ("wait Nora Google"));
 			}
 			lock (_server.Server)
@@ -194,10 +200,7 @@ namespace ElteVan.Tests
 		public void SignInWithFacebookAsAMemberLinksTheAccountOnceTheirPasswordIsGiven ()
 		{
 			using (var run = new Run (_data)) {
-				run.LoginLink ("Sign in with Facebook");
-				Assert.StartsWith ("== Browser: ", run.Do ("wait /authorize?"));
-				run.Do ("wait (form)");
-				run.Do ("web " + run.Number ("web:") + " Email=" + AppSession.Email + " Name=Eva de Vries");
+				run.SignInWith ("Facebook", AppSession.Email, "Eva de Vries");
 				Assert.StartsWith ("alert: Account found", run.Do ("wait Account found"));
 				run.Tap ("Link Account");
 				run.Do ("wait (form)");
