@@ -503,6 +503,7 @@ namespace ElteVan.Stubs.Server
 		}
 
 		// Creates the member when the call has no token, otherwise updates the token's member.
+		// Another member's e-mail is refused: 101 when that member has a password, 102 when it signs in only through a provider.
 		static object SignupEdit(Call c)
 		{
 			var a = c.B["Account"] as JsonObject ?? new JsonObject();
@@ -510,7 +511,7 @@ namespace ElteVan.Stubs.Server
 			var email = a.S("Email")?.Trim();
 			var other = c.S.FindEmail(email);
 			if (other != null && other != u)
-				return new { Successful = false, ErrorCode = 101, ErrorMessage = "An account with this e-mail address already exists.", AcceptedAuthenticationProviders = other.Providers() };
+				return new { Successful = false, ErrorCode = other.Password != null ? 101 : 102, ErrorMessage = "An account with this e-mail address already exists.", AcceptedAuthenticationProviders = other.Providers() };
 			var profile = u == null ? new Dictionary<string, string>() : new Dictionary<string, string>(u.Profile);
 			foreach (var x in ReadProfile(a))
 				profile[x.Key] = x.Value;

@@ -4,7 +4,7 @@
 // with a code (response_type=code) or an access token in the fragment (response_type=token); Google's token endpoint
 // (GoogleTokenUrl) trades the code for tokens; the profiles answer at the providers' own paths (Google's
 // /plus/v1/people/me, Facebook's Graph /me) for the identity the token stands for. An identity's id comes from its
-// e-mail address.
+// e-mail address; the e-mail may be left out, as a person may keep it from the app, and then no profile carries one.
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -17,8 +17,8 @@ namespace ElteVan.Stubs.Server
 	{
 		record Identity(string Provider, string Email, string Name)
 		{
-			// A decimal id, as the providers give, the same for the e-mail address each time.
-			public string ID => BitConverter.ToUInt64(SHA256.HashData(Encoding.UTF8.GetBytes(Provider + "|" + Email.ToLowerInvariant()))).ToString();
+			// A decimal id, as the providers give, the same for the e-mail address each time; a new one for each identity without one.
+			public string ID { get; } = BitConverter.ToUInt64(Email == "" ? RandomNumberGenerator.GetBytes(8) : SHA256.HashData(Encoding.UTF8.GetBytes(Provider + "|" + Email.ToLowerInvariant()))).ToString();
 			public string First => Name.Split(' ', 2)[0];
 			public string Last => Name.Split(' ', 2).ElementAtOrDefault(1) ?? "";
 		}
@@ -33,14 +33,18 @@ namespace ElteVan.Stubs.Server
 			foreach (var (provider, key) in new[] { ("Google", "GoogleAuthUrl"), ("Facebook", "FacebookAuthUrl") })
 				app.MapMethods(new Uri(State.Strings[key]).AbsolutePath, new[] { "GET", "POST" }, h => Authorize(h, provider));
 			app.MapPost(new Uri(State.Strings["GoogleTokenUrl"]).AbsolutePath, GoogleToken);
-			app.MapGet("/plus/v1/people/me", h => Profile(h, "Google", who => new
+			app.MapGet("/plus/v1/people/me", h => Profile(h, "Google", who =>
 			{
-				kind = "plus#person", id = who.ID, displayName = who.Name, name = new { givenName = who.First, familyName = who.Last },
-				emails = new[] { new { value = who.Email, type = "account" } }
+				var person = new Dictionary<string, object> { ["kind"] = "plus#person", ["id"] = who.ID, ["displayName"] = who.Name, ["name"] = new { givenName = who.First, familyName = who.Last } };
+				if (who.Email != "")
+					person["emails"] = new[] { new { value = who.Email, type = "account" } };
+				return person;
 			}));
 			app.MapGet("/me", h => Profile(h, "Facebook", who =>
 			{
-				var all = new Dictionary<string, string> { ["id"] = who.ID, ["name"] = who.Name, ["email"] = who.Email, ["first_name"] = who.First, ["last_name"] = who.Last };
+				var all = new Dictionary<string, string> { ["id"] = who.ID, ["name"] = who.Name, ["first_name"] = who.First, ["last_name"] = who.Last };
+				if (who.Email != "")
+					all["email"] = who.Email;
 				var fields = ((string)h.Request.Query["fields"] ?? "id").Split(',', StringSplitOptions.TrimEntries);
 				return all.Where(f => fields.Contains(f.Key)).ToDictionary(f => f.Key, f => f.Value);
 			}));
@@ -67,9 +71,9 @@ namespace ElteVan.Stubs.Server
 			if (h.Request.HasFormContentType)
 			{
 				var form = await h.Request.ReadFormAsync();
-				email = ((string)form["Email"])?.Trim();
+				email = ((string)form["Email"])?.Trim() ?? "";
 				name = ((string)form["Name"])?.Trim();
-				if (string.IsNullOrEmpty(email) || !email.Contains('@'))
+				if (email != "" && !email.Contains('@'))
 					error = "Enter your e-mail address.";
 				else if (string.IsNullOrEmpty(name))
 					error = "Enter your name.";

@@ -213,6 +213,33 @@ namespace ElteVan.Tests
 		}
 
 		[Fact]
+		public void SigningUpWithTheEmailOfAGoogleOnlyMemberLinksGoogleAndSetsThePassword ()
+		{
+			using (var run = new Run (_data)) {
+				run.SignInWith ("Google", "nora@eltevan.test", "Nora Vos");
+				run.Do ("wait Nora Vos");
+				run.Tap ("moredots");
+				run.Tap ("Sign out");
+				run.Tap ("Yes");
+				run.Do ("wait link: Create an account");
+				run.Tap ("link: Create an account");
+				run.Do ("wait (Email");
+				foreach (var (field, value) in new [] { ("(Email", "nora@eltevan.test"), ("(Password", "Nora1234"), ("(Confirm", "Nora1234"), ("(First", "Nora"), ("(Last", "Vos") })
+					run.Type (field, value);
+				run.Tap ("Sign Up");
+				Assert.StartsWith ("alert: Account Exists", run.Do ("wait Account Exists"));
+				run.Tap ("Google");
+				run.Do ("wait (form)");
+				run.Do ("web " + run.Number ("web:") + " Email=nora@eltevan.test Name=Nora Vos");
+				run.Do ("wait linked");
+				run.Tap ("OK");
+				Assert.StartsWith ("== HomePageList", run.Do ("wait Nora Vos"));
+			}
+			lock (_server.Server)
+				Assert.Equal ("Nora1234", _server.Server.FindEmail ("nora@eltevan.test").Password);
+		}
+
+		[Fact]
 		public void ADeepLinkOpensItsPage ()
 		{
 			using (var run = new Run (_data)) {
