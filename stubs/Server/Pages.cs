@@ -29,14 +29,14 @@ namespace ElteVan.Stubs.Server
 
 		static readonly JsonSerializerOptions ScriptJson = new JsonSerializerOptions { PropertyNamingPolicy = null };
 
-		static string E(string s) => WebUtility.HtmlEncode(s ?? "");
+		internal static string E(string s) => WebUtility.HtmlEncode(s ?? "");
 
 		// A literal call the app's web view runs by pattern; the default encoder escapes < > & ' in the data.
 		static string Native(string name, object data) => $"Native(\"{name}\", {JsonSerializer.Serialize(data, ScriptJson)});";
 
 		static string Link(string text, string name, object data) => $"<a href=\"#\" onclick='{Native(name, data)}'>{E(text)}</a>";
 
-		static string Page(string title, string body) =>
+		internal static string Page(string title, string body) =>
 			$"<!DOCTYPE html>\n<html>\n<head><meta charset=\"utf-8\"><meta name=\"viewport\" content=\"width=device-width\"><title>{E(title)}</title></head>\n<body>\n{body}\n</body>\n</html>\n";
 
 		static string Action(Call c) => E(Self(c));

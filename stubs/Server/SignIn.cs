@@ -5,7 +5,6 @@
 // (GoogleTokenUrl) trades the code for tokens; the profiles answer at the providers' own paths (Google's
 // /plus/v1/people/me, Facebook's Graph /me) for the identity the token stands for. An identity's id comes from its
 // e-mail address; the e-mail may be left out, as a person may keep it from the app, and then no profile carries one.
-using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
@@ -52,7 +51,7 @@ namespace ElteVan.Stubs.Server
 
 		static string Issue(Identity who)
 		{
-			var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
+			var token = State.NewToken();
 			lock (Tokens)
 				Tokens[token] = who;
 			return token;
@@ -83,7 +82,7 @@ namespace ElteVan.Stubs.Server
 					var state = string.IsNullOrEmpty(q["state"]) ? "" : "&state=" + Uri.EscapeDataString(q["state"]);
 					if (type == "code")
 					{
-						var code = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+						var code = State.NewToken();
 						lock (Codes)
 							Codes[code] = (who, redirect);
 						h.Response.Redirect(redirect + (redirect.Contains('?') ? "&" : "?") + "code=" + code + state);
@@ -93,12 +92,10 @@ namespace ElteVan.Stubs.Server
 					return;
 				}
 			}
-			string E(string s) => WebUtility.HtmlEncode(s ?? "");
 			h.Response.ContentType = "text/html; charset=utf-8";
-			await h.Response.WriteAsync($"<!DOCTYPE html>\n<html>\n<head><meta charset=\"utf-8\"><title>Sign in with {provider}</title></head>\n<body>\n"
-				+ $"<h1>Sign in with {provider}</h1>\n" + (error == null ? "" : $"<p class=\"error\">{E(error)}</p>\n")
-				+ $"<form method=\"post\" action=\"{E(h.Request.Path + h.Request.QueryString)}\">\n<label>E-mail <input type=\"email\" name=\"Email\" value=\"{E(email)}\"></label>\n"
-				+ $"<label>Name <input type=\"text\" name=\"Name\" value=\"{E(name)}\"></label>\n<button type=\"submit\">Sign in</button>\n</form>\n</body>\n</html>\n");
+			await h.Response.WriteAsync(Pages.Page("Sign in with " + provider, $"<h1>Sign in with {provider}</h1>\n" + (error == null ? "" : $"<p class=\"error\">{Pages.E(error)}</p>\n")
+				+ $"<form method=\"post\" action=\"{Pages.E(h.Request.Path + h.Request.QueryString)}\">\n<label>E-mail <input type=\"email\" name=\"Email\" value=\"{Pages.E(email)}\"></label>\n"
+				+ $"<label>Name <input type=\"text\" name=\"Name\" value=\"{Pages.E(name)}\"></label>\n<button type=\"submit\">Sign in</button>\n</form>"));
 		}
 
 		static async Task GoogleToken(HttpContext h)

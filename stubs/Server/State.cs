@@ -154,10 +154,11 @@ namespace ElteVan.Stubs.Server
 			return u;
 		}
 
+		public static string NewToken() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
+
 		public (string Access, string Refresh) Issue(User u)
 		{
-			string token() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
-			var t = (token(), token());
+			var t = (NewToken(), NewToken());
 			AccessTokens[t.Item1] = u.ID;
 			u.LastLogin = DateTime.Now;
 			return t;
