@@ -34,14 +34,15 @@ namespace ElteVan.BeaconManager.Location
 
         /// <summary>
         /// The getter reads the centre of the visible region, so it follows any panning the user
-        /// does; the stored field is overwritten on every read.
+        /// does; the stored field is overwritten on every read once the visible region is known.
         /// </summary>
         public Position Center
         {
             get
             {
                 var region = Map.VisibleRegion;
-                _center = region.Center;
+                if (region != null)
+                    _center = region.Center;
                 return _center;
             }
             set
