@@ -205,9 +205,10 @@ namespace ElteVan.BeaconManager.Location
         {
             base.OnAppearing();
 
-            // OnAppearing runs again each time the page reappears, and each run adds Stack to
-            // Container again.
-            Container.Children.Add(Stack, new Xamarin.Forms.Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
+            // OnAppearing runs again each time the page reappears, but Stack is added to
+            // Container only once.
+            if (!Container.Children.Contains(Stack))
+                Container.Children.Add(Stack, new Xamarin.Forms.Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
             Stack.FadeTo(1);
 
             // The baseline for HasChanges is taken here, after the map has been centred. A beacon
