@@ -25,6 +25,9 @@ namespace ElteVan.Domain.DTO.Business.V2
 
 		public override object ReadJson (JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 		{
+			if (reader.TokenType == JsonToken.Null)
+				return null;
+
 			var o = JObject.Load (reader);
 
 			if (o != null)
