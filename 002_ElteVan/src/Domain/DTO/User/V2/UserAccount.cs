@@ -227,6 +227,17 @@ namespace ElteVan.Domain.DTO.User.V2
                 IsValid = false;
                 ValidationErrors.SafeAppend("Email", EmailRequired);
             }
+            else if (!EmailRegex.IsMatch(Email.ToLowerInvariant()))
+            {
+                IsValid = false;
+                ValidationErrors.SafeAppend("Email", "Email is not valid");
+            }
+
+            if (!isAuthOnly && !String.IsNullOrEmpty(Password) && Password.Length < MinimumPasswordLength)
+            {
+                IsValid = false;
+                ValidationErrors.SafeAppend("Password", $"Password must be at least {MinimumPasswordLength} characters");
+            }
 
             //Make sure passwords match
             if (!isAuthOnly && !String.IsNullOrEmpty(Password) && Password != ConfirmPassword)
