@@ -135,7 +135,18 @@ namespace ElteVan.Domain.Services.Implementations
                         {
                             App.LoggerService.WriteMessage("QUEUE EXECUTING: (" + this.GetType().FullName + "): " + identifier.ToString());
 
-                            if (r.Function())
+                            bool succeeded;
+                            try
+                            {
+                                succeeded = r.Function();
+                            }
+                            catch (Exception ex)
+                            {
+                                App.LoggerService.WriteMessage("QUEUE EXCEPTION: (" + this.GetType().FullName + "): " + identifier.ToString() + " " + ex.Message);
+                                succeeded = false;
+                            }
+
+                            if (succeeded)
                             {
                                 break;
                             }
@@ -168,7 +179,14 @@ namespace ElteVan.Domain.Services.Implementations
             Guid taskGuid = Guid.NewGuid();
             Task t = new Task(() =>
             {
-                task();
+                try
+                {
+                    task();
+                }
+                catch (Exception ex)
+                {
+                    App.LoggerService.WriteMessage("TASK EXCEPTION: (" + this.GetType().FullName + "): " + ex.Message);
+                }
                 TaskDone(taskGuid);
             });
 
