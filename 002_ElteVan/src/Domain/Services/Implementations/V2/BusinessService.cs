@@ -21,6 +21,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 		#region Init/ Startup
 
 		private Dictionary<Guid, LocationGroup> _cachedLocationGroups;
+		private string _cachedBusinessID;
 		private object _cachedGroupsLock = new Object();
 
 		public BusinessService ()
@@ -280,7 +281,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			// request. The count check runs outside the lock, so it can see a dictionary another
 			// request is about to replace.
 			if (this._cachedLocationGroups != null && this._cachedLocationGroups.Count > 0
-				&& onFinish != null) 
+				&& onFinish != null && this._cachedBusinessID == businessID) 
 			{
 				lock (this._cachedGroupsLock)
 				{
@@ -322,6 +323,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 							// Groups with the same GroupID overwrite each other, so the last one
 							// wins.
 							this._cachedLocationGroups = new Dictionary<Guid, LocationGroup>();
+							this._cachedBusinessID = businessID;
 							foreach(var item in response.RetailerStoreGroups) {
 								this._cachedLocationGroups[item.GroupID] = item;
 							}
