@@ -690,9 +690,9 @@ namespace ElteVan.Domain.Services.Implementations.V2
 					});
 				}, (unregistrationException) =>
 				{
-					// On an exception only the error is broadcast; DestroyTokens is not called on
-					// this path.
+					// On an exception the error is broadcast and the tokens are still destroyed.
 					Xamarin.Forms.MessagingCenter.Send<Object, Exception>(this, Constants.APIException, unregistrationException);
+					this.AuthService.DestroyTokens();
 				});
 			}
 			else
