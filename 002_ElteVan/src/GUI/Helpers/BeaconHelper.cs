@@ -358,6 +358,7 @@ namespace ElteVan.GUI.Helpers
             Action<Exception> onFail = null)
         {
             lock (_updateLock)
+            lock (_lock)
             {
                 if (beacons == null)
                 {
