@@ -7,12 +7,12 @@ namespace ElteVan.GUI.Helpers
     public static class DateHelper
     {
         /// <summary>
-        /// Uses the current local offset, not the offset in force at utcDateTime, so times on the
-        /// far side of a DST change come out an hour off.
+        /// Uses the local offset in force at utcDateTime, so times on the
+        /// far side of a DST change get that time's offset.
         /// </summary>
         public static DateTime ConvertUTCToLocalDateTime(DateTime utcDateTime)
         {
-            var offset = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalHours;
+            var offset = TimeZoneInfo.Local.GetUtcOffset(DateTime.SpecifyKind(utcDateTime, DateTimeKind.Utc)).TotalHours;
             return utcDateTime.AddHours(offset);
         }
     }
