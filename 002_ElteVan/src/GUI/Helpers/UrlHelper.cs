@@ -83,9 +83,9 @@ namespace ElteVan.GUI.Helpers
 		public static bool HandleDeepLink(string urlString)
 		{
 			if (string.IsNullOrEmpty(urlString)) return false;
-			// The check accepts relative strings, but the Uri constructor below takes absolute
-			// ones only, so a relative link can still throw here.
-			if (!Uri.IsWellFormedUriString(urlString, UriKind.RelativeOrAbsolute)) return false;
+			// The Uri constructor below takes absolute strings only, so relative links are
+			// rejected here.
+			if (!Uri.IsWellFormedUriString(urlString, UriKind.Absolute)) return false;
 			var uri = new Uri(urlString);
 			var query = uri.Query;
 
@@ -238,7 +238,7 @@ namespace ElteVan.GUI.Helpers
 								// not to have opened.
 								if (state == Contracts.ApplicationStatus.Active)
 								{
-									App.LoggerService.WriteMessage("UNABLE TO OPEN URL: " + url);
+									App.LoggerService.WriteMessage("UNABLE TO OPEN URL");
 									showAlert();
 								}
 								else
@@ -253,7 +253,7 @@ namespace ElteVan.GUI.Helpers
 				catch (Exception e)
 				{
 					App.LoggerService.WriteMessage(e.Message);
-					App.LoggerService.WriteMessage("UNABLE TO OPEN URL: " + url);
+					App.LoggerService.WriteMessage("UNABLE TO OPEN URL");
 					showAlert();
 				}
 			});

@@ -41,7 +41,7 @@ namespace ElteVan.Template.Feature.WebPage
             {
                 // UrlString must be set, usually through Navigate, before the first appearance.
                 var url = UrlHelper.ReplaceTokensInUrl(UrlString);
-                App.LoggerService.WriteMessage(url);
+                App.LoggerService.WriteMessage(UrlString);
                 WebViewWithControls.WebView.Source = url;
             }
         }
