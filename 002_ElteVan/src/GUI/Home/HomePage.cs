@@ -313,6 +313,8 @@ namespace ElteVan.GUI.Home
             else
             {
               MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, overviewResponse);
+              if (onFinish != null)
+                onFinish();
             }
             // Cleared on both success and API error so the next update can proceed.
             _isUpdating = false;
