@@ -42,7 +42,7 @@ namespace ElteVan.GUI.Login
 			// shows alerts.
 			Device.BeginInvokeOnMainThread(() =>
 				{
-					App.LoggerService.WriteMessage(str);
+					App.LoggerService.WriteMessage("Admin login response received.");
 					var response = JsonConvert.DeserializeObject<AdminAuthResponse>(str);
 					if (response.Successful)
 					{
