@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using ElteVan.Domain.DTO.User.V2;
 using Xamarin.Forms;
 using ElteVan.GUI.Contracts;
@@ -39,7 +40,7 @@ namespace ElteVan.GUI.Profile.FormViews
             DateEntry.DateSelected += delegate(object sender, DateChangedEventArgs e) {
                 // Stored as text in month/day/year order, e.g. 2 March 2015 becomes "03/02/2015";
                 // the setter parses it back with DateTime.TryParse.
-                DateAsString = e.NewDate.ToString("MM/dd/yyyy");
+                DateAsString = e.NewDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             };
             // Focus clears any externally supplied errors and shows the field as valid while it is
             // being edited; Unfocused re-checks it.
@@ -67,7 +68,7 @@ namespace ElteVan.GUI.Profile.FormViews
                 SetValue(DateAsStringProperty, value);
 
                 DateTime date;
-                if (!string.IsNullOrEmpty(value) && DateTime.TryParse(value, out date))
+                if (!string.IsNullOrEmpty(value) && DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 {
                     // Assigning only on a real change avoids pushing an identical date back into
                     // the picker.

@@ -2,6 +2,7 @@ namespace ElteVan.Domain.DTO.User.V2
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Text.RegularExpressions;
     using GUI.Services.Contracts;
@@ -230,9 +231,8 @@ namespace ElteVan.Domain.DTO.User.V2
 
                 // Parse the date for year, month, day
                 DateTime dt;
-                // The date is parsed with the current culture, so the same text can parse
-                // differently on different devices.
-                var parsedDate = DateTime.TryParse(value, out dt);
+                // The date is parsed with the invariant culture, as DateEntryView writes it.
+                var parsedDate = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
                 if(validation.IsValid && !parsedDate)
                 {
                     validation.IsValid = false;
