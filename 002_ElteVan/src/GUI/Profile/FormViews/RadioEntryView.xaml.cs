@@ -69,6 +69,16 @@ namespace ElteVan.GUI.Profile.FormViews
 				else if (_changeFromButton)
 				{
 					SetValue(ValueStringProperty, (string)null);
+
+					foreach (var child in Container.Children)
+					{
+						var buttonView = child as BadgedStateButton;
+
+						if (buttonView != null)
+						{
+							buttonView.State = GUIComponentState.Standard;
+						}
+					}
 				}
 			}
 		}
