@@ -108,8 +108,8 @@ namespace ElteVan.GUI.Views
 		private Segment<T> _selectedSegment;
 		/// <summary>
 		/// Setting the current selection again changes nothing, unless Clearable, in which case the
-		/// selection is cleared. ClickedHandler runs only when the selection changes, including a
-		/// change to null. Button states are refreshed on every set.
+		/// selection is cleared. ClickedHandler runs when the selection changes, including a
+		/// change to null, and on every non-null set when Momentary. Button states are refreshed on every set.
 		/// </summary>
 		public Segment<T> SelectedSegment {
 			set {
@@ -123,7 +123,7 @@ namespace ElteVan.GUI.Views
 					value = null;
 					valueDidChange = true;
 				}
-				if (valueDidChange) {
+				if (valueDidChange || (Momentary && value != null)) {
 					_selectedSegment = value;
 					if (ClickedHandler != null) {
 						ClickedHandler(SelectedSegment);
