@@ -97,9 +97,9 @@ namespace ElteVan.GUI.Views
             }
 
             double height2 = Separator.HeightRequest;
-            // Placed at y = height, so the separator starts at the bottom edge of the header's
+            // Placed at y = height - height2, so the separator ends at the bottom edge of the header's
             // given bounds.
-            AbsoluteLayout.SetLayoutBounds(Separator, new Rectangle(0, height, width, height2));
+            AbsoluteLayout.SetLayoutBounds(Separator, new Rectangle(0, height - height2, width, height2));
         }
 
         protected override void OnBindingContextChanged()
