@@ -116,21 +116,21 @@ namespace ElteVan.GUI.Views
 		{
 			var currentLeftItem = _leftItem;
 			var newLeftItem = leftItem;
-			if (newLeftItem != null) 
+			if (newLeftItem != null && newLeftItem != currentLeftItem) 
 			{ 
 				newLeftItem.Opacity = 0; 
 			}
 
 			var currentCenterItem = _centerItem;
 			var newCenterItem = centerItem;
-			if (newCenterItem != null) 
+			if (newCenterItem != null && newCenterItem != currentCenterItem) 
 			{ 
 				newCenterItem.Opacity = 0; 
 			}
 
 			var currentRightItem = _rightItem;
 			var newRightItem = rightItem;
-			if (newRightItem != null) 
+			if (newRightItem != null && newRightItem != currentRightItem) 
 			{ 
 				newRightItem.Opacity = 0; 
 			}
@@ -412,11 +412,11 @@ namespace ElteVan.GUI.Views
 				return () =>
 				{
 					// delete all of the old items
-					if (currentLeftItem != null)
+					if (currentLeftItem != null && currentLeftItem != newLeftItem)
 						Container.Children.Remove(currentLeftItem);
-					if (currentCenterItem != null)
+					if (currentCenterItem != null && currentCenterItem != newCenterItem)
 						Container.Children.Remove(currentCenterItem);
-					if (currentRightItem != null)
+					if (currentRightItem != null && currentRightItem != newRightItem)
 						Container.Children.Remove(currentRightItem);
 					
 					// now the current items are the new items
