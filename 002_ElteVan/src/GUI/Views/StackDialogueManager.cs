@@ -88,7 +88,7 @@ namespace ElteVan.GUI.Views
             Children.Add(dialogue);
             dialogue.FadeTo(1, 250);
 
-            double height1 = dialogue.Height;
+            double height1 = dialogue.Measure(screenWidth, double.PositiveInfinity).Request.Height;
 
             Animation widthAnimation = new Animation(
                 t =>
