@@ -129,9 +129,13 @@ namespace ElteVan.Template.Feature.BasicStore
 
 						}, (Exception exception) =>
 						{
-							// On error only a log line is written; the spinner is not dismissed
-							// here.
+							// On error a log line is written and the spinner is dismissed.
 							App.LoggerService.WriteMessage("ERROR RETRIEVING CATEGORIES: " + exception.Message);
+							Device.BeginInvokeOnMainThread(() => {
+								Activity.DismissActivityView(() => {
+									ContainerStack.FadeTo(1, 250);
+								});
+							});
 
 						});
 
