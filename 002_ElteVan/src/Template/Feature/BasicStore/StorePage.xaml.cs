@@ -164,6 +164,9 @@ namespace ElteVan.Template.Feature.BasicStore
 						});
 					},
 					(exception) => {
+						Device.BeginInvokeOnMainThread (() => {
+							this.ActivityView.DismissActivityView (() => { });
+						});
 						MessagingCenter.Send<object, Exception> (this, Constants.APIException, exception);
 					}, 
 					shouldRefresh,
