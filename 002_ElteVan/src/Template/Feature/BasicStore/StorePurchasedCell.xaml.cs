@@ -145,7 +145,7 @@ namespace ElteVan.Template.Feature.BasicStore
                     Image.Source = new FileImageSource { File = "storedefault.png" };
                 }
 
-                // With no expiry date the label is not cleared, so a recycled cell can keep the
+                // With no expiry date the label is cleared, so a recycled cell does not keep the
                 // previous reward's expiry text.
                 if(reward.ExpireDate.HasValue != false)
                 {
@@ -155,6 +155,10 @@ namespace ElteVan.Template.Feature.BasicStore
                     // "3:45PM".
                     var sTime = date.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern).Replace(" ", string.Empty);
                     ExpireLabel.Text = string.Format("{0}: {1} {2}", AppResources.Expires, sDate, sTime);
+                }
+                else
+                {
+                    ExpireLabel.Text = string.Empty;
                 }
 
                 if (reward.IsRedeemable)
