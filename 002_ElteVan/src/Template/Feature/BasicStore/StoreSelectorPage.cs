@@ -127,6 +127,7 @@ namespace ElteVan.Template.Feature.BasicStore
 
                             if (types == null) return;
 
+                            Device.BeginInvokeOnMainThread(() => {
                             foreach (RewardType type in types)
                             {
                                 IList<Segment<string>> segments = selectorLayout.ModeSelector.GetSegmentsWithValue(type.ID);
@@ -142,6 +143,7 @@ namespace ElteVan.Template.Feature.BasicStore
                                         segments[0].BadgeText = null;
                                 }
                             }
+                            });
 
                 });
             }
