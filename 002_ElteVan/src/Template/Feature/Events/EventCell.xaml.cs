@@ -146,7 +146,7 @@ namespace ElteVan.Template.Feature.Events
                 // The ticks are read as UTC whatever Kind Start carried, and both parts use the
                 // current culture's short patterns.
                 var myDate = new DateTime( eventModel.Start.Ticks, DateTimeKind.Utc );
-                var localDate = TimeZoneInfo.ConvertTime( myDate, TimeZoneInfo.Utc );
+                var localDate = TimeZoneInfo.ConvertTime( myDate, TimeZoneInfo.Local );
                 var datePart = localDate.ToString( System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern );
                 var timePart = localDate.ToString( System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern );
 
@@ -157,7 +157,7 @@ namespace ElteVan.Template.Feature.Events
                     text += " – ";
 
                     myDate = new DateTime( eventModel.End.Ticks, DateTimeKind.Utc );
-                    var localEnd = TimeZoneInfo.ConvertTime( myDate, TimeZoneInfo.Utc );
+                    var localEnd = TimeZoneInfo.ConvertTime( myDate, TimeZoneInfo.Local );
                     // The end date is repeated only when it falls on a different calendar day; a
                     // same-day event reads "date, start – end time".
                     if ( localEnd.Day != localDate.Day || localEnd.Month != localDate.Month || localEnd.Year != localDate.Year ) {
