@@ -106,8 +106,7 @@ namespace ElteVan.Template.Feature.Inbox
 								selected,
 								(deleteResponse) => {
 									// The reply may arrive off the UI thread. The page pops on
-									// success and on an error code alike, but the exception
-									// callback below only broadcasts.
+									// success, on an error code and on an exception alike.
 									Device.BeginInvokeOnMainThread (() => {
 										if ( deleteResponse.Code == DomainResponseCode.Success )
 										{
@@ -124,7 +123,13 @@ namespace ElteVan.Template.Feature.Inbox
 									});
 								}, 
 								(deleteException) => {
-									MessagingCenter.Send<object, Exception> (this, Domain.Constants.APIException, deleteException);
+									Device.BeginInvokeOnMainThread (() => {
+										MessagingCenter.Send<object, Exception> (this, Domain.Constants.APIException, deleteException);
+
+										if (NavigationManagerPage != null) {
+											NavigationManagerPage.PopPage (true);
+										}
+									});
 								});
 
 						});
