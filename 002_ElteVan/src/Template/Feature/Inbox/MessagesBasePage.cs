@@ -72,6 +72,11 @@ namespace ElteVan.Template.Feature.Inbox
 		protected override void OnAppearing ()
 		{
 			base.OnAppearing ();
+			AbsoluteLayout l = (this.Content as AbsoluteLayout);
+			if (l != null) {
+				foreach (var label in l.Children.OfType<Label> ().ToList ())
+					l.Children.Remove (label);
+			}
 			// Every appearance reloads from the first page.
 			MessageList.LoadFirstPage ();
 		}
