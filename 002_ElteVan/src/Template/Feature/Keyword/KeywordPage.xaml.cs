@@ -117,6 +117,7 @@ namespace ElteVan.Template.Feature.Keyword
 									// The modal is dismissed first, and the follow-up runs in the
 									// dismissal callback, so the confirmation page and the alert
 									// come from the presenter after this page is gone.
+									if (PresentingPage != null) {
 									PresentingPage.DismissModalPage (async () => {
 										// Track that we received a keyword
 										App.Tracker.RecordEvent (TrackingCategory, AnalyticsActions.KeywordEntered, "Success");
@@ -144,6 +145,7 @@ namespace ElteVan.Template.Feature.Keyword
 											await App.AlertPresenter.DisplayAlert(AppResources.KeywordReceived, getPointsResponse.Payload.Item1, AppResources.Ok, null);
 										}
 									});
+									}
 								} else {
 									// Every failure is broadcast as APIError. A 401 is neither
 									// tracked nor alerted here, so the broadcast's subscribers
