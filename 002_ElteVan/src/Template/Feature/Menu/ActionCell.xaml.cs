@@ -1,3 +1,4 @@
+using System;
 using ElteVan.GUI.Models;
 using ElteVan.GUI.Views;
 using Xamarin.Forms;
@@ -52,6 +53,8 @@ namespace ElteVan.Template.Feature.Menu
             get;
             set;
         }
+
+        private EventHandler<ToggledEventArgs> _toggledHandler;
 
         public ActionCellView()
         {
@@ -128,20 +131,26 @@ namespace ElteVan.Template.Feature.Menu
 
         protected override void OnBindingContextChanged()
         {
+            if (_toggledHandler != null)
+            {
+                ActionSwitch.Toggled -= _toggledHandler;
+                _toggledHandler = null;
+            }
             base.OnBindingContextChanged();
             var model = BindingContext as ActionCellModel;
             if (model != null)
             {
-                // A handler is added on every context change and never removed, so a reused cell
-                // can run handlers for earlier models too.
+                // The previous model's handler is removed before the context changes, so a reused
+                // cell only runs the handler for its current model.
                 if (model.ActionType == ActionType.AdjustSetting)
                 {
-                    ActionSwitch.Toggled += (sender, e) => {
+                    _toggledHandler = (sender, e) => {
                         model.Setting = e.Value;
                         // Each toggle both updates the model and sends it to the responder, which
                         // saves the notification preference.
                         model.Responder.HandleAction(model);
                     };
+                    ActionSwitch.Toggled += _toggledHandler;
                 }
             }
         }
