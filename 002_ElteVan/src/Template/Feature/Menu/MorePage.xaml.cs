@@ -107,6 +107,11 @@ namespace ElteVan.Template.Feature.Menu
                 },
                 (bottomContentException) =>
                 {
+                    App.LoggerService.WriteMessage("GetBottomBarContent failed: " + bottomContentException);
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        _activityView.DismissActivityView ();
+                    });
                 });
         }
 
