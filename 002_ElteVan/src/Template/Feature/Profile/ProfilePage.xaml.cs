@@ -823,6 +823,7 @@ namespace ElteVan.Template.Feature.Profile
 
 					delegate (Exception accountException)
 					{
+						Device.BeginInvokeOnMainThread(() => ApiActivityView.DismissActivityView(() => { }));
 						MessagingCenter.Send<object, Exception>(this, Domain.Constants.APIException, accountException);
 					}
 				);
