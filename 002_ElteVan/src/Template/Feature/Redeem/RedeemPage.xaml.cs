@@ -322,6 +322,9 @@ namespace ElteVan.Template.Feature.Redeem
             // Stops the countdown when the page is hidden, so the callback stops resizing the bar.
             if (this.AnimationIsRunning(ProgressAnimation))
                 this.AbortAnimation(ProgressAnimation);
+
+            if (image.AnimationIsRunning("image"))
+                image.AbortAnimation("image");
         }
 
         public void PageWasHidden()
