@@ -66,11 +66,12 @@ namespace ElteVan.Template.Feature.RewardHistory
 						}
 					});
 				}, (exception) => {
-					// Unlike the success path, exceptions finish the load on whatever thread the
-					// callback runs on.
-					onFinish (null, true);
+					// Like the success path, exceptions finish the load on the main thread.
+					Device.BeginInvokeOnMainThread (() => {
+						onFinish (null, true);
 
-					MessagingCenter.Send<object, Exception> (this, Constants.APIException, exception);	
+						MessagingCenter.Send<object, Exception> (this, Constants.APIException, exception);
+					});
 				});
 			});
 		}
