@@ -204,8 +204,15 @@ namespace ElteVan.Template.Feature.Scanner
                                     });
                                 }, (scanException) =>
                                 {
-                                    // Request exceptions are only broadcast to APIException
-                                    // subscribers.
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        this.ActivityView.DismissActivityView(async () =>
+                                            {
+                                                this._processingScan = false;
+                                            });
+                                    });
+                                    // Request exceptions remove the overlay, resume scanning and
+                                    // are broadcast to APIException subscribers.
                                     Xamarin.Forms.MessagingCenter.Send<object, System.Exception>(this, Constants.APIException, scanException);
                                 });
                         });
