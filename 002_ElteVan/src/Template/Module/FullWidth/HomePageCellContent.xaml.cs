@@ -22,6 +22,8 @@ namespace ElteVan.Template.Module.FullWidth
 
 		private HomeCellModelStylesheet _stylesheet;
 
+		private INotifyPropertyChanged _observedModel;
+
 		#endregion
 
 		#region Constructor
@@ -133,9 +135,8 @@ namespace ElteVan.Template.Module.FullWidth
 
 				this.IsVisible = model.IsVisible;
 				
-				// The background image is removed for good when a model has no image. A later
-				// model with an image reuses this view and shows none, because the null check
-				// below stays true.
+				// The background image is removed when a model has no image and put back when a
+				// later model bound to this view has one.
 				if( model.BackgroundImageSource == null )
 				{
 					// The view reference stays set after removal, so Remove can run again on later
@@ -145,13 +146,21 @@ namespace ElteVan.Template.Module.FullWidth
 						((AbsoluteLayout)this.CellButton.ContentView).Children.Remove( this.BackgroundImage );
 					}
 				}
+				else if( this.BackgroundImage != null && !((AbsoluteLayout)this.CellButton.ContentView).Children.Contains( this.BackgroundImage ) )
+				{
+					((AbsoluteLayout)this.CellButton.ContentView).Children.Insert( 0, this.BackgroundImage );
+				}
+			}
+
+			if( this._observedModel != null ) {
+				this._observedModel.PropertyChanged -= this.ModelPropertyChanged;
 			}
 
 			INotifyPropertyChanged changed = this.BindingContext as INotifyPropertyChanged;
+			this._observedModel = changed;
 			if( changed != null ) {
-				// This subscribes on every context change and never unsubscribes. A reused view
-				// keeps getting events from old models, and rebinding the same model adds the
-				// handler again.
+				// The previous model's handler is removed above, so only the current model
+				// drives this view.
 				changed.PropertyChanged += this.ModelPropertyChanged;
 			}
 		}
