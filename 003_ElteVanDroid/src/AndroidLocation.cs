@@ -231,11 +231,11 @@ namespace ElteVan.Droid
 			if (this.GetLocationPermission (true) != PermissionState.Granted)
 				return;
 
-			// When the client is already connected or connecting, the last location is read right
-			// away instead of waiting for OnConnected.
+			// When the client is already connected, the last location is read right away instead
+			// of waiting for OnConnected.
 			if (!this._mGoogleAPIClient.IsConnected && !this._mGoogleAPIClient.IsConnecting)
 				this._mGoogleAPIClient.Connect ();
-			else
+			else if (this._mGoogleAPIClient.IsConnected)
 				OnConnected(null);
 		}
 
