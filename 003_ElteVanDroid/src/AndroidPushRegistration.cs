@@ -215,7 +215,7 @@ namespace ElteVan.Droid
         private void RegisterDeviceWithAzure(object token, string userID, string retailerID)
         {
             // A new hub is built on every registration; UnregisterDeviceWithAzure reuses this
-            // instance and finds Hub null if no registration has run since startup.
+            // instance, or builds one if no registration has run since startup.
             this.UpdateHubPath();
 
             Action registerDevice = () =>
@@ -257,6 +257,11 @@ namespace ElteVan.Droid
         /// </summary>
         private void UnregisterDeviceWithAzure(object token)
         {
+            if (this.Hub == null)
+            {
+                this.UpdateHubPath();
+            }
+
             Action unregisterDevice = () =>
             {
                 try
