@@ -27,9 +27,9 @@ namespace ElteVan.Droid
 			var w = c.GetSystemService(Android.Content.Context.WindowService).JavaCast<IWindowManager>();
 			var m = new DisplayMetrics();
 			w.DefaultDisplay.GetMetrics(m);
-			// Dividing by ScaledDensity gives sizes in scaled units, e.g. 1080x1920 pixels at 3.0
+			// Dividing by Density gives sizes in density-independent units, e.g. 1080x1920 pixels at 3.0
 			// returns 360x640.
-			return new Xamarin.Forms.Size(m.WidthPixels/m.ScaledDensity, m.HeightPixels/m.ScaledDensity);
+			return new Xamarin.Forms.Size(m.WidthPixels/m.Density, m.HeightPixels/m.Density);
 		}
 	}
 }

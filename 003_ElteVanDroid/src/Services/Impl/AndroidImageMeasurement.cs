@@ -37,8 +37,8 @@ namespace ElteVan.Droid.Services.Impl
 				return new Size (0, 0);
 
 			var d = ress.GetDrawableForDensity (id, dm.DensityDpi);
-			// Like the screen size, minimum pixel size is divided by ScaledDensity to match it.
-			return new Size (d.MinimumWidth / dm.ScaledDensity, d.MinimumHeight / dm.ScaledDensity);
+			// Like the screen size, minimum pixel size is divided by Density to match it.
+			return new Size (d.MinimumWidth / dm.Density, d.MinimumHeight / dm.Density);
 		}
 	}
 }
