@@ -395,6 +395,11 @@ namespace ElteVan.Droid.Push
             // ElteVan logic expects it to be included with the original push action
             pushAction.Message = message.Body;
 
+            if (App.Container == null)
+            {
+                MainActivity.InitializeDependencies();
+            }
+
             IApplicationState appState = App.Container.Resolve<IApplicationState>();
             // This checks IApplicationState, not the MainActivity.IsAppActive flag that
             // PushReceiver uses.
