@@ -176,6 +176,8 @@ namespace ElteVan.Droid.Services.Impl
 
 				Dictionary<string, string> allValuesRaw;
 				var values = FetchValues(key, out allValuesRaw);
+				if (allValuesRaw == null)
+					allValuesRaw = new Dictionary<string, string>();
 
 				if (value != null)
 				{
@@ -226,11 +228,13 @@ namespace ElteVan.Droid.Services.Impl
 			{
 				Dictionary<string, string> allValuesRaw;
 				var values = FetchValues(key, out allValuesRaw);
+				if (allValuesRaw == null)
+					allValuesRaw = new Dictionary<string, string>();
 
 				if (value != null)
 				{
 					var crossAppValue = new CrossAppValue { Value = JsonConvert.SerializeObject(value) };
-					foreach (var kvp in values)
+					foreach (var kvp in values.ToList())
 					{
 						values[kvp.Key] = crossAppValue;
 					}
