@@ -77,7 +77,14 @@ namespace ElteVan.Droid.Services.Impl
 					{
 						using (var sr = new StreamReader(cs))
 						{
-							clearText = sr.ReadToEnd();
+							try
+							{
+								clearText = sr.ReadToEnd();
+							}
+							catch (CryptographicException)
+							{
+								throw new FormatException("String failed authentication");
+							}
 						}
 					}
 				}
@@ -89,15 +96,12 @@ namespace ElteVan.Droid.Services.Impl
 			var shaHmac = new HMACSHA1(CryptoConstants.Salt);
 			var hashToCheck = shaHmac.ComputeHash(clearBytes);
 
-			var hashIsValid = true;
+			var diff = hash.Length ^ hashToCheck.Length;
 			for (var i = 0; i < hashToCheck.Length; i++)
 			{
-				if (hashToCheck[i] != hash[i])
-				{
-					hashIsValid = false;
-					break;
-				}
+				diff |= hashToCheck[i] ^ (i < hash.Length ? hash[i] : 0);
 			}
+			var hashIsValid = diff == 0;
 
 			if (!hashIsValid)
 				throw new FormatException("String failed authentication");
