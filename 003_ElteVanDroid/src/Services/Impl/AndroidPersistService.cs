@@ -49,9 +49,9 @@ namespace ElteVan.Droid.Services.Impl
 
 		public void SetValue<T>(string key, T value, Android.Content.ISharedPreferences prefs)
 		{	
-			// Writes are serialised by their own lock, separate from reads, so a read and a write
-			// can still touch the cache at the same time.
-			lock (_write_properties_lock) {
+			// Writes share the lock used by reads, so a read and a write never touch the cache
+			// at the same time.
+			lock (_read_properties_lock) {
 				ISharedPreferencesEditor editor = null;
 				string jsonValue = null;
 				try {
