@@ -131,5 +131,23 @@ namespace ElteVan.Tests
 				MessagingCenter.Unsubscribe<object, DomainResponse> (subscriber, Constants.APIError);
 			}
 		}
+
+		[Fact]
+		public void SigningOutWhenTheUnregisterTimesOutStillDestroysTheTokens ()
+		{
+			var auth = App.Container.Resolve<IAuthService> ();
+			auth.SetTokens (new AuthResponse { AccessToken = "t", UserID = "u1", WasAuthReissued = true });
+			App.Container.Resolve<IPushTokenStorage> ().SetToken ("push");
+			var timeout = Constants.TimeoutInMilliseconds;
+			Constants.TimeoutInMilliseconds = 300;
+			try {
+				using (new LoopbackServer ((3000, 200, "{}"))) {
+					App.Container.Resolve<IUserAccountServiceV2> ().Signout ();
+					Assert.True (System.Threading.SpinWait.SpinUntil (() => auth.AccessToken == null, 5000), "the tokens are still there");
+				}
+			} finally {
+				Constants.TimeoutInMilliseconds = timeout;
+			}
+		}
 	}
 }

@@ -39,13 +39,16 @@ namespace ElteVan.Tests
 
 			public string Screen { get; private set; }
 
-			public Run (string data)
+			public Run (string data, string locale = null)
 			{
 				var dotnet = Environment.GetEnvironmentVariable ("DOTNET_HOST_PATH") ?? "dotnet";
-				_process = Process.Start (new ProcessStartInfo (dotnet) {
+				var start = new ProcessStartInfo (dotnet) {
 					ArgumentList = { Path.Combine (AppContext.BaseDirectory, "ElteVan.Launcher.dll"), "--data", data },
 					RedirectStandardInput = true, RedirectStandardOutput = true,
-				});
+				};
+				if (locale != null)
+					start.Environment ["LC_ALL"] = locale;
+				_process = Process.Start (start);
 				Screen = Read ();
 			}
 
@@ -146,18 +149,20 @@ namespace ElteVan.Tests
 			}
 		}
 
-		[Fact]
-		public void ANewMemberSignsUpWithABirthdayAndAGender ()
+		// A phone set to Dutch writes dates with dashes and reads them day first; the birthday is kept as MM/dd/yyyy all the same.
+		[Theory, InlineData (null), InlineData ("nl_NL.UTF-8")]
+		public void ANewMemberSignsUpWithABirthdayAndAGender (string locale)
 		{
-			using (var run = new Run (_data)) {
+			var email = locale == null ? "nina@eltevan.test" : "nina.nl@eltevan.test";
+			using (var run = new Run (_data, locale)) {
 				run.LoginLink ("Create an account");
 				run.Do ("wait (Email");
-				foreach (var (field, value) in new [] { ("(Email", "nina@eltevan.test"), ("(Password", "Secret12"), ("(Confirm", "Secret12"), ("(First", "Nina"), ("(Last", "Bakker"), ("date:", "1992-05-17"), ("choice:", "Female") })
+				foreach (var (field, value) in new [] { ("(Email", email), ("(Password", "Secret12"), ("(Confirm", "Secret12"), ("(First", "Nina"), ("(Last", "Bakker"), ("date:", "1992-05-17"), ("choice:", "Female") })
 					run.Type (field, value);
 				run.Tap ("Sign Up");
 				Assert.Contains ("Nina Bakker", run.Do ("wait Nina Bakker"));
 			}
-			var profile = _server.Server.FindEmail ("nina@eltevan.test").Profile;
+			var profile = _server.Server.FindEmail (email).Profile;
 			Assert.Equal (("05/17/1992", "F"), (profile ["birthday"], profile ["gender"]));
 		}
 
