@@ -1,5 +1,5 @@
 // Stand-in for the loyalty back end that the app calls, which cannot be had here. An ASP.NET Core
-// minimal API on the BaseAddress that 002_ElteVan/Resources/AppStrings.json names, serving every
+// minimal API on the BaseAddress that ElteVan/Resources/AppStrings.json names, serving every
 // Endpoint* path of that file (POST, JSON in PascalCase as the app's Newtonsoft reader expects) and
 // the web pages the app opens (Pages.cs). State lives in memory (State.cs), seeded from data.json.
 using System.Text.Encodings.Web;
