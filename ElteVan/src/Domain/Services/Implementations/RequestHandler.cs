@@ -56,7 +56,7 @@ namespace ElteVan.Domain.Services.Implementations
             // and Successful false instead of an exception.
             if(App.Container.Resolve<Contracts.INetworkConnectionService>().IsNetworkAvailable() == false)
             {
-                response.ErrorCode = 9999;
+                response.ErrorCode = ErrorCodes.NetworkConnectionUnavailable;
                 response.Successful = false;
                 return response;
             }
@@ -96,7 +96,7 @@ namespace ElteVan.Domain.Services.Implementations
             // Same offline contract as Get: ErrorCode 9999, Successful false, no request sent.
             if(App.Container.Resolve<Contracts.INetworkConnectionService>().IsNetworkAvailable() == false)
             {
-                response.ErrorCode = 9999;
+                response.ErrorCode = ErrorCodes.NetworkConnectionUnavailable;
                 response.Successful = false;
                 return response;
             }
@@ -133,7 +133,7 @@ namespace ElteVan.Domain.Services.Implementations
             TOut response = new TOut();
             if(App.Container.Resolve<Contracts.INetworkConnectionService>().IsNetworkAvailable() == false)
             {
-                response.ErrorCode = 9999;
+                response.ErrorCode = ErrorCodes.NetworkConnectionUnavailable;
                 response.Successful = false;
                 return response;
             }
@@ -171,7 +171,7 @@ namespace ElteVan.Domain.Services.Implementations
             T response = new T();
             if (App.Container.Resolve<Contracts.INetworkConnectionService>().IsNetworkAvailable() == false)
             {
-                response.ErrorCode = 9999;
+                response.ErrorCode = ErrorCodes.NetworkConnectionUnavailable;
                 response.Successful = false;
                 return response;
             }

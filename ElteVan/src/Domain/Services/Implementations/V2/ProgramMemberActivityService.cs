@@ -666,7 +666,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 
 			// The retry arguments are passed only here; every other method queues with the
 			// defaults.
-			return QueueTask(localFunctionHere, 3, 2000);
+			return QueueTask(localFunctionHere, Constants.BeaconCheckinAttemptLimit, 2000);
 		}
 
 		public bool GetLeaderboard(string businessID, string programID, DateTime? start, UserAccount currentUser, int pageNumber, int countPerPage, Action<DomainPayloadResponse<List<LeaderBoardUser>>> onFinish, Action<Exception> onError)
