@@ -53,9 +53,9 @@ namespace ElteVan.Domain.DTO.Business.V2
         /// </summary>
         public string DescriptionWithTerms()
         {
-			bool bleh;
+			bool includesTerms;
 
-			return DescriptionWithTerms (out bleh);
+			return DescriptionWithTerms (out includesTerms);
 		}
 
         public string DescriptionWithTerms(out bool includesTerms)

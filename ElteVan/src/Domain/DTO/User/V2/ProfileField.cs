@@ -232,8 +232,8 @@ namespace ElteVan.Domain.DTO.User.V2
                 // Parse the date for year, month, day
                 DateTime dt;
                 // The date is parsed with the invariant culture, as DateEntryView writes it.
-                var parsedDate = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
-                if(validation.IsValid && !parsedDate)
+                var isParsed = DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
+                if(validation.IsValid && !isParsed)
                 {
                     validation.IsValid = false;
                     validation.Errors.Add(InvalidDateErrorMessage);

@@ -49,8 +49,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			{
 				try
 				{
-					var receipt = ElteVan.GUI.Helpers.ApiUrls.GetBusiness();
-					var ws = receipt.ToString ();
+					var uri = ElteVan.GUI.Helpers.ApiUrls.GetBusiness();
+					var ws = uri.ToString ();
 					var content = HttpRestHelpers.ToHttpContent (new GetBusinessesRequest 
 					{
 						Take = itemsPerPage,
@@ -164,8 +164,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			{
 				try
 				{
-					var receipt = ElteVan.GUI.Helpers.ApiUrls.GetLocation();
-					var ws = receipt.ToString ();
+					var uri = ElteVan.GUI.Helpers.ApiUrls.GetLocation();
+					var ws = uri.ToString ();
 					var content = HttpRestHelpers.ToHttpContent (new GetLocationRequest 
 					{
 						BusinessID = businessID,
@@ -222,8 +222,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			{
 				try
 				{
-					var receipt = ElteVan.GUI.Helpers.ApiUrls.NearestLocation();
-					var ws = receipt.ToString ();
+					var uri = ElteVan.GUI.Helpers.ApiUrls.NearestLocation();
+					var ws = uri.ToString ();
 					var content = HttpRestHelpers.ToHttpContent (new GetLocationRequest 
 					{
 						BusinessID = businessID,
@@ -303,8 +303,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			{
 				try
 				{
-					var receipt = ElteVan.GUI.Helpers.ApiUrls.GetRetailerLocationGroups();
-					var ws = receipt.ToString ();
+					var uri = ElteVan.GUI.Helpers.ApiUrls.GetRetailerLocationGroups();
+					var ws = uri.ToString ();
 					var content = HttpRestHelpers.ToHttpContent (new GetRetailerGroupsRequest 
 						{
 							BusinessID = businessID
@@ -363,8 +363,8 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			{
 				try
 				{
-					var receipt = ElteVan.GUI.Helpers.ApiUrls.GetLocations();
-					var ws = receipt.ToString ();
+					var uri = ElteVan.GUI.Helpers.ApiUrls.GetLocations();
+					var ws = uri.ToString ();
 					var content = HttpRestHelpers.ToHttpContent (new GetLocationsRequest 
 					{
 						BusinessID = businessID,

@@ -125,7 +125,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			return QueueTask(localFunctionHere);
 		}
 
-		public bool GetMemberActivity(string businessID, string programID, int pageNumber, int messagesPerPage, Action<DomainPayloadResponse<MemberActivity[]>> onFinish, Action<Exception> onError) {
+		public bool GetMemberActivity(string businessID, string programID, int pageNumber, int itemsPerPage, Action<DomainPayloadResponse<MemberActivity[]>> onFinish, Action<Exception> onError) {
 			Func<bool> localFunctionHere = () =>
 			{
 				try
@@ -134,10 +134,10 @@ namespace ElteVan.Domain.Services.Implementations.V2
 					IPushTokenStorage pushTokenStorage = App.Container.Resolve<IPushTokenStorage>();
 
 					var requestDTO = new GetMemberActivityRequest ();
-					requestDTO.Take = messagesPerPage;
+					requestDTO.Take = itemsPerPage;
 					// Paging starts at zero. For example, page 2 with 20 per page skips 40 items
 					// and takes 20.
-					requestDTO.Skip = pageNumber * messagesPerPage;
+					requestDTO.Skip = pageNumber * itemsPerPage;
 					requestDTO.ProgramID = programID;
 					requestDTO.BusinessID = businessID;
 					requestDTO.AccessToken = this.AuthService.AccessToken;
