@@ -27,8 +27,7 @@ namespace ElteVan.Domain.Services.Implementations
         {
         	ConvertObject ();
         	// The content type is set so the server reads the body as JSON.
-        	var httpContent = new StringContent (objectConvertedToHttpContent, Encoding.UTF8, "application/json");
-        	return httpContent;
+        	return new StringContent (objectConvertedToHttpContent, Encoding.UTF8, "application/json");
         }
     }
 }

@@ -27,8 +27,7 @@ namespace ElteVan.Domain.Services.Implementations
         public string GetPath()
         {
             // No leading "?" is added; with no parameters the path is empty.
-            var paramsString = string.Join("&", _params.ToArray());
-            return paramsString;
+            return string.Join("&", _params.ToArray());
         }
     }
 }

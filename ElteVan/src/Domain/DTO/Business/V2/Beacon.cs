@@ -153,9 +153,7 @@ namespace ElteVan.Domain.DTO.Business.V2
             //http://en.wikipedia.org/wiki/Earth_radius)
             //This is accurate at sea level, so a little off, but actually pretty close for computing distances.
             double R = 6371 * 1000; //convert to meters
-            var distMeters = distance * R;
-
-            return distMeters;
+            return distance * R;
         }
 
         #region Name display Name

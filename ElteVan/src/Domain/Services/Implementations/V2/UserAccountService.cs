@@ -78,8 +78,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 
 			// Example: tokens present but the flag never saved gives false, so the member is
 			// treated as signed out.
-			bool userLoggedIn = loggedInCredentials && loggedInPreferenceHasValue;
-			return userLoggedIn;
+			return loggedInCredentials && loggedInPreferenceHasValue;
 		}
 
 		public bool CheckCredentials(string businessID, Action<DomainResponse> onFinish, Action<Exception> OnError)
