@@ -280,7 +280,7 @@ namespace ElteVan.Droid
         {
             ZXing.Net.Mobile.Forms.Android.PermissionsHandler.OnRequestPermissionsResult (requestCode, permissions, grantResults);
 
-            if (requestCode == 100) // storage permission check
+            if (requestCode == AndroidConstants.LT_STORAGE_REQUEST) // storage permission check
             {
                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted)
                 {
@@ -292,7 +292,7 @@ namespace ElteVan.Droid
                 }
             }
 
-            if (requestCode == 101) // Location permission check
+            if (requestCode == AndroidConstants.LT_LOCATION_REQUEST) // Location permission check
             {
                 if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted)
                 {
@@ -326,7 +326,7 @@ namespace ElteVan.Droid
 
                     if (result.HasResolution)
                     {
-                        result.StartResolutionForResult(Activity, 10000);
+                        result.StartResolutionForResult(Activity, AndroidConstants.GOOGLE_SERVICE_CONNECTION_FAILED_CODE);
                     }
                     else
                     {

@@ -135,7 +135,7 @@ namespace ElteVan.Droid.Services.Impl
 							var result = await App.AlertPresenter.DisplayAlert(AppStrings.GetLocalizedString("StorageRequestTitle"), AppStrings.GetLocalizedString("StorageRequestBody"), AppStrings.GetLocalizedString("DontAllow"), AppStrings.GetLocalizedString("Allow"));
 							if (result != AlertResult.Cancel)
 							{
-								ActivityCompat.RequestPermissions(MainActivity.GetActivity(), new [] { Manifest.Permission.WriteExternalStorage }, 100);
+								ActivityCompat.RequestPermissions(MainActivity.GetActivity(), new [] { Manifest.Permission.WriteExternalStorage }, AndroidConstants.LT_STORAGE_REQUEST);
 							}
 							else
 							{
