@@ -183,7 +183,7 @@ namespace ElteVan.Droid
             // Check to see if the Auth credential is associated with this business, 
             // if it isn't the user has signed moved to another ElteVan affiliated business with their Facebook
             // then we don't need to proceed in requesting location updates because we don't want to associate this
-            // with the new business. (See LOYAL- 175, 13 2015 for more information)
+            // with the new business.
             // Check to see if Beacons are enabled, we don't want to waste cycles requesting
             if (!_isDisabled && credentialForThisBusiness && App.BeaconsEnabled)
             {
