@@ -360,7 +360,7 @@ namespace ElteVan.Droid
 
 			foreach(KeyValuePair<string,Beacon> keyValue in BeaconHelper.SharedHelper.GetRegisteredBeacons())
 			{
-				Beacon compareBeacon = (Beacon)keyValue.Value;
+				Beacon compareBeacon = keyValue.Value;
 
                 // The UUID is compared without regard to case because the region's string form may
                 // differ in case from the stored beacon value.

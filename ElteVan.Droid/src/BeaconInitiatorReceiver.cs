@@ -224,11 +224,10 @@ namespace ElteVan.Droid
         {
             // Updates come about every 2 minutes and no faster than every 1.5 minutes at balanced
             // power, limiting battery use.
-            var request = new LocationRequest()
+            return new LocationRequest()
                 .SetInterval(120000) // 2 Minutes
                 .SetFastestInterval(90000) // 1.5 Minutes
                 .SetPriority(LocationRequest.PriorityBalancedPowerAccuracy);
-            return request;
         }
 
         /// <summary>

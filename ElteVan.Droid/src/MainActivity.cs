@@ -99,9 +99,7 @@ namespace ElteVan.Droid
                 }
             }
 
-            var bundle2 = Intent.Extras;
-
-            ProcessPushFromBundle(bundle2, true);
+            ProcessPushFromBundle(Intent.Extras, true);
 
             var useGcmForPushes = Boolean.Parse(AppStrings.GetString("UseGcmForPushes"));
     

@@ -85,7 +85,7 @@ namespace ElteVan.Droid.Services.Impl
                     _configDict = new Dictionary<string, string>();
 
                     var buffReader = new Java.IO.BufferedReader(new Java.IO.InputStreamReader(
-                        ((Context) Xamarin.Forms.Forms.Context)
+                        Xamarin.Forms.Forms.Context
                             .Assets.Open("SMPConfig.properties")));
                     var configLines = new List<string>();
 
