@@ -47,13 +47,13 @@ namespace ElteVan.Droid
 			// Categories get the app name as a prefix: "Login" becomes "<AppName>-Login".
 			string eventCategory = AppStrings.GetString("AppName") + "-" + category;
 
-			IDictionary<string, string> screenView = new EventBuilder()
+			IDictionary<string, string> eventHit = new EventBuilder()
 										.SetCategory(eventCategory)
 										.SetAction(action)
 										.SetLabel(label)
 										.SetValue((long) value)
 										.Build();
-			_tracker.Send(screenView);
+			_tracker.Send(eventHit);
 		}
 	}
 }

@@ -64,9 +64,9 @@ namespace ElteVan.Droid
             }
             else
             {
-                var beaconEnabled = false;
-                // The stored consent decides; beaconEnabled only tells whether it is this business's.
-                if (!settingsStorage.GetValue<bool>(Constants.UserAllowedBeacons, out beaconEnabled))
+                var isForThisBusiness = false;
+                // The stored consent decides; isForThisBusiness only tells whether it is this business's.
+                if (!settingsStorage.GetValue<bool>(Constants.UserAllowedBeacons, out isForThisBusiness))
                     _isDisabled = true;
                 else
                     _isDisabled = false;

@@ -118,8 +118,8 @@ namespace ElteVan.Droid.Services.Impl
 			}
 			else
 			{
-				var noStore = false;
-				if (LocalStore.GetValue<bool>("com.eltevan.user.LT_USER_NO_EXTERNAL_STORE", out noStore))
+				var isForThisBusiness = false;
+				if (LocalStore.GetValue<bool>("com.eltevan.user.LT_USER_NO_EXTERNAL_STORE", out isForThisBusiness))
 					return PermissionState.Denied;
 
 				if (MainActivity.GetActivity() != null)

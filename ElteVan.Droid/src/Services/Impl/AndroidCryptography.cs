@@ -15,9 +15,9 @@ namespace ElteVan.Droid.Services.Impl
 
 		public string EncryptString(string aString)
 		{
-			var key = new byte[CryptoConstants.KeyLength];
+			var iv = new byte[CryptoConstants.KeyLength];
 			var rnd = RandomNumberGenerator.Create();
-			rnd.GetBytes(key);
+			rnd.GetBytes(iv);
 
 			var clearBytes = Encoding.Unicode.GetBytes(aString);
 
@@ -29,7 +29,7 @@ namespace ElteVan.Droid.Services.Impl
 			using (var aesManaged = new AesManaged())
 			{
 				aesManaged.Padding = PaddingMode.PKCS7;
-				var cryptoTransform = aesManaged.CreateEncryptor(CryptoConstants.Key, key);
+				var cryptoTransform = aesManaged.CreateEncryptor(CryptoConstants.Key, iv);
 				using (var ms = new MemoryStream())
 				{
 					using (var cs = new CryptoStream(ms, cryptoTransform, CryptoStreamMode.Write))
@@ -43,10 +43,10 @@ namespace ElteVan.Droid.Services.Impl
 				}
 			}
 
-			var result = new byte[encryptedBytes.Length + key.Length + hash.Length];
-			Array.Copy(key, 0, result, 0, key.Length);
-			Array.Copy(hash, 0, result, key.Length, hash.Length);
-			Array.Copy(encryptedBytes, 0, result, key.Length + hash.Length, encryptedBytes.Length);
+			var result = new byte[encryptedBytes.Length + iv.Length + hash.Length];
+			Array.Copy(iv, 0, result, 0, iv.Length);
+			Array.Copy(hash, 0, result, iv.Length, hash.Length);
+			Array.Copy(encryptedBytes, 0, result, iv.Length + hash.Length, encryptedBytes.Length);
 
 			return Convert.ToBase64String(result);
 		}
@@ -55,10 +55,10 @@ namespace ElteVan.Droid.Services.Impl
 		{
 			var bytes = Convert.FromBase64String(aString);
 
-			var key = bytes.Take(CryptoConstants.KeyLength).ToArray();
+			var iv = bytes.Take(CryptoConstants.KeyLength).ToArray();
 
 			var hash = bytes
-				.Skip(key.Length)
+				.Skip(iv.Length)
 				.Take(20)
 				.ToArray();
 
@@ -70,7 +70,7 @@ namespace ElteVan.Droid.Services.Impl
 			using (var aesManaged = new AesManaged())
 			{
 				aesManaged.Padding = PaddingMode.PKCS7;
-				var cryptoTransform = aesManaged.CreateDecryptor(CryptoConstants.Key, key);
+				var cryptoTransform = aesManaged.CreateDecryptor(CryptoConstants.Key, iv);
 				using (var ms = new MemoryStream(encryptedBytes))
 				{
 					using (var cs = new CryptoStream(ms, cryptoTransform, CryptoStreamMode.Read))

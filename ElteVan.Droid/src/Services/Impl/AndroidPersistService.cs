@@ -55,11 +55,11 @@ namespace ElteVan.Droid.Services.Impl
 				ISharedPreferencesEditor editor = null;
 				string jsonValue = null;
 				try {
-					bool prefGotDisposed = false;
+					bool prefsOpenedHere = false;
 					// Preferences opened here are disposed here; preferences passed in by the
 					// caller are left for the caller to dispose.
 					if (prefs == null) {
-						prefGotDisposed = true;
+						prefsOpenedHere = true;
 						prefs = PreferenceManager.GetDefaultSharedPreferences (Context);
 					}
 
@@ -80,7 +80,7 @@ namespace ElteVan.Droid.Services.Impl
 					// If Commit or serialisation throws, the editor and any preferences opened
 					// here are not disposed; the error is only reported.
 					editor.Dispose ();
-					if (prefGotDisposed) {
+					if (prefsOpenedHere) {
 						prefs.Dispose ();
 					}
 				} catch (System.Exception exc) {
