@@ -44,23 +44,23 @@ namespace ElteVan.GUI.ErrorHandling
         {
           // Only the 401 branch waits for the alert to be dismissed before signing out; the other
           // codes show an alert without awaiting it, and any other code shows nothing.
-          if(response.ErrorCode == 401)
+          if(response.ErrorCode == Domain.ErrorCodes.UnauthorizedUser)
           {
             await App.AlertPresenter.DisplayAlert(Localizations.AppResources.UnauthorizedUserTitle, Localizations.AppResources.UnauthorizedUserBody, Localizations.AppResources.Ok);
             LogoutUser();
           }
 
-          else if(response.ErrorCode == 403)
+          else if(response.ErrorCode == Domain.ErrorCodes.Forbidden)
           {
             App.AlertPresenter.DisplayAlert(Localizations.AppResources.UnexpectedError, Localizations.AppResources.PleaseTryAgain, Localizations.AppResources.Ok);
           }
 
-          else if(response.ErrorCode == 2)
+          else if(response.ErrorCode == Domain.ErrorCodes.InternalServerError)
           {
             App.AlertPresenter.DisplayAlert(Localizations.AppResources.ServerErrorTitle, response.Message, Localizations.AppResources.Ok);
           }
 
-          else if(response.ErrorCode == 9999)
+          else if(response.ErrorCode == Domain.ErrorCodes.NetworkConnectionUnavailable)
           {
             App.AlertPresenter.DisplayAlert(Localizations.AppResources.ErrorTitle, Localizations.AppResources.ConnectionUnavailable, Localizations.AppResources.Ok);
           }

@@ -192,7 +192,7 @@ namespace ElteVan.GUI.Login
                     GetActivityView().DismissActivityView(null);
                     APIActivity.DismissActivityView(null);
 
-                    if (response.ErrorCode == 100)
+                    if (response.ErrorCode == ErrorCodes.EltevanUserAlreadyExists)
                     {
                         var alertResult = await App.AlertPresenter.DisplayAlert(AppResources.AccountFound, AppResources.LinkAccountText,
                             AppResources.NotNow, AppResources.LinkAccount);
@@ -228,7 +228,7 @@ namespace ElteVan.GUI.Login
                             AttemptedClaim = null;
                         }
                     }
-                    else if (response.ErrorCode == 102 && response.Payload.Item2 != null)
+                    else if (response.ErrorCode == ErrorCodes.SocialUserAlreadyExists && response.Payload.Item2 != null)
                     {
                         var claimTypeDict = new Dictionary<int, ClaimType>();
                         var choices = new List<string>();
@@ -267,7 +267,7 @@ namespace ElteVan.GUI.Login
                             AttemptedClaim = null;
                         }
                     }
-                    else if (response.ErrorCode == 104)
+                    else if (response.ErrorCode == ErrorCodes.EmailNotSharedFromSocial)
                     {
                         ShouldLink = false;
                         AttemptedClaim = null;
@@ -545,7 +545,7 @@ namespace ElteVan.GUI.Login
                             else
                             {
                                 MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, (DomainResponse)getUserResponse);
-                                if (getUserResponse.ErrorCode == 401)
+                                if (getUserResponse.ErrorCode == ErrorCodes.UnauthorizedUser)
                                 {
                                     authService.DestoryAllTokens();
                                 }

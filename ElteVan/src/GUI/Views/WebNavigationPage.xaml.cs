@@ -61,17 +61,17 @@ namespace ElteVan.GUI.Views
 					// Code 401 only broadcasts the error. 403 broadcasts it and pops this page.
 					// 105 pops and shows the message in an alert. 2 pops, then broadcasts. Any
 					// other code is only logged.
-					if (theJson.ErrorCode == 401) {
+					if (theJson.ErrorCode == ErrorCodes.UnauthorizedUser) {
 						MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, theResponse);
-					} else if (theJson.ErrorCode == 403) {
+					} else if (theJson.ErrorCode == ErrorCodes.Forbidden) {
 						MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, theResponse);
 						NavigationManagerPage.PopPage(true);
 					}
-					else if (theJson.ErrorCode == 105) {
+					else if (theJson.ErrorCode == ErrorCodes.InvalidID) {
 						NavigationManagerPage.PopPage (true);
 						var presenter = App.AlertPresenter;
 						presenter.DisplayAlert (AppResources.ErrorTitle, theResponse.Message, AppResources.Ok);
-					} else if (theJson.ErrorCode == 2) {
+					} else if (theJson.ErrorCode == ErrorCodes.InternalServerError) {
 						NavigationManagerPage.PopPage (true);
 						MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, theResponse);
 					}
