@@ -44,33 +44,28 @@ namespace ElteVan.GUI.AlertHandling
 			
 		public static async Task<AlertResult> ShowVerifyAccountAlert ()
 		{
-			var result = await App.AlertPresenter.DisplayAlert (AppResources.EmailVerificationTitle, AppResources.EmailVerificationBody, AppResources.NotNow, AppResources.SendVerification);
-			return result;
+			return await App.AlertPresenter.DisplayAlert (AppResources.EmailVerificationTitle, AppResources.EmailVerificationBody, AppResources.NotNow, AppResources.SendVerification);
 		}
 
 		public static async Task<AlertResult> ShowProfileCompletion ()
 		{
-			var result = await App.AlertPresenter.DisplayAlert (AppResources.IncompleteProfileTitle, AppResources.IncompleteProfileBody, AppResources.NotNow, AppResources.EditProfile);
-			return result;
+			return await App.AlertPresenter.DisplayAlert (AppResources.IncompleteProfileTitle, AppResources.IncompleteProfileBody, AppResources.NotNow, AppResources.EditProfile);
 		}
 
 		public static async Task<AlertResult> ShowLinkAccountConfirmation ()
 		{
 			// Passing null as the second button shows a single OK button.
-			var result = await App.AlertPresenter.DisplayAlert (AppResources.Success, AppResources.LinkSucceededBody, AppResources.Ok, null);
-			return result;
+			return await App.AlertPresenter.DisplayAlert (AppResources.Success, AppResources.LinkSucceededBody, AppResources.Ok, null);
 		}
 
 		public static async Task<AlertResult> ShowLinkAccountStep2 ()
 		{
-			var result = await App.AlertPresenter.DisplayAlert (AppResources.LinkAccountConfirmTitle, AppResources.LinkAccountConfirmBody, AppResources.Ok, null);
-			return result;
+			return await App.AlertPresenter.DisplayAlert (AppResources.LinkAccountConfirmTitle, AppResources.LinkAccountConfirmBody, AppResources.Ok, null);
 		}
 
 		public static async Task<AlertResult> ShowLocationRewardAlert ()
 		{
-			var result = await App.AlertPresenter.DisplayAlert (AppResources.EnableLocationRewardsTitle, AppResources.EnableLocationRewardsBody, AppResources.No, AppResources.Yes);
-			return result;
+			return await App.AlertPresenter.DisplayAlert (AppResources.EnableLocationRewardsTitle, AppResources.EnableLocationRewardsBody, AppResources.No, AppResources.Yes);
 		}
 	}
 }

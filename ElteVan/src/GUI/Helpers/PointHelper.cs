@@ -89,14 +89,14 @@ namespace ElteVan.GUI.Helpers
                             step = step * 10;
                         }
                         currentValue += step;
-                        pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(int.Parse(currentValue.ToString()), 4);
+                        pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(currentValue, 4);
                         // Measures only this tick's own work, not the interval between ticks.
                         double msPassed = DateTime.Now.Subtract(beginTime).TotalMilliseconds;
                         if(msPassed > TimerRefreshThresholdMSec)
                         {
                             App.LoggerService.WriteMessage("*** POINT COUNTER TOOK TOO LONG, SKIPPING TO TARGET: " + msPassed.ToString());
                             currentValue = targetValue;
-                            pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(int.Parse(currentValue.ToString()), 4);
+                            pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(currentValue, 4);
                             return false;
                         }
                         return true;
@@ -105,7 +105,7 @@ namespace ElteVan.GUI.Helpers
                 else
                 {
                     // Already at the target, so the label is only reformatted.
-                    pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(int.Parse(targetValue.ToString()), 4);
+                    pointLabel.Text = PointHelper.ConvertIntToStringWithNumberOfDigits(targetValue, 4);
                 }
             }
             else

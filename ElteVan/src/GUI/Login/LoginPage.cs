@@ -405,7 +405,7 @@ namespace ElteVan.GUI.Login
                              }
                              else
                              {
-                                 MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, (DomainResponse)emptyResponse);
+                                 MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, emptyResponse);
                                  APIActivity.DismissActivityView(null);
                              }
                          });
@@ -544,7 +544,7 @@ namespace ElteVan.GUI.Login
                             }
                             else
                             {
-                                MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, (DomainResponse)getUserResponse);
+                                MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, getUserResponse);
                                 if (getUserResponse.ErrorCode == ErrorCodes.UnauthorizedUser)
                                 {
                                     authService.DestoryAllTokens();

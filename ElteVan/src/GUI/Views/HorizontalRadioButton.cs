@@ -330,7 +330,7 @@ namespace ElteVan.GUI.Views
 			}
 			var theSize = App.Container.Resolve<IScreenSize> ();
 			var screenWidth = theSize.GetScaledScreenSize ().Width;
-			var totalSpacerWidth = (double)(ButtonSpacing * (numberOfButtons - 1));
+			var totalSpacerWidth = ButtonSpacing * (numberOfButtons - 1);
 			var horizontalPadding = ButtonPadding.Left + ButtonPadding.Right;
 			return new Size ((screenWidth - horizontalPadding - totalSpacerWidth) / numberOfButtons, ButtonHeight);
 		}

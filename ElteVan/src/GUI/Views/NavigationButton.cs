@@ -11,7 +11,7 @@ namespace ElteVan.GUI.Views
 			Image.StandardImageSource = source;
 			// Keeps the button background see-through while pressed, so only the image shows.
 			DepressedBackgroundColor = Color.Transparent;
-            ((VisualElement)GetBadge()).IsVisible = false;
+            GetBadge().IsVisible = false;
 
 			// Image must be configured before becoming the content view.
 			ContentView = Image;

@@ -69,8 +69,7 @@ namespace ElteVan.GUI.Views
 					}
 					else if (theJson.ErrorCode == ErrorCodes.InvalidID) {
 						NavigationManagerPage.PopPage (true);
-						var presenter = App.AlertPresenter;
-						presenter.DisplayAlert (AppResources.ErrorTitle, theResponse.Message, AppResources.Ok);
+						App.AlertPresenter.DisplayAlert (AppResources.ErrorTitle, theResponse.Message, AppResources.Ok);
 					} else if (theJson.ErrorCode == ErrorCodes.InternalServerError) {
 						NavigationManagerPage.PopPage (true);
 						MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, theResponse);

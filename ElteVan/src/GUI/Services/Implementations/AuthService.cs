@@ -314,8 +314,7 @@ namespace ElteVan.GUI.Services.Implementations
                 bool forBusiness;
                 // Read from local storage on every access rather than cached, so a change takes
                 // effect on the next call.
-                var type = PersistStorage.GetValue<LoginType>("LoginType", out forBusiness);
-                return type;
+                return PersistStorage.GetValue<LoginType>("LoginType", out forBusiness);
             }
             set{
                 PersistStorage.SetValue<LoginType>("LoginType", value);

@@ -167,8 +167,7 @@ namespace ElteVan.GUI.Services.Implementations
                                 // API base address.
                                 if (actionItem.UrlString.IndexOf("://", System.StringComparison.Ordinal) == -1)
                                 {
-                                    var urlString = ApiUrls.BaseAddress() + actionItem.UrlString;
-                                    actionItem.UrlString = urlString;
+                                    actionItem.UrlString = ApiUrls.BaseAddress() + actionItem.UrlString;
                                 }
                                 App.LoggerService.WriteMessage(actionItem.UrlString);
                             }

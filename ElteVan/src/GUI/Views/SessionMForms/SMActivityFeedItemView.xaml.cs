@@ -434,8 +434,7 @@ namespace ElteVan.GUI.Views.SessionMForms
                     };
                     TopStack.Children.Add(activityImage);
 
-                    var imageUrl = new UriImageSource { Uri = new Uri(message.ImageURL), CachingEnabled = false };
-                    activityImage.Source = imageUrl;
+                    activityImage.Source = new UriImageSource { Uri = new Uri(message.ImageURL), CachingEnabled = false };
 
                 }
                 else
