@@ -24,7 +24,7 @@ namespace ElteVan.GUI.Contracts {
         /// <summary>
         /// Formats the form field to easily denote a validation error.
         /// </summary>
-        void FormatView(Color backgroundColor, Color backgroundColor2, Color textColor, string fontFamily, string fontAttributes, double fontSize);
+        void FormatView(Color backgroundColor, Color backgroundErrorColor, Color textColor, string fontFamily, string fontAttributes, double fontSize);
 
         /// <summary>
         /// Formats the view for a certain validity state.

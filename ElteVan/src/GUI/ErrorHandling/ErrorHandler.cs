@@ -73,16 +73,16 @@ namespace ElteVan.GUI.ErrorHandling
 
         string alertText = exception.Message;
 
-        var exceptionType = exception as AggregateException;
+        var aggregateException = exception as AggregateException;
         // Signs out by default; only a timeout or connection failure inside an AggregateException
         // keeps the session.
         var logoutUserOnException = true;
 
-        if (exceptionType != null)
+        if (aggregateException != null)
         {
           alertText = string.Empty;
 
-          foreach (var innerException in exceptionType.InnerExceptions)
+          foreach (var innerException in aggregateException.InnerExceptions)
           {
             // Compares exact types, so subclasses of TimeoutException or WebException fall through
             // and only add their message.

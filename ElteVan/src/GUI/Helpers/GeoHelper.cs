@@ -23,16 +23,16 @@ namespace ElteVan.GUI.Helpers
             var radialDistance = Math.Sqrt(Δlat * Δlat + Δlon * Δlon);
             // Converts degrees to radians, e.g. a difference of 1 degree gives 0.01745, which
             // times 6371 is about 111 km.
-            var truncatedDistance = radialDistance * Math.PI / 180;
+            var angularDistance = radialDistance * Math.PI / 180;
 
             if (uom == DistanceUOMSystem.Imperial)
             {
                 var radiusOfEarth = 3959d;
-                return truncatedDistance * radiusOfEarth;
+                return angularDistance * radiusOfEarth;
             } 
 
             var metricRadiusOfEarth = 6371d;
-            return truncatedDistance * metricRadiusOfEarth;
+            return angularDistance * metricRadiusOfEarth;
         }
  
     }

@@ -297,10 +297,10 @@ namespace ElteVan.GUI.Home
               }
 
               var persistService = App.Container.Resolve<IPersistService>();
-              bool showTutorial;
+              bool forBusiness;
               // The tutorial shows only when the EnableTutorial string parses as true and the
               // persisted flag has not been recorded.
-              var hasShownTutorial = persistService.GetValue<bool>(Constants.HasShownTutorial, out showTutorial);
+              var hasShownTutorial = persistService.GetValue<bool>(Constants.HasShownTutorial, out forBusiness);
               bool enableTutorial;
 
               if (bool.TryParse(AppStrings.GetString(Constants.EnableTutorial), out enableTutorial) && enableTutorial && !hasShownTutorial)

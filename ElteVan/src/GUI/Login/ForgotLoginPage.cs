@@ -58,25 +58,25 @@ namespace ElteVan.GUI.Login
 				if (_parameters != null)
 				{
 				
-					var build = ApiUrls.Forgot().ToString();
+					var baseUrl = ApiUrls.Forgot().ToString();
 					var count = _parameters.Count;
 				
 					// Starts with "&" when the forgot URL already has a query, else "?".
-					var c = build.IndexOf("?") == -1 ? "?" : "&" ; 
+					var query = baseUrl.IndexOf("?") == -1 ? "?" : "&" ; 
 					foreach (var param in _parameters)
 					{
 						count--;
 						// Keys and values are appended as given, without URL escaping.
-						c += param.Key + "=";
-						c += param.Value;
+						query += param.Key + "=";
+						query += param.Value;
 						// The counter stops a trailing "&" after the last pair; an empty
 						// dictionary leaves just the separator.
 						if (count > 0)
-							c+= "&";	
+							query+= "&";	
 					}
 				
 				
-					UrlString = build + c;
+					UrlString = baseUrl + query;
 				}	
 			}
 		}

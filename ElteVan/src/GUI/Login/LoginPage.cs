@@ -207,16 +207,16 @@ namespace ElteVan.GUI.Login
                             string url = ApiUrls.ElteVanLogin().ToString();
                             if (AttemptedClaim != null && AttemptedClaim.UserEmail != null)
                             {
-                                string qorA = null;
+                                string separator = null;
                                 if (url.Contains("?"))
                                 {
-                                    qorA = "&";
+                                    separator = "&";
                                 }
                                 else
                                 {
-                                    qorA = "?";
+                                    separator = "?";
                                 }
-                                url += qorA + "email=" + AttemptedClaim.UserEmail;
+                                url += separator + "email=" + AttemptedClaim.UserEmail;
                                 url += "&linkmode=true";
 
                             }

@@ -290,13 +290,13 @@ namespace ElteVan.GUI.Views
 					}
 					else
 					{
-						var hideAnimation = new Animation(new Action<double>(time => {
+						var showAnimation = new Animation(new Action<double>(time => {
 							Badge.Scale = (time);
 							Badge.Opacity = (time);
 							// Needed because the constructor hid the badge.
 							Badge.IsVisible = true;
 						}), 0.0, 1.0);
-						hideAnimation.Commit(Badge, "badge-show", length: 250, rate: 1000);
+						showAnimation.Commit(Badge, "badge-show", length: 250, rate: 1000);
 					}
 				}
 			}

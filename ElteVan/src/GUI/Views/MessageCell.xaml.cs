@@ -114,16 +114,16 @@ namespace ElteVan.GUI.Views {
 
 			AbsoluteLayout.SetLayoutBounds (DisclosureImage, new Rectangle (disclosureX, disclosureY, disclosureWidth, disclosureHeight));
 
-			// Despite its name this is the label width, e.g. 320 - 58 - 10 - 8 - 12 = 232.
-			var labelX = width - cellMargin.Left - cellMargin.Right - MessageCell.Spacing - disclosureIndicatorSize.Width;
+			// The label width, e.g. 320 - 58 - 10 - 8 - 12 = 232.
+			var labelWidth = width - cellMargin.Left - cellMargin.Right - MessageCell.Spacing - disclosureIndicatorSize.Width;
 			// 1000 is used as a height limit large enough that only the width constrains the
 			// measurement.
-			var dateRequest = DateLabel.Measure (labelX, 1000);
-			var subjectRequest = SubjectLabel.Measure (labelX, 1000);
+			var dateRequest = DateLabel.Measure (labelWidth, 1000);
+			var subjectRequest = SubjectLabel.Measure (labelWidth, 1000);
 
-			AbsoluteLayout.SetLayoutBounds (DateLabel, new Rectangle (cellMargin.Left, cellMargin.Top, labelX, dateRequest.Request.Height));
-			AbsoluteLayout.SetLayoutBounds (SubjectLabel, new Rectangle (cellMargin.Left, cellMargin.Top + dateRequest.Request.Height, labelX, height - dateRequest.Request.Height - cellMargin.Top - cellMargin.Bottom));
-			AbsoluteLayout.SetLayoutBounds (ContentLabel, new Rectangle (cellMargin.Left, cellMargin.Top + dateRequest.Request.Height + subjectRequest.Request.Height, labelX, height - dateRequest.Request.Height - cellMargin.Top - cellMargin.Bottom));
+			AbsoluteLayout.SetLayoutBounds (DateLabel, new Rectangle (cellMargin.Left, cellMargin.Top, labelWidth, dateRequest.Request.Height));
+			AbsoluteLayout.SetLayoutBounds (SubjectLabel, new Rectangle (cellMargin.Left, cellMargin.Top + dateRequest.Request.Height, labelWidth, height - dateRequest.Request.Height - cellMargin.Top - cellMargin.Bottom));
+			AbsoluteLayout.SetLayoutBounds (ContentLabel, new Rectangle (cellMargin.Left, cellMargin.Top + dateRequest.Request.Height + subjectRequest.Request.Height, labelWidth, height - dateRequest.Request.Height - cellMargin.Top - cellMargin.Bottom));
 
 			var indicatorY = cellMargin.Top + (dateRequest.Request.Height - MessageCell.UnreadIndicatorSize) / 2;
 			var indicatorWidth = UnreadIndicator.WidthRequest;

@@ -61,10 +61,10 @@ namespace ElteVan.GUI.Views
             base.LayoutChildren(x, y, width, height);
 
             // When the back button is visible, this holds the combined width of both buttons.
-            double closeButtonWidth = CloseButton.WidthRequest;
+            double buttonsWidth = CloseButton.WidthRequest;
             double backButtonWidth = BackButton.WidthRequest;
             if (BackButton.IsVisible)
-                closeButtonWidth += backButtonWidth;
+                buttonsWidth += backButtonWidth;
 
             // Measured with unlimited width so that the label's own wrapping cannot hide how wide
             // the title really is.
@@ -77,16 +77,16 @@ namespace ElteVan.GUI.Views
             double workHeight = height - TextMargin.Top - TextMargin.Bottom;
 
             //autocenter the title text by subtracting the size of the buttons from all elements
-            if ((textSize.Width / 2) > ((workWidth / 2) - closeButtonWidth))
+            if ((textSize.Width / 2) > ((workWidth / 2) - buttonsWidth))
             {
                 if (BackButton.IsVisible)
                 {
                     // Shifted right past the back button, while the width loses both buttons.
-                    AbsoluteLayout.SetLayoutBounds(TitleLabel, new Rectangle(TextMargin.Left + BackButton.WidthRequest, TextMargin.Top, workWidth - closeButtonWidth, workHeight));
+                    AbsoluteLayout.SetLayoutBounds(TitleLabel, new Rectangle(TextMargin.Left + BackButton.WidthRequest, TextMargin.Top, workWidth - buttonsWidth, workHeight));
                 }
                 else
                 {
-                    AbsoluteLayout.SetLayoutBounds(TitleLabel, new Rectangle(TextMargin.Left, TextMargin.Top, workWidth - closeButtonWidth, workHeight));
+                    AbsoluteLayout.SetLayoutBounds(TitleLabel, new Rectangle(TextMargin.Left, TextMargin.Top, workWidth - buttonsWidth, workHeight));
                 }
             }
             else
@@ -96,10 +96,10 @@ namespace ElteVan.GUI.Views
                 AbsoluteLayout.SetLayoutBounds(TitleLabel, new Rectangle(TextMargin.Left, TextMargin.Top, workWidth, workHeight));
             }
 
-            double height2 = Separator.HeightRequest;
-            // Placed at y = height - height2, so the separator ends at the bottom edge of the header's
+            double separatorHeight = Separator.HeightRequest;
+            // Placed at y = height - separatorHeight, so the separator ends at the bottom edge of the header's
             // given bounds.
-            AbsoluteLayout.SetLayoutBounds(Separator, new Rectangle(0, height - height2, width, height2));
+            AbsoluteLayout.SetLayoutBounds(Separator, new Rectangle(0, height - separatorHeight, width, separatorHeight));
         }
 
         protected override void OnBindingContextChanged()

@@ -90,7 +90,7 @@ namespace ElteVan.GUI.Views
 
             double height1 = dialogue.Measure(screenWidth, double.PositiveInfinity).Request.Height;
 
-            Animation widthAnimation = new Animation(
+            Animation heightAnimation = new Animation(
                 t =>
                 {
                     // Grows from the host's current height to the new dialogue's height. For
@@ -102,7 +102,7 @@ namespace ElteVan.GUI.Views
                 );
             // Dismiss commits under the same handle, so starting one replaces an animation still
             // running on this view. Frames are every 16 ms over 250 ms.
-            widthAnimation.Commit(
+            heightAnimation.Commit(
                 this,
                 "dialogue-container-size",
                 16,
@@ -129,7 +129,7 @@ namespace ElteVan.GUI.Views
         public void Dismiss(Action onFinish = null)
         {
             double height0 = Height;
-            Animation widthAnimation = new Animation(
+            Animation heightAnimation = new Animation(
                 t =>
                 {
                     // With a starting height of 200 and t = 0.25 this requests 150, reaching 0 at
@@ -140,7 +140,7 @@ namespace ElteVan.GUI.Views
                 0,
                 1
                 );
-            widthAnimation.Commit(
+            heightAnimation.Commit(
                 this,
                 "dialogue-container-size",
                 16,

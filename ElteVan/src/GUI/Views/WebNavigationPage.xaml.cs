@@ -52,25 +52,25 @@ namespace ElteVan.GUI.Views
 				App.LoggerService.WriteMessage("Error occured while getting message details:\n" + str);
 				Device.BeginInvokeOnMainThread(() => 
 				{
-					var theJson = Newtonsoft.Json.JsonConvert.DeserializeObject<WebError>(str);
+					var webError = Newtonsoft.Json.JsonConvert.DeserializeObject<WebError>(str);
 					var theResponse = new DomainResponse {
 						Code = DomainResponseCode.Error,
-						ErrorCode = theJson.ErrorCode,
-						Message = theJson.ErrorMessage
+						ErrorCode = webError.ErrorCode,
+						Message = webError.ErrorMessage
 					};
 					// Code 401 only broadcasts the error. 403 broadcasts it and pops this page.
 					// 105 pops and shows the message in an alert. 2 pops, then broadcasts. Any
 					// other code is only logged.
-					if (theJson.ErrorCode == ErrorCodes.UnauthorizedUser) {
+					if (webError.ErrorCode == ErrorCodes.UnauthorizedUser) {
 						MessagingCenter.Send<object, DomainResponse>(this, Constants.APIError, theResponse);
-					} else if (theJson.ErrorCode == ErrorCodes.Forbidden) {
+					} else if (webError.ErrorCode == ErrorCodes.Forbidden) {
 						MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, theResponse);
 						NavigationManagerPage.PopPage(true);
 					}
-					else if (theJson.ErrorCode == ErrorCodes.InvalidID) {
+					else if (webError.ErrorCode == ErrorCodes.InvalidID) {
 						NavigationManagerPage.PopPage (true);
 						App.AlertPresenter.DisplayAlert (AppResources.ErrorTitle, theResponse.Message, AppResources.Ok);
-					} else if (theJson.ErrorCode == ErrorCodes.InternalServerError) {
+					} else if (webError.ErrorCode == ErrorCodes.InternalServerError) {
 						NavigationManagerPage.PopPage (true);
 						MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, theResponse);
 					}

@@ -239,7 +239,7 @@ namespace ElteVan.GUI.Profile.FormViews
         }
 
         public void FormatView(Color backgroundColor,
-                               Color backgroundColor2,
+                               Color backgroundErrorColor,
                                Color textColor,
                                string fontFamily,
                                string fontAttributes,
@@ -253,7 +253,7 @@ namespace ElteVan.GUI.Profile.FormViews
             Picker.FontSize = fontSize;
             Picker.FontAttributes = fontAttributes;
             RegularBackgroundColor = backgroundColor;
-            ErrorBackgroundColor = backgroundColor2;
+            ErrorBackgroundColor = backgroundErrorColor;
             Container.BackgroundColor = RegularBackgroundColor;
         }
 

@@ -164,7 +164,7 @@ namespace ElteVan.GUI.Profile.FormViews
 
 		}
 
-		public void FormatView (Color backgroundColor, Color backgroundColor2, Color textColor, string fontFamily, string fontAttributes, double fontSize)
+		public void FormatView (Color backgroundColor, Color backgroundErrorColor, Color textColor, string fontFamily, string fontAttributes, double fontSize)
 		{
 			_textColor = textColor;
 			_fontFamily = fontFamily;

@@ -209,16 +209,16 @@ namespace ElteVan.GUI.Services.Implementations
 
         public bool CredentialExists()
         {
-            bool isFBis;
+            bool forBusiness;
             Credential possibleCredential = null;
             // Any login type other than ElteVan uses local storage.
             if (LoginType != LoginType.ElteVan)
             {
-                possibleCredential = PersistStorage.GetValue<Credential>("Credential", out isFBis);
+                possibleCredential = PersistStorage.GetValue<Credential>("Credential", out forBusiness);
             }
             else
             {
-                possibleCredential = CrossAppStorage.GetValue<Credential>("Credential", out isFBis);
+                possibleCredential = CrossAppStorage.GetValue<Credential>("Credential", out forBusiness);
             }
             return possibleCredential == null ? false : true;
         }
@@ -231,18 +231,18 @@ namespace ElteVan.GUI.Services.Implementations
 
         public bool IsCredentialForThisBusiness(out Credential credential)
         {
-            bool isFBis;
+            bool forBusiness;
             if (LoginType != LoginType.ElteVan)
             {
-                credential = PersistStorage.GetValue<Credential>("Credential", out isFBis);
+                credential = PersistStorage.GetValue<Credential>("Credential", out forBusiness);
                 // Local storage always reports true, so for non-ElteVan logins this returns true
                 // even when no credential is stored.
                 return true;
             }
             else
             {
-                credential = CrossAppStorage.GetValue<Credential>("Credential", out isFBis);
-                return isFBis;
+                credential = CrossAppStorage.GetValue<Credential>("Credential", out forBusiness);
+                return forBusiness;
             }
         }
 
