@@ -282,7 +282,7 @@ namespace ElteVan.BeaconManager.Location
                                                     MessagingCenter.Send<object, Domain.DTO.Business.V2.Beacon>(this, Domain.Constants.BeaconChanged, this.Beacon);
                                                     });
                                             }
-                                            else if (response.ErrorCode == 401) // Unauthorized
+                                            else if (response.ErrorCode == Domain.ErrorCodes.UnauthorizedUser)
                                             {
                                                 MessagingCenter.Send<object, Domain.DTO.Core.DomainResponse>(this, Domain.Constants.APIError, response);
                                             }

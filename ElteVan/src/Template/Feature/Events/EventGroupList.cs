@@ -31,7 +31,7 @@ namespace ElteVan.Template.Feature.Events
 
 		public EventGroupList () : base ()
 		{
-			this.ItemsPerLoad = 20;
+			this.ItemsPerLoad = Constants.EventItemsPerPage;
 			this.HasUnevenRows = true;
 			this.RowHeight = 60;
 		}

@@ -61,7 +61,7 @@ namespace ElteVan.Template.Feature.Inbox
 						programService.DeleteMessages (businessDetail.ID, businessDetail.Programs [0].ID, msgIds,
 							(deleteResponse) =>
 							{
-								if(deleteResponse.Code == 0)
+								if(deleteResponse.Code == DomainResponseCode.Success)
 								{
 									App.LoggerService.WriteMessage ("*** Message was deleted ***");
 								}
@@ -115,7 +115,7 @@ namespace ElteVan.Template.Feature.Inbox
                         // list the UI is bound to.
                         Device.BeginInvokeOnMainThread(()=>
                         {    
-                            if (messageResponse.Code == 0) {
+                            if (messageResponse.Code == DomainResponseCode.Success) {
                                 onFinish.Invoke (messageResponse.Payload.Item1, true);
                                 // Only page 0 can signal an empty inbox, since an empty later page
                                 // only means there are no more items.

@@ -151,7 +151,7 @@ namespace ElteVan.Template.Feature.Keyword
 									// tracked nor alerted here, so the broadcast's subscribers
 									// handle it.
 									MessagingCenter.Send<object, DomainResponse> (this, Constants.APIError, getPointsResponse);
-									if(getPointsResponse.ErrorCode != 401) {
+									if(getPointsResponse.ErrorCode != ErrorCodes.UnauthorizedUser) {
 										App.Tracker.RecordEvent (TrackingCategory, AnalyticsActions.KeywordEntered, "Fail", getPointsResponse.ErrorCode);
 										keywordError (getPointsResponse);
 									}

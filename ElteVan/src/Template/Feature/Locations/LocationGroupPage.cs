@@ -84,7 +84,7 @@ namespace ElteVan.Template.Feature.Locations
                         // Programs is empty.
                         service.GetLocationGroups (business.ID, business.Programs[0].ID, (response) =>
                             {
-                                if (response.Code == 0) {
+                                if (response.Code == DomainResponseCode.Success) {
                                     Groups = response.Payload;
                                     // An empty result leaves the selector without any segments,
                                     // not even the "all" one.

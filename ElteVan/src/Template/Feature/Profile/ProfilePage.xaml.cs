@@ -614,7 +614,7 @@ namespace ElteVan.Template.Feature.Profile
 						Device.BeginInvokeOnMainThread(delegate {
 							// Code 0 means the request succeeded. The account can still come back
 							// with validation errors, so it is checked again below.
-							if ((int)accountResponse.Code == 0)
+							if (accountResponse.Code == DomainResponseCode.Success)
 							{
 								var userAccount = accountResponse.Payload.Item1;
 								// CurrentUser is set even when validation errors are returned.
@@ -709,7 +709,7 @@ namespace ElteVan.Template.Feature.Profile
 													{
 														Device.BeginInvokeOnMainThread(async () =>
 														{
-															if ((int)socialResponse.Code == 0)
+															if (socialResponse.Code == DomainResponseCode.Success)
 															{
 																// Merge with existing account and sign in.
 																// sign up rules don't apply so just update this account with an ID

@@ -180,7 +180,7 @@ namespace ElteVan.Template.Feature.Purchase
                                     // and alert work is moved back onto the main thread.
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        if (response.Code == 0)
+                                        if (response.Code == DomainResponseCode.Success)
                                         {
                                             // Email verification is checked first. An unverified
                                             // account gets the verify prompt even when its profile
@@ -225,7 +225,7 @@ namespace ElteVan.Template.Feature.Purchase
                                 {
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
-                                        if (purchaseResponse.Code == 0)
+                                        if (purchaseResponse.Code == DomainResponseCode.Success)
                                         {
                                             App.LoggerService.WriteMessage("PURCHASE SUCCESSFUL!");
 

@@ -132,7 +132,7 @@ namespace ElteVan.Template.Feature.Scanner
                                         {
                                             // A 401 gets no tracking or alert here and reaches
                                             // subscribers only through the APIError message below.
-                                            if (scanResponse.ErrorCode != 401)
+                                            if (scanResponse.ErrorCode != ErrorCodes.UnauthorizedUser)
                                             {
                                                 App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.KeywordEntered, "Fail", scanResponse.ErrorCode);//track as failed
                                                 Device.BeginInvokeOnMainThread(() =>
@@ -151,15 +151,15 @@ namespace ElteVan.Template.Feature.Scanner
                                                         // title; all three close the scanner. Any other code
                                                         // also shows the unsuccessful title but keeps the
                                                         // scanner open and offers Try Again.
-                                                        if (scanResponse.ErrorCode == 4501 || scanResponse.ErrorCode == 4502)
+                                                        if (scanResponse.ErrorCode == ErrorCodes.ScanUnsuccessfulNoTransaction || scanResponse.ErrorCode == ErrorCodes.ScanUnsuccessfulAlreadyScannedByUser)
                                                         {
                                                             alertTitle = AppResources.ScanProcessing;
                                                         }
-                                                        else if (scanResponse.ErrorCode == 4503)
+                                                        else if (scanResponse.ErrorCode == ErrorCodes.ScanUnsuccessfulAutoAssociatedWithUser)
                                                         {
                                                             alertTitle = AppResources.ThanksForScan;
                                                         }
-                                                        else if (scanResponse.ErrorCode == 4500)
+                                                        else if (scanResponse.ErrorCode == ErrorCodes.ScanUnsuccessfulAlreadyScanned)
                                                         {
                                                             alertTitle = AppResources.ScanUnsuccessfulTitle;
                                                         }
