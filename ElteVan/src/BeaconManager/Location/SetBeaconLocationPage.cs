@@ -100,13 +100,13 @@ namespace ElteVan.BeaconManager.Location
                     Map.Center = position;
                     _stack.Children.Add(Map);
                     _stack.Children.Add(NameStack);
-                    var relativeLayout = new AbsoluteLayout
+                    var buttonContainer = new AbsoluteLayout
                         {
                             HorizontalOptions = LayoutOptions.Fill,
                             Padding = new Thickness(20f, 0f, 20f, 20f)
                         };
-                    relativeLayout.Children.Add(Button);
-                    _stack.Children.Add(relativeLayout);
+                    buttonContainer.Children.Add(Button);
+                    _stack.Children.Add(buttonContainer);
                 }
                 return _stack;
             }

@@ -131,10 +131,10 @@ namespace ElteVan.Template.Feature.Keyword
                                             var confirmationScreen = ViewFactory.GetViewWithType("PointConfirmationPage") as IModalPage;
                                             if (confirmationScreen != null)
                                             {
-                                                var viewWithHeader = confirmationScreen as IConfirmationScreen;
-                                                if (viewWithHeader != null)
+                                                var confirmationPage = confirmationScreen as IConfirmationScreen;
+                                                if (confirmationPage != null)
                                                 {
-                                                    viewWithHeader.ActionRewards = getPointsResponse.Payload.Item2;
+                                                    confirmationPage.ActionRewards = getPointsResponse.Payload.Item2;
                                                     PresentingPage.PresentModalPage(confirmationScreen);
                                                 }
                                             }

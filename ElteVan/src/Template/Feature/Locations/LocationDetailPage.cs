@@ -40,12 +40,12 @@ namespace ElteVan.Template.Feature.Locations
 
       CallButton.ClickedHandler = async () =>
       {
-        string formattedAddress = null;
+        string phoneUri = null;
 
         // Starting from null, += yields just the phone number, since null concatenates as empty.
         if (!string.IsNullOrWhiteSpace(Location.PhoneNumber))
         {
-          formattedAddress += Location.PhoneNumber;
+          phoneUri += Location.PhoneNumber;
         }
         else
         {
@@ -59,19 +59,18 @@ namespace ElteVan.Template.Feature.Locations
 
         if (result != AlertResult.Cancel)
         {
-          // The value passed is the distance from the user, not a latitude; -1 marks an unknown
-          // distance.
-          double latitude = Location.Address.DistanceFromUser.HasValue ? Location.Address.DistanceFromUser.Value : -1d;
+          // -1 marks an unknown distance.
+          double distance = Location.Address.DistanceFromUser.HasValue ? Location.Address.DistanceFromUser.Value : -1d;
 
-          App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.Tapped, "CallButton", latitude);
+          App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.Tapped, "CallButton", distance);
 
           var r = new Regex("[^\\d]");
 
-          formattedAddress = r.Replace(formattedAddress, string.Empty);
+          phoneUri = r.Replace(phoneUri, string.Empty);
 
-          formattedAddress = "tel://" + formattedAddress;
+          phoneUri = "tel://" + phoneUri;
 
-          Device.OpenUri(new Uri(Uri.EscapeUriString(formattedAddress)));
+          Device.OpenUri(new Uri(Uri.EscapeUriString(phoneUri)));
         }
       };
 
@@ -314,9 +313,9 @@ namespace ElteVan.Template.Feature.Locations
 
       DirectionsButton.ClickedHandler = () =>
       {
-        double latitude = Location.Address.DistanceFromUser.HasValue ? Location.Address.DistanceFromUser.Value : -1d;
+        double distance = Location.Address.DistanceFromUser.HasValue ? Location.Address.DistanceFromUser.Value : -1d;
 
-        App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.Tapped, "GetDirections", latitude);
+        App.Tracker.RecordEvent(TrackingCategory, AnalyticsActions.Tapped, "GetDirections", distance);
 
         mapView.GetDirections();
       };

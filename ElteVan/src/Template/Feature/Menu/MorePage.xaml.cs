@@ -22,7 +22,7 @@ namespace ElteVan.Template.Feature.Menu
         /// Static, so the location count and nearest location are shared by every MorePage and set
         /// once the asynchronous lookup calls back.
         /// </summary>
-        static int _numberOfBusinesses = 0;
+        static int _numberOfLocations = 0;
         static Location _nearestLocation;
 
         ActivityView _activityView;
@@ -68,7 +68,7 @@ namespace ElteVan.Template.Feature.Menu
 
             LocationHelper.GetNearestLocation (null, 
                 (Location location, int locCount) => {
-                    _numberOfBusinesses = locCount;
+                    _numberOfLocations = locCount;
                     _nearestLocation = location;
                 });
         }
@@ -144,7 +144,7 @@ namespace ElteVan.Template.Feature.Menu
             };
 
 
-            Action popupValidateConnection = async () => {
+            Action showLoginRequiredAlert = async () => {
                 var result = await AppAlerts.ShowLoginAlert();
                 if (result != AlertResult.Cancel) {
                     App.LoggerService.WriteMessage ("SHOW LOGIN");
@@ -163,7 +163,7 @@ namespace ElteVan.Template.Feature.Menu
                     // With exactly one business a multi-location page is replaced by the detail
                     // page of the nearest location; before the lookup answers the count is 0 and
                     // no swap happens.
-                    if (page is IMultiLocationPage && _numberOfBusinesses == 1) {
+                    if (page is IMultiLocationPage && _numberOfLocations == 1) {
                         page = ViewFactory.GetViewWithType ("LocationDetailPage") as IPresentationStyle;
                         var locDetailPage = page as ILocationDetailScreen;
                         if (locDetailPage != null) {
@@ -179,7 +179,7 @@ namespace ElteVan.Template.Feature.Menu
                         // the user has no credentials.
                         if (authpage.PageRequiresAuth && !userManager.UserHasCredentials())
                         {
-                            popupValidateConnection ();
+                            showLoginRequiredAlert ();
                             return;
                         }
                     }
@@ -203,7 +203,7 @@ namespace ElteVan.Template.Feature.Menu
 					// authenticated URL signed out.
 					if (UrlHelper.UrlRequiresAuthedUser(model.UrlString) && !userManager.UserHasCredentials())
                     {
-                        popupValidateConnection ();
+                        showLoginRequiredAlert ();
                         return;
                     }
 

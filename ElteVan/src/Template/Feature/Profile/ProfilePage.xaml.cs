@@ -866,14 +866,14 @@ namespace ElteVan.Template.Feature.Profile
 
 				{
 
-					var callToActionFormField = v as IFormField;
+					var formField = v as IFormField;
 
-					if (callToActionFormField != null)
+					if (formField != null)
 
 					{
 
 						// Profile errors use keys of the form "Profile." plus the attribute name.
-						formFieldValidationErrors["Profile." + callToActionFormField.ProfileField.AttributeName] = callToActionFormField;
+						formFieldValidationErrors["Profile." + formField.ProfileField.AttributeName] = formField;
 
 					}
 
@@ -990,11 +990,11 @@ namespace ElteVan.Template.Feature.Profile
 			ConfirmPasswordEntryView.UnfocusField();
 			foreach (View childView in UserProfileFields.Children)
 			{
-				var callToActionFormField = childView as IFormField;
+				var formField = childView as IFormField;
 
-				if (callToActionFormField != null)
+				if (formField != null)
 				{
-					callToActionFormField.UnfocusField();
+					formField.UnfocusField();
 				}
 			}
 		}
@@ -1015,10 +1015,10 @@ namespace ElteVan.Template.Feature.Profile
 			ConfirmPasswordEntryView.ValidationErrors = null;
 			foreach (View childView in this.UserProfileFields.Children)
 			{
-				var callToActionFormField = childView as IFormField;
-				if (callToActionFormField != null)
+				var formField = childView as IFormField;
+				if (formField != null)
 				{
-					callToActionFormField.ValidationErrors = null;
+					formField.ValidationErrors = null;
 				}
 			}
 		}
@@ -1074,8 +1074,8 @@ namespace ElteVan.Template.Feature.Profile
 				{
 					foreach (View childView in this.UserProfileFields.Children)
 					{
-						var callToActionFormField = childView as IFormField;
-						if (callToActionFormField != null && callToActionFormField.ValueChanged())
+						var formField = childView as IFormField;
+						if (formField != null && formField.ValueChanged())
 						{
 							fieldsChanged = true;
 							break;

@@ -99,13 +99,13 @@ namespace ElteVan.Template.Feature.Purchase
         public async void Purchase()
         {
             // A null item means the picked option ID matched no option.
-            var loyaltyProgram = GetSelectedItem ();
-            if (loyaltyProgram == null) {
+            var selectedItem = GetSelectedItem ();
+            if (selectedItem == null) {
                 return;
             }
 
-            var nextPage = PresentingPage as IPagePresenter;
-            if (nextPage == null)
+            var presenter = PresentingPage as IPagePresenter;
+            if (presenter == null)
                 return;
 
             IPresentationStyle viewPage = null;
@@ -129,7 +129,7 @@ namespace ElteVan.Template.Feature.Purchase
                 screen.AutoRedeem = AutoRedeem;
             }
             if (viewPage != null) {
-                nextPage.PresentPage (viewPage);
+                presenter.PresentPage (viewPage);
             }
         }
 

@@ -199,12 +199,12 @@ namespace ElteVan.Template.Feature.Redeem
 
                                 Action<double> callback = progress => {
                                     var timeDiff = DateTime.UtcNow - startTime;
-                                    var runningProgress = timeDiff.TotalSeconds;
+                                    var elapsedSeconds = timeDiff.TotalSeconds;
                                     // The animation's own progress value is ignored. Elapsed time
                                     // is read from the device clock since startTime, so missed or
                                     // late ticks can't slow the bar. The ratio is capped at 1. At
                                     // 45 of 90 seconds the bar is at half the screen width.
-                                    progress = Math.Min(runningProgress / secondsToLive, 1);
+                                    progress = Math.Min(elapsedSeconds / secondsToLive, 1);
                                     AbsoluteLayout.SetLayoutBounds(ProgressBar, new Rectangle(0, 0, (1 - progress) * screenWidth, progressHeight));
                                     // Stops the animation once the code has run out, even if its
                                     // nominal length hasn't passed yet.

@@ -47,15 +47,15 @@ namespace ElteVan.Template.Feature.RewardHistory
 			// Text width leaves room for a square button as tall as the content area plus spacing
 			// on both sides; e.g. width 320, margins 10/10, height 100, margins 10/10, spacing 8
 			// gives 300 - 80 - 16 = 204.
-			var button_width = width_without_margins - button_height - _spacing * 2;
+			var text_width = width_without_margins - button_height - _spacing * 2;
 
 			var dealNameSize = DealName.Measure (width, height);
 			var redeemedOrExpiredSize = RedeemedOrExpired.Measure (width, height);
-			var quantityBadgeSize = QuantityBadge.Measure (button_width, button_height);
+			var quantityBadgeSize = QuantityBadge.Measure (text_width, button_height);
 
 			// Offset that centres the two stacked labels vertically; e.g. height 100 with labels
 			// 30 and 20 gives 25.
-			var textHeight = (height - dealNameSize.Request.Height - redeemedOrExpiredSize.Request.Height) / 2;
+			var text_y = (height - dealNameSize.Request.Height - redeemedOrExpiredSize.Request.Height) / 2;
 
 			QuantityBadgeButton.HeightRequest = AppStylesheet.ButtonHeight;
 			// Width grows by the same padding the height adds around the label, so the button is
@@ -64,8 +64,8 @@ namespace ElteVan.Template.Feature.RewardHistory
 
 			QuantityBadgeButton.GetBadge ().IsVisible = false;
 
-			AbsoluteLayout.SetLayoutBounds (DealName, new Rectangle (_margins.Left, textHeight, button_width, dealNameSize.Request.Height));
-			AbsoluteLayout.SetLayoutBounds (RedeemedOrExpired, new Rectangle (_margins.Left, textHeight + dealNameSize.Request.Height, button_width, redeemedOrExpiredSize.Request.Height));
+			AbsoluteLayout.SetLayoutBounds (DealName, new Rectangle (_margins.Left, text_y, text_width, dealNameSize.Request.Height));
+			AbsoluteLayout.SetLayoutBounds (RedeemedOrExpired, new Rectangle (_margins.Left, text_y + dealNameSize.Request.Height, text_width, redeemedOrExpiredSize.Request.Height));
 
 			// Right-aligned inside the right margin and centred vertically.
 			AbsoluteLayout.SetLayoutBounds (QuantityBadgeButton, new Rectangle (width - _margins.Right - QuantityBadgeButton.WidthRequest, 
