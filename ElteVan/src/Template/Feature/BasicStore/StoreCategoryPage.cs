@@ -164,7 +164,7 @@ namespace ElteVan.Template.Feature.BasicStore
 			{
 				if (_centerLabel == null)
 				{
-					_centerLabel = (Label)NavigationHelper.FormattedTitleForNavigationManagerPage(Title);
+					_centerLabel = NavigationHelper.FormattedTitleForNavigationManagerPage(Title);
 				}
 				return _centerLabel;
 			}

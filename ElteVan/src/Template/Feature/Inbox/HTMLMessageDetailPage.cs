@@ -93,7 +93,7 @@ namespace ElteVan.Template.Feature.Inbox
 
 						ActivityView.PresentActivityViewInAbsoluteLayout((AbsoluteLayout)NavPageContent, null);
 
-						var programService = App.Container.Resolve<IProgramMemberActivityService> () as IProgramMemberActivityService;
+						var programService = App.Container.Resolve<IProgramMemberActivityService> ();
 
 						// The delete targets the first program of the current business. The
 						// DeletedMessage broadcast below runs straight after this call is

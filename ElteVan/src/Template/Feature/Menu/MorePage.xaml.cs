@@ -133,7 +133,7 @@ namespace ElteVan.Template.Feature.Menu
                     var presentationStyle = authPageView as IPresentationStyle;
                     if (presentationStyle != null)
                     {
-                        PagePresenter.PresentPage((IPresentationStyle)presentationStyle);
+                        PagePresenter.PresentPage(presentationStyle);
 
                         // Credentials are cleared and logout broadcast only when the login page
                         // resolves with a presentation style.

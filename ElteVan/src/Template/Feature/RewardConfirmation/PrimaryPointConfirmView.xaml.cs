@@ -83,7 +83,7 @@ namespace ElteVan.Template.Feature.RewardConfirmation
         {
             base.LayoutChildren(x, y, width, height);
             // Scales from the requested badge width, not the width actually laid out.
-            var boxBounds = (double) PointsBadge.WidthRequest;
+            var boxBounds = PointsBadge.WidthRequest;
             if (PointsLabel.Text == null || PointsLabel.Text.Length <= 2)
             {
                 PointsLabel.FontSize = boxBounds / 1.8;

@@ -18,12 +18,12 @@ namespace ElteVan.Template.Feature.RewardHistory
 			DealName.FontSize = TemplateFeatureRewardHistoryStylesheet.DealNameFontSize;
 			DealName.FontFamily = TemplateFeatureRewardHistoryStylesheet.DealNameFont;
 			DealName.FontAttributes = TemplateFeatureRewardHistoryStylesheet.DealNameFontAttribute;
-			DealName.TextColor = (Xamarin.Forms.Color)TemplateFeatureRewardHistoryStylesheet.FontColor;
+			DealName.TextColor = TemplateFeatureRewardHistoryStylesheet.FontColor;
 
 			RedeemedOrExpired.FontSize = TemplateFeatureRewardHistoryStylesheet.DateFontSize;
 			RedeemedOrExpired.FontFamily = TemplateFeatureRewardHistoryStylesheet.DateFont;
 			RedeemedOrExpired.FontAttributes = TemplateFeatureRewardHistoryStylesheet.DateFontAttribute;
-			RedeemedOrExpired.TextColor = (Xamarin.Forms.Color)TemplateFeatureRewardHistoryStylesheet.FontColor;
+			RedeemedOrExpired.TextColor = TemplateFeatureRewardHistoryStylesheet.FontColor;
 
 			QuantityBadge.FontFamily = TemplateFeatureRewardHistoryStylesheet.QuantityBadgeFont;
 			QuantityBadge.FontAttributes = TemplateFeatureRewardHistoryStylesheet.QuantityBadgeFontAttributes;

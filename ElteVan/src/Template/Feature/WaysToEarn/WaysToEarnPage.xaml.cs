@@ -118,7 +118,7 @@ namespace ElteVan.Template.Feature.WaysToEarn
 						(double time) => {
 							Container.Padding = new Thickness (
 								Container.Padding.Left,
-								(double)(barHeight - currentTopPadding) * time + currentTopPadding,
+								(barHeight - currentTopPadding) * time + currentTopPadding,
 								Container.Padding.Right,
 								Container.Padding.Bottom);
 						}, 

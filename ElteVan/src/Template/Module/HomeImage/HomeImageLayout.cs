@@ -62,15 +62,15 @@ namespace ElteVan.Template.Module.HomeImage
 
 			// The background and the image are each inset from the full cell by their own padding,
 			// so the image can overlap or sit inside the background.
-			var xPos = (double)bgPad.Left;
-			var yPos = (double)bgPad.Top;
+			var xPos = bgPad.Left;
+			var yPos = bgPad.Top;
 			var measuredWidth = width - bgPad.Left - bgPad.Right;
 			var measuredHeight = height - bgPad.Top - bgPad.Bottom;
 
 			AbsoluteLayout.SetLayoutBounds (Background, new Rectangle (xPos, yPos, measuredWidth, measuredHeight));
 
-			xPos = (double)contentPad.Left;
-			yPos = (double)contentPad.Top;
+			xPos = contentPad.Left;
+			yPos = contentPad.Top;
 			measuredWidth = width - contentPad.Left - contentPad.Right;
 			measuredHeight = height - contentPad.Top - contentPad.Bottom;
 
