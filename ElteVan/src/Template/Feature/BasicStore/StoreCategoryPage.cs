@@ -82,14 +82,12 @@ namespace ElteVan.Template.Feature.BasicStore
 							Device.BeginInvokeOnMainThread(() => {
 
 								//Load Content
-								IList<View> testChildren = ContainerStack.Children;
-
 								//Add Alert Height space
 								BoxView topView = new BoxView();
 								topView.BackgroundColor = Color.Transparent;
 								topView.HeightRequest = 7;
 								// A 7-unit transparent spacer sits above the headers.
-								testChildren.Add(topView);
+								ContainerStack.Children.Add(topView);
 
 								// Show Headers
 								for (int i = 0; i < headers.Count; i++)

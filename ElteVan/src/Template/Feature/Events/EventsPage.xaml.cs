@@ -96,8 +96,7 @@ namespace ElteVan.Template.Feature.Events
 
 			// Only the status text is reset here; the label and list opacities stay as they were.
 			Calendar.SelectionCleared = () => {
-				var statusText = Mobile.Localization.AppResources.SelectDate.ToUpper();
-				StatusLabel.Text = statusText;
+				StatusLabel.Text = Mobile.Localization.AppResources.SelectDate.ToUpper();
 			};
 
 			Calendar.MonthSelected = (year, month) => {

@@ -151,8 +151,7 @@ namespace ElteVan.Template.Feature.Inbox
 		/// </summary>
 		public void Navigate (PushNavigationAction navMessage)
 		{
-			string messageID = navMessage.Identifier;
-			MessageID = messageID;
+			MessageID = navMessage.Identifier;
 			App.LoggerService.WriteMessage ("MessageDetailPage: GOTO -> " + navMessage.Identifier);
 		}
 

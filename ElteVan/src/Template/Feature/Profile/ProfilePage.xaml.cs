@@ -280,10 +280,9 @@ namespace ElteVan.Template.Feature.Profile
 						newView.ProfileField = profileField;
 						UserProfileFields.Children.Add(newFormField);
 
-						var valueAsObject = profileField.Value;
 						// The value is set after ProfileField is assigned, since the view may rely
 						// on the field definition to format the value.
-						newView.SetValue(valueAsObject);
+						newView.SetValue(profileField.Value);
 					}
 				}
 

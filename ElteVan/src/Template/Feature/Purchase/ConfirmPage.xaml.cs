@@ -410,7 +410,7 @@ namespace ElteVan.Template.Feature.Purchase
         /// </summary>
         ProfileField NewSTQField(string placeholder, string answer)
         {
-            var field = new ProfileField() 
+            return new ProfileField() 
             {
                 Definition = new TextProfileField()
                 {
@@ -422,7 +422,6 @@ namespace ElteVan.Template.Feature.Purchase
                 }
 
             };
-            return field;
         }
 
         #endregion

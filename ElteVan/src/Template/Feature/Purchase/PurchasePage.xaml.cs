@@ -253,8 +253,7 @@ namespace ElteVan.Template.Feature.Purchase
             // matches, this returns null, and Purchase then stops without navigating.
             if (!string.IsNullOrEmpty(this.OptionPickerField.GetValue()))
             {
-                var selected = Reward.Options.Where(x => string.Equals(x.ID, this.OptionPickerField.GetValue(), StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
-                return selected;
+                return Reward.Options.Where(x => string.Equals(x.ID, this.OptionPickerField.GetValue(), StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
             }
 
             return this.Reward;
@@ -337,13 +336,11 @@ namespace ElteVan.Template.Feature.Purchase
                 DisplayType = OptionDisplayType.DropDown,
                 Pairs = pairs
             };
-            var optionField = new ProfileField()
+            return new ProfileField()
             {
                 Definition = optionDef,
                 Value = "1"
             };
-
-            return optionField;
         }
 
         PickerEntryView _optionPickerField;

@@ -297,9 +297,7 @@ namespace ElteVan.Template.Feature.Redeem
         /// <returns>True if the page may be closed, false if the dismissal needs to be cancelled.</returns>
         public async Task<bool> ShouldDismiss(IModalPresenter presenter)
         {
-            bool canBeDismissed = true;
-
-            return canBeDismissed;
+            return true;
         }
 
         public bool ShowCloseButton { get { return true; } }

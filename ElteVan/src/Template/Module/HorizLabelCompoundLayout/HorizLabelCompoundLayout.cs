@@ -16,8 +16,7 @@ namespace ElteVan.Template.Module.HorizLabelCompoundLayout
     /// </summary>
     protected override View SubviewForModel(HomeCellModel model)
     {
-      var newModel = new LabelModelTile ();
-      return newModel;
+      return new LabelModelTile ();
     }
   }
 }
