@@ -54,7 +54,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 
 		public bool GetOverview(string businessID, string programID, double? userLatitude, double? userLongitude, DistanceUOMSystem units, Action<DomainPayloadResponse<Tuple<RewardMember, ActionReward[]>>> onFinish, Action<Exception> onError)
 		{
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -122,11 +122,11 @@ namespace ElteVan.Domain.Services.Implementations.V2
 
 			// The work runs later on the queue; the returned bool comes from QueueTask, not from
 			// the request's result.
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool GetMemberActivity(string businessID, string programID, int pageNumber, int itemsPerPage, Action<DomainPayloadResponse<MemberActivity[]>> onFinish, Action<Exception> onError) {
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{					
@@ -180,13 +180,13 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 
 		public bool GetPoints(string businessID, string programID, string code, CodeType type, CodeSource source, Action<DomainPayloadResponse<Tuple<string, List<ActionReward>>>> onFinish, Action<Exception> onError)
 		{
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -240,12 +240,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool MyRewards(string businessID, string programID, int pageNumber, int messagesPerPage, Action<DomainPayloadResponse<Tuple<List<PurchasedReward>, int, int>>> onFinish, Action<Exception> onError)
 		{
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -301,12 +301,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool PurchaseReward(string businessID, string programID, RewardItem item,  Address shippingAddress, int quantity, Action<DomainPayloadResponse<PurchasedReward>> onFinish, Action<Exception> onError)
 		{
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -362,12 +362,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool ClaimReward(string businessID, string programID, string rewardID, Action<DomainPayloadResponse<PurchasedReward>> onFinish, Action<Exception> onError)
 		{
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -417,12 +417,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool GetMessages(string businessID, string programID, int pageNumber, int messagesPerPage, MessageFilter filter, Action<DomainPayloadResponse<Tuple<List<Message>, int, int>>> onFinish, Action<Exception> onError, bool mostRecent = false, List<string> newsTypes = null)
 		{    
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -483,12 +483,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		public bool DeleteMessages (string businessID, string programID, List<string> messageIDs, Action<DomainResponse> onFinish, Action<Exception> onError)
 		{		
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -532,7 +532,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		/// <summary>
@@ -554,7 +554,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 			var accessToken = authService.AccessToken;
 			var refreshToken = authService.RefreshToken;
 
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -666,12 +666,12 @@ namespace ElteVan.Domain.Services.Implementations.V2
 
 			// The retry arguments are passed only here; every other method queues with the
 			// defaults.
-			return QueueTask(localFunctionHere, Constants.BeaconCheckinAttemptLimit, 2000);
+			return QueueTask(task, Constants.BeaconCheckinAttemptLimit, 2000);
 		}
 
 		public bool GetLeaderboard(string businessID, string programID, DateTime? start, UserAccount currentUser, int pageNumber, int countPerPage, Action<DomainPayloadResponse<List<LeaderBoardUser>>> onFinish, Action<Exception> onError)
 		{			
-			Func<bool> localFunctionHere = () =>
+			Func<bool> task = () =>
 			{
 				try
 				{
@@ -735,7 +735,7 @@ namespace ElteVan.Domain.Services.Implementations.V2
 				}
 			};
 
-			return QueueTask(localFunctionHere);
+			return QueueTask(task);
 		}
 
 		/// <summary>
