@@ -176,8 +176,6 @@ namespace ElteVan.Droid.Services.Impl
 
 				Dictionary<string, string> allValuesRaw;
 				var values = FetchValues(key, out allValuesRaw);
-				if (allValuesRaw == null)
-					allValuesRaw = new Dictionary<string, string>();
 
 				if (value != null)
 				{
@@ -228,8 +226,6 @@ namespace ElteVan.Droid.Services.Impl
 			{
 				Dictionary<string, string> allValuesRaw;
 				var values = FetchValues(key, out allValuesRaw);
-				if (allValuesRaw == null)
-					allValuesRaw = new Dictionary<string, string>();
 
 				if (value != null)
 				{
@@ -322,8 +318,9 @@ namespace ElteVan.Droid.Services.Impl
 
 		private Dictionary<string, CrossAppValue> FetchValues(string key, out Dictionary<string, string> allValuesRaw)
 		{
-			allValuesRaw = ReadDictionaryFromStorageFile();
-			if (allValuesRaw != null && allValuesRaw.ContainsKey(key))
+			// A file that cannot be read gives an empty dictionary, so a write starts it afresh.
+			allValuesRaw = ReadDictionaryFromStorageFile() ?? new Dictionary<string, string>();
+			if (allValuesRaw.ContainsKey(key))
 			{
 				try
 				{
