@@ -10,7 +10,6 @@ namespace ElteVan.Droid.Services.Impl
 {
 	public class AndroidPersistService : IPersistService, IRequiresContext
 	{
-		private object _write_properties_lock;
 		private object _read_properties_lock;
 
 		private Dictionary<string, object> _cachedValues;
@@ -32,7 +31,6 @@ namespace ElteVan.Droid.Services.Impl
 
 		public AndroidPersistService ()
 		{ 
-			_write_properties_lock = new object();
 			_read_properties_lock = new object();
 			_cachedValues = new Dictionary<string, object>();
 		}
