@@ -47,37 +47,36 @@ namespace ElteVan.GUI.Profile.FormViews
 						SetValue(ValueStringProperty, (string)null);
 					}
 
-					for (var i = 0; i < Container.Children.Count; i++)
-					{
-						var buttonView = Container.Children [i] as BadgedStateButton;
-
-						if (buttonView != null)
-						{
-							// Child i matches _keys[i] because buttons are added in the same order
-							// as the keys.
-							if (i == index)
-							{
-								buttonView.State = GUIComponentState.Focused;
-							}
-							else
-							{
-								buttonView.State = GUIComponentState.Standard;
-							}
-						}
-					}
+					FocusButton(index);
 				}
 				else if (_changeFromButton)
 				{
 					SetValue(ValueStringProperty, (string)null);
+					FocusButton(-1);
+				}
+			}
+		}
 
-					foreach (var child in Container.Children)
+		/// <summary>
+		/// Focuses the button at index and shows every other one as standard; -1 focuses none.
+		/// </summary>
+		void FocusButton(int index)
+		{
+			for (var i = 0; i < Container.Children.Count; i++)
+			{
+				var buttonView = Container.Children [i] as BadgedStateButton;
+
+				if (buttonView != null)
+				{
+					// Child i matches _keys[i] because buttons are added in the same order
+					// as the keys.
+					if (i == index)
 					{
-						var buttonView = child as BadgedStateButton;
-
-						if (buttonView != null)
-						{
-							buttonView.State = GUIComponentState.Standard;
-						}
+						buttonView.State = GUIComponentState.Focused;
+					}
+					else
+					{
+						buttonView.State = GUIComponentState.Standard;
 					}
 				}
 			}
