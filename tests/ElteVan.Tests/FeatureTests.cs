@@ -187,6 +187,13 @@ namespace ElteVan.Tests
 
 			AppSession.Click (web, "More information");
 			Assert.Equal ("http://127.0.0.1:5080/events/tasting", _s.WaitForTop<GUI.Contracts.IWebPagePresenter> ().UrlString);
+
+			// The row always shows its preview line, so an event without a description keeps the row's height.
+			var tastingEvent = (Domain.DTO.Business.V2.Event)Rows (page) [0];
+			Func<double> rowHeight = () => Forms.Invoke (() => new EventCell { BindingContext = tastingEvent }.Height);
+			var height = rowHeight ();
+			tastingEvent.Description = null;
+			Assert.Equal (height, rowHeight ());
 		}
 	}
 }

@@ -58,14 +58,9 @@ namespace ElteVan.Template.Feature.Events
                 double titleSize = textMeasurement.MeasureTextSize(t.Name, double.MaxValue, TemplateFeatureEventsStylesheet.TitleFontSize, eventTitleFont).Height;
                 // A single space gives the height of one line of the date line.
                 double dateSize = textMeasurement.MeasureTextSize(" ", double.MaxValue, TemplateFeatureEventsStylesheet.TitleSubFontSize, eventTitleSubFont).Height;
-                double descriptionSize = 0;
-
-                // The description line is sized only when Description is set, but it measures the
-                // preview text, or the read-more text when the preview is empty.
-                if (t.Description != null)
-                {
-                    descriptionSize = textMeasurement.MeasureTextSize(!string.IsNullOrEmpty(t.PreviewText) ? t.PreviewText : Mobile.Localization.AppResources.ReadMore, width, TemplateFeatureEventsStylesheet.TitleSubFontSize, eventTitleSubFont).Height;
-                }
+                // The description line is always shown, with the preview text, or the read-more text
+                // when the preview is empty.
+                double descriptionSize = textMeasurement.MeasureTextSize(!string.IsNullOrEmpty(t.PreviewText) ? t.PreviewText : Mobile.Localization.AppResources.ReadMore, width, TemplateFeatureEventsStylesheet.TitleSubFontSize, eventTitleSubFont).Height;
 
                 this.Height = TemplateFeatureEventsStylesheet.CalendarEventMargin.Top + TemplateFeatureEventsStylesheet.CalendarEventMargin.Bottom + titleSize + dateSize + descriptionSize;
             }
